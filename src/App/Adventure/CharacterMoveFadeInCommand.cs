@@ -1,0 +1,35 @@
+using UnityEngine;
+using Framework;
+using Project.Common;
+using Project.Data;
+
+namespace Project.App.Adventure
+{
+    public sealed class CharacterMoveFadeInCommand : IScriptCommand
+    {
+        public bool IsEnd { get; private set; }
+
+        public bool IsBreak { get { return true; } }
+
+        public void Exec(AdventureScriptData.Data data, AdventureManager adv)
+        {
+            var targetPos = new Vector3(data.Def2 * 0.01f, data.Def3 * 0.01f, 0);
+            // Moves and fades in together over Def1 milliseconds.
+            adv.CharacterManager.MoveAndShowCharacterPortrait(data.CharacterID, data.Def1 * 0.001f, targetPos);
+            IsEnd = false;
+        }
+
+        public void Update(AdventureScriptData.Data data, AdventureManager adv)
+        {
+            IsEnd = !adv.CharacterManager.IsPlaying;
+        }
+
+        public void Skip(AdventureScriptData.Data data, AdventureManager adv)
+        {
+            var targetPos = new Vector3(data.Def2 * 0.01f, data.Def3 * 0.01f, 0);
+            // Zero duration puts the portrait at the target and shows it at once.
+            adv.CharacterManager.MoveAndShowCharacterPortrait(data.CharacterID, 0f, targetPos);
+            IsEnd = true;
+        }
+    }
+}

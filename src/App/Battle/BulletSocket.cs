@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Project.App.Battle {
+
+    public class BulletSocket : MonoBehaviour {
+
+        public Transform effect;
+
+
+    }
+}

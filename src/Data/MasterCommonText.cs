@@ -1,0 +1,28 @@
+using Framework;
+using System.Collections.Generic;
+
+namespace Project.Data
+{
+    /// <summary>
+    /// Common text IDs indexed by row position.
+    /// </summary>
+    public sealed class MasterCommonText
+    {
+        private List<int> textIdList = new List<int>();
+
+        public void Load()
+        {
+            var db = new Framework.Db("Db/db_mst_common_text");
+            for (int i = 0; i < db.Count; i++)
+            {
+                textIdList.Add(db.GetInt(i,0));
+            }
+            db.Release();
+        }
+
+        /// <summary>
+        /// The ROW value is the row index, so it throws past the end.
+        /// </summary>
+        public int Get(Db.MasterCommonTextConst.ROW id) { return textIdList[(int)id]; }
+    }
+}

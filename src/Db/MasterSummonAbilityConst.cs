@@ -1,0 +1,21 @@
+namespace Project.Db
+{
+	/// <summary>MasterSummonAbilityTable(ID)名定数</summary>
+	public sealed class MasterSummonAbilityConst
+	{
+		/// <summary>MasterSummonAbilityTable(ID)変数名</summary>
+		public enum COLUMN
+		{
+			/// <summary>
+			/// The *RID columns hold resource IDs, and the *TextID columns hold IDs into the text
+			/// table.
+			/// </summary>
+			ID,
+			NameTextID,
+			DescriptTextID,
+			SummonEffectRID,
+			AttackEffectRID,
+			Se1RID
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace Framework
+{
+	/// <summary>
+	/// サブ画面抽象クラス
+	/// </summary>
+	public abstract class SubScene : BaseScene
+	{
+	}
+}

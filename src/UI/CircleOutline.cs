@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Project.UI
+{
+	/// <summary>
+	/// Outline drawn as m_count copies set around an ellipse with effectDistance as its radii,
+	/// giving a rounder edge than the four copies of Outline.
+	/// </summary>
+	public sealed class CircleOutline : Outline
+	{
+		[SerializeField] private int m_count = 8;
+		public override void ModifyMesh(VertexHelper vh)
+        {
+            if (!IsActive())
+                return;
+
+            List<UIVertex> verts = new List<UIVertex>();
+            vh.GetUIVertexStream(verts);
+
+            // Each pass adds a copy of what is already in the list, so the capacity set here is
+            // only a first guess.
+            int neededCpacity = verts.Count * 5;
+            if (verts.Capacity < neededCpacity)
+                verts.Capacity = neededCpacity;
+
+            int start = 0;
+            int end = verts.Count;
+
+            for (int i = 0; i < m_count; i++)
+            {
+                float x = Mathf.Sin(Mathf.PI * 2 * i / m_count) * effectDistance.x;
+                float y = Mathf.Cos(Mathf.PI * 2 * i / m_count) * effectDistance.y;
+                ApplyShadow(verts, effectColor, start, verts.Count, x, y);
+                // The next pass copies everything built so far, so the vertex count doubles each
+                // time, e.g. 8 passes give 256 times the first count.
+                start = end;
+                end = verts.Count;
+            }
+            
+            vh.Clear();
+            vh.AddUIVertexTriangleStream(verts);
+        }
+	}
+}
