@@ -20,7 +20,7 @@ namespace Project.Data
         {
             // Each row becomes one entry in file order, so the list index returned by Get matches
             // the row number in the sheet.
-            Db db = new Db("Db/" + fileName);
+            var db = new Framework.Db("Db/" + fileName);
             for (int line = 0; line < db.Count; line++)
             {
                 // Column 1 is never read; columns 2 to 13 fill the fields in order, and a column

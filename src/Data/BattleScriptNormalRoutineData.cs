@@ -18,7 +18,7 @@ namespace Project.Data
         public void Load(string fileName)
         {
             // Rows become entries in file order and are appended to any list already loaded.
-            Db db = new Db("Db/" + fileName);
+            var db = new Framework.Db("Db/" + fileName);
             float life = 0;
             for (int i = 0; i < db.Count; i++)
             {

@@ -13,7 +13,7 @@ namespace Project.Data
 		public void Load()
 		{
             // DB 読み込み.
-            Db db = new Db("Db/db_mst_unit_speed_type");
+            var db = new Framework.Db("Db/db_mst_unit_speed_type");
 
             // Column 0 is cast straight to the enum, so table values must match
             // MasterUnit.SpeedType.

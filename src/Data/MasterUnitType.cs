@@ -13,7 +13,7 @@ namespace Project.Data
 		public void Load()
 		{
 			// DB 読み込み.
-			Db db = new Db("Db/db_mst_unit_type");
+			var db = new Framework.Db("Db/db_mst_unit_type");
 
 			// Rows are appended as they are, so a repeated ID is kept and only its first row is
 			// found.

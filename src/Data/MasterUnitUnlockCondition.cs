@@ -13,7 +13,7 @@ namespace Project.Data
 		public void Load()
 		{
 			// DB 読み込み.
-			Db db = new Db("Db/db_mst_unit_unlock_condition");
+			var db = new Framework.Db("Db/db_mst_unit_unlock_condition");
 
 			for (int i = 0; i < db.Count; i++)
 			{

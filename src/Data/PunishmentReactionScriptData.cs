@@ -18,7 +18,7 @@ namespace Project.Data
         public void Load(string fileName)
         {
             // Rows are appended in file order to any list already loaded.
-            Db db = new Db("Db/" + fileName);
+            var db = new Framework.Db("Db/" + fileName);
             for (int line = 0; line < db.Count; line++)
             {
                 // Columns 2, 4 and 6 hold values in thousandths paired with the reaction types in
