@@ -5,7 +5,6 @@ using UnityEngine;
 using Framework;
 using Project.Component;
 using Project.Common;
-using Project.View;
 
 namespace Project.App.Adventure
 {
@@ -144,7 +143,7 @@ namespace Project.App.Adventure
         /// </summary>
         public void FadeIn(float duration)
         {
-            fader.FadeIn(duration);
+            fader.FadeIn(duration, null);
         }
 
         /// <summary>

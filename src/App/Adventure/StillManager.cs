@@ -222,7 +222,7 @@ namespace Project.App.Adventure
         {
             if (mapList.ContainsKey(rid)) return mapList[rid];
 
-            var obj = GameObject.Instantiate(Common.AssetLoader.I.GetAsset<GameObject>(rid), root);
+            var obj = GameObject.Instantiate(Project.Common.AssetLoader.I.GetAsset<GameObject>(rid), root);
             obj.transform.localPosition = Vector3.zero;
             obj.transform.localScale = Vector3.one;
             mapList.Add(rid, obj.GetComponent<MapIcon>());
