@@ -6,10 +6,8 @@ using Framework;
 using Project.App.ActionSelect;
 using Project.Common;
 using Project.Data;
-using Project.DataCache;
 using Project.Db;
 using Project.Define;
-using Project.Graphics;
 using Project.UI;
 using Project.App.Common;
 

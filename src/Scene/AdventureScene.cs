@@ -7,7 +7,6 @@ using Project.UI;
 using System.Linq;
 using System.Collections.Generic;
 using Project.Data;
-using Framework.UI;
 using Project.Db;
 
 namespace Project.Scene

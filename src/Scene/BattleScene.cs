@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Framework;
-using Project.AssetInfo;
 using Project.Common;
 using Project.UI;
 using Project.App.Battle;

@@ -4,7 +4,7 @@ namespace Project.Scene
     using Project.App.Extra;
     using Project.Common;
     using Project.Data;
-    using Project.Data.LocalCacheData;
+    using static Project.Data.LocalCacheData;
     using Project.Db;
     using Project.UI;
     using System.Collections;

@@ -7,7 +7,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Project.Common;
 using Project.Define;
-using Project.Menu;
 using Project.App.Battle;
 
 namespace Project.Test {

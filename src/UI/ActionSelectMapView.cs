@@ -1,5 +1,4 @@
 using Framework;
-using Framework.EventSystem;
 using System.Collections;
 using System.Collections.Generic;
 using Project.Db;

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using Project.Component;
 using Project.Common;
 using Project.Data;
-using Project.Enum;
 using Project.Db;
 using Project.Define;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Framework;
 using Project.Common;
 using Project.Db;
-using Project.ScriptableObjects;
 using UnityEngine;
 using UnityEngine.U2D;
 

@@ -2,7 +2,6 @@ using Framework;
 using Project.Common;
 using Project.Data;
 using Project.Db;
-using Project.ScriptableObjects;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,7 +2,6 @@ using System;
 using Framework;
 using Project.Common;
 using Project.Db;
-using Project.ScriptableObjects;
 using UnityEngine;
 using UnityEngine.UI;
 

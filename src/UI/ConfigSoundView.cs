@@ -5,7 +5,6 @@ namespace Project.UI
 	using System.Linq;
 	using UnityEngine;
 	using Project.Data;
-	using UIPackage;
 	using Project.Common;
 	using Project.Db;
 

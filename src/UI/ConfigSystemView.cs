@@ -2,7 +2,6 @@ namespace Project.UI
 {
 	using System;
 	using UnityEngine;
-	using UIPackage;
 	using Project.Data;
 	using Framework;
 	using Project.Common;

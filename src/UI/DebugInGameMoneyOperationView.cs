@@ -2,7 +2,6 @@ namespace Project.UI
 {
 	using System;
 	using UnityEngine;
-	using Project.UIPackage;
 
 	/// <summary>
 	/// デバッグのお金操作画面

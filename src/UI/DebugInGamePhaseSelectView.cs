@@ -1,7 +1,6 @@
 namespace Project.UI
 {
 	using UnityEngine;
-	using Project.UIPackage;
 
 	/// <summary>
 	/// デバッグの章/フェイズ選択画面

@@ -5,7 +5,6 @@ namespace Project.UI
 	using Project.Common;
 	using Project.Data;
 	using UnityEngine;
-	using Project.UIPackage;
 	using Project.App.DebugOutGame;
 	using UnityEngine.UI;
 

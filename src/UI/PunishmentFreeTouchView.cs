@@ -6,7 +6,6 @@ using UnityEngine.Events;
 using Project.Component;
 using Project.Data;
 using Project.Common;
-using Project.Enum;
 using Project.Define;
 
 namespace Project.UI

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Project.Common;
-using Project.Enum;
 using Project.Db;
 
 namespace Project.UI

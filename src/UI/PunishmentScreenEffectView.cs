@@ -1,7 +1,6 @@
 using UnityEngine;
 using Project.Data;
 using Project.Common;
-using Project.Enum;
 
 namespace Project.UI
 {

@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using Project.Define;
 using Project.Common;
 using Project.Data;
-using Project.Enum;
 using Project.Db;
 
 namespace Project.UI

@@ -1,4 +1,4 @@
-using Player;
+using Framework;
 using Project.Common;
 using Project.Data;
 using Project.Db;

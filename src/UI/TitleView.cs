@@ -7,9 +7,7 @@ using System.Collections.Generic;
 using Project.Db;
 using System;
 using UnityEngine;
-using Project.Component.Sound;
 using System.Linq;
-using Game;
 
 namespace Project.UI
 {

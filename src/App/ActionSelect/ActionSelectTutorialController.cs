@@ -6,6 +6,7 @@ using Project.App.Common;
 using Project.Db;
 using Project.Common;
 using Framework;
+using Project.Scene;
 
 namespace Project.App.ActionSelect
 {

@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using Project.Common;
 using Project.Scene;
+using Framework;
 
 namespace Project.App.BattleDeck
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using Project.Common;
 using Project.UI;
 using Project.Scene;
-using Project.FrameWork.Audio;
 
 namespace Project.App.DebugOutGame
 {

@@ -3,13 +3,11 @@ namespace Project.App.Shop
     using System;
     using UnityEngine;
     using UnityEngine.Assertions;
-    using Framework.Extension;
     using Project.Data;
     using Project.Db;
     using Project.Common;
     using Project.Scene;
     using Project.UI;
-    using Project.UI.Extension;
 
     /// <summary>入力操作コントローラーの管理クラス</summary>
     public sealed class ShopInputController : MonoBehaviour

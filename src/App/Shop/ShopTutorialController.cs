@@ -4,11 +4,9 @@ namespace Project.App.Shop
     using System.Collections;
     using System.Collections.Generic;
     using UnityEngine;
-    using Framework.Extension;
     using Project.Scene;
     using Project.Common;
     using Project.UI;
-    using Project.UI.Extension;
     using Project.Db;
 
     /// <summary>ショップチュートリアルコントローラーの管理クラス</summary>

@@ -1,0 +1,10 @@
+namespace Project.UI
+{
+    public sealed partial class SplashView
+    {
+        public sealed class ViewData
+        {
+
+        }
+    }
+}
