@@ -1,5 +1,3 @@
-using Framework.EventSystem;
-using Framework.EventTrigger;
 using Project.Data;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,5 @@
 using Project.Db;
 using Framework;
-using Framework.EventSystem;
-using Framework.EventTrigger;
 using Project.App.Adventure;
 using Project.Common;
 using Project.Component;
