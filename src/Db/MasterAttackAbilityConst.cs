@@ -17,5 +17,19 @@ namespace Project.Db
             Effect2RID,     // エフェクト2リソースID
             Se1RID,         // SE1リソースID
         }
+
+        /// <summary>ID (0 means none)</summary>
+        public enum ABILITY_ID
+        {
+            PowerUp = 1,
+            LifeRecoveryByAttack = 2,
+            LifeRecovery = 3,
+            SkillGaugeRecovery = 4,
+            SpeedDown = 5,
+            OpponentUnitTeleport = 6,
+            SelfDestruct = 7,
+            TargetOnlyOpponentBase = 8,
+            CoolTime = 9,
+        }
     }
 }

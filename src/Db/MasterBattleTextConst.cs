@@ -31,6 +31,7 @@ namespace Project.Db
             /// Adding a row means appending the next value, 6, rather than reusing one.
             /// </summary>
             GuideCardInfo = 5,// カード情報
+            RangeTypeTutorial_closeRange = 6,							// 射程タイプチュートリアル_近距離 (7: middle, 8: long range follow it)
         }
     }
 }

@@ -18,5 +18,12 @@ namespace Project.Db
 			Se1RID,			// SE1リソースID
 			Se2RID,			// SE2リソースID
 		}
+
+		/// <summary>ID (0 means none)</summary>
+		public enum ABILITY_ID
+		{
+			Shield = 1,
+			DamageRefrection = 2,
+		}
 	}
 }

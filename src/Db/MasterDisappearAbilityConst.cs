@@ -17,5 +17,13 @@ namespace Project.Db
 			EffectRID,		// エフェクトリソースID
 			Se1RID,			// SE1リソースID
 		}
+
+		/// <summary>ID (0 means none)</summary>
+		public enum ABILITY_ID
+		{
+			AttackSpeedUp = 1,
+			RandomSummon = 2,
+			ManaRecovery = 3,
+		}
 	}
 }

@@ -17,5 +17,12 @@ namespace Project.Db
 			EffectRID,		// エフェクトリソースID
 			Se1RID,			// SE1リソースID
 		}
+
+		/// <summary>ID (0 means none)</summary>
+		public enum ABILITY_ID
+		{
+			Dash = 1,
+			DamageCut = 2,
+		}
 	}
 }

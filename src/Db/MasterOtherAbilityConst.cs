@@ -16,5 +16,12 @@ namespace Project.Db
 			DescriptTextID,	// 効果説明テキストID
 			Se1RID,			// SE1リソースID
 		}
+
+		/// <summary>ID (0 means none)</summary>
+		public enum ABILITY_ID
+		{
+			CostAddition = 1,
+			HandCardAddPower = 2,
+		}
 	}
 }

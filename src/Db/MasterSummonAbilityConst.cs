@@ -17,5 +17,15 @@ namespace Project.Db
 			AttackEffectRID,
 			Se1RID
 		}
+
+		/// <summary>ID (0 means none)</summary>
+		public enum ABILITY_ID
+		{
+			DrawCard = 1,
+			TrashCard = 2,
+			TrashAllCard = 3,
+			SummonToFrontLine = 4,
+			AssaultOpponentBase = 5,
+		}
 	}
 }

@@ -32,6 +32,17 @@ namespace Project.Define
             Zh_CN = 4,
         }
 
+        /// <summary>
+        /// Unit type IDs as stored in the unit data (MasterUnit.UnitTypeID, MasterUnitType.ID).
+        /// </summary>
+        public enum UnitType
+        {
+            Walker = 1,
+            Flyer = 2,
+            Rider = 3,
+            Heavy = 4,
+        }
+
         // パラメーター上限定義
         public static int CharacterNumMax = 10;
         public static int CharacterLevelMax = 5;

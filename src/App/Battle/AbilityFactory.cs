@@ -2,6 +2,7 @@ using UnityEngine;
 using Framework;
 using Project.Common;
 using Project.Data;
+using Project.Db;
 
 namespace Project.App.Battle
 {

@@ -46,7 +46,7 @@ namespace Project.App.Battle
             // less makes it fire after every attack.
             if(remainAttackCount > 0) return;
 
-            GameObject effObj = unit.InstantiateEffect(effectRid);
+            GameObject effObj = unit.InstantiateEffect(effectRid, true);
             unit.AddStatusEffect(new OverHeatStatusEffect(coolTime, effObj));
             SingletonMonoBehaviour<SoundManager>.I.PlayMulltipleSE(se1Rid);
 

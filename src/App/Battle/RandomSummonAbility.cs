@@ -1,5 +1,5 @@
 using Project.Scene;
-using Project.UI.BattleCard;
+using static Project.UI.BattleCard;
 using UnityEngine;
 
 namespace Project.App.Battle

@@ -32,7 +32,7 @@ namespace Project.App.Battle
         /// </summary>
         public void ActivateAfterAttack(BattleScene battleScene, BattleUnit unit, List<IDefender> hitList) 
         {
-            battleScene.EffectManager.InstantiateEffect(unit.transform.position, effectRid, true);
+            battleScene.EffectManager.InstantiateEffect(unit.transform.position, effectRid, true, unit.TeamType == TeamType.Player);
             unit.ApplyDamage(unit.UnitData.LifeMax);
         }
 

@@ -35,7 +35,7 @@ namespace Project.App.Battle
             if(unit.TeamType == TeamType.Enemy) return;
             battleScene.SkillManager.Recovery(recoveryVal);
             battleScene.SkillView.PlayChargeEffect();
-            unit.InstantiateEffect(effectRid);
+            unit.InstantiateEffect(effectRid, true);
 
             SingletonMonoBehaviour<SoundManager>.I.PlayMulltipleSE(se1Rid);
         }

@@ -1,7 +1,7 @@
 using Framework;
 using Project.Common;
 using Project.Scene;
-using Project.UI.BattleCard;
+using static Project.UI.BattleCard;
 using UnityEngine;
 
 namespace Project.App.Battle

@@ -74,7 +74,7 @@ namespace Project.App.Battle
         /// <summary>
         /// ダメージを受ける対象のCollider
         /// </summary>
-        UnityEngine.Collider DamageCollider { get; }
+        Collider DamageCollider { get; }
 
         /// <summary>
         /// ダメージコライダーの左端

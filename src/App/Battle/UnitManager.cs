@@ -7,7 +7,6 @@ using UnityEngine;
 using Framework;
 using Project.Common;
 using Project.UI;
-using Project.Sound;
 using System;
 using Project.Data;
 using Project.Scene;
