@@ -480,7 +480,7 @@ namespace Project.Scene
                     case MasterRewardCard.EffectType.Unit:
                         SystemCacheData systemCache = DataManager.I.Cache.System;
                         GameCacheData gameCache = DataManager.I.Cache.Game;
-                        int[] idList = DataManager.I.MasterRewardUnitLotTable.GetLottedUnitList(item.RewardUnitLotID, reward.CardNum, gameCache.CharacterID, systemCache);
+                        List<int> idList = DataManager.I.MasterRewardUnitLotTable.GetLottedUnitList(item.RewardUnitLotID, reward.CardNum, gameCache.CharacterID, systemCache);
                         foreach (int unitId in idList)
                         {
                             // Preview units are built at the player's current rank, with 0 as the

@@ -219,7 +219,7 @@ namespace Project.Scene
                         {
                             bgView.OpenBook();
                             upgradeView.Open(
-                                onOpenFinish: () =>
+                                onStart: () =>
                                 {
                                     // Input is enabled only after the open animation ends, so the
                                     // list cannot be operated while it is still moving in.
@@ -239,7 +239,7 @@ namespace Project.Scene
                         {
                             bgView.OpenBook();
                             deleteView.Open(
-                                onOpenFinish: () =>
+                                onStart: () =>
                                 {
                                     input.ChangeState(CampInputController.State.Delete);
                                 }

@@ -124,9 +124,9 @@ namespace Project.Scene
                     case MasterExtraAlbum.AlbumType.PunishmentStill:
                         this.input.ChangeState(ExtraAlbumInputController.State.None);
                         
-                        // The last argument is true only for AnimationStill, so both types share
+                        // isFreeTouchOnly is true only for AnimationStill, so both types share
                         // the ExtraPunishment flow and are told apart by that flag.
-                        SingletonMonoBehaviour<DataManager>.I.Cache.Local.SetExtraPunishment(ExtraPlayMode.ExtraAlbum, data.ID, data.PlayPunishmentID, data.CharacterID, data.AlbumType == MasterExtraAlbum.AlbumType.AnimationStill);
+                        SingletonMonoBehaviour<DataManager>.I.Cache.Local.SetExtraPunishment(ExtraPlayMode.ExtraAlbum, data.ID, data.PlayPunishmentID, data.CharacterID, data.AlbumType == MasterExtraAlbum.AlbumType.AnimationStill, false);
                         SingletonMonoBehaviour<GameFlowManager>.I.ChangeFlow(GameFlowManager.FlowType.ExtraPunishment);
                         SingletonMonoBehaviour<GameFlowManager>.I.Exec();
                         break;

@@ -356,7 +356,7 @@ namespace Project.Scene
             {
                 // タッチ位置の取得に失敗していてnoneならダルマ以外なので再度tap
                 var part = this.raycaster.CheckHit(pos * 0.01f);
-                if(part == PunishmentReactionScriptData.Parts.none) return;
+                if(part == PunishmentReactionScriptData.Parts.None) return;
                 
                 if (tutorial.IsPlayingTutorial && !tutorial.CheckPunishmentParts(part))
                 {
@@ -408,7 +408,7 @@ namespace Project.Scene
                 this.freeTouchView.HideCursorForFixedTime();
                 this.EffectManager.InstantiateTouchEffect(pos);
 
-                if (part == PunishmentReactionScriptData.Parts.none)
+                if (part == PunishmentReactionScriptData.Parts.None)
                 {
                     return;
                 }

@@ -251,7 +251,7 @@ namespace Project.Scene
                 var buyError = ShopErrorChecker.CheckBuyError(product);
                 // Any buy error plays the decide sound and shakes the buy button instead of
                 // opening a dialog.
-                if (buyError != ShopErrorChecker.BuyError.Null)
+                if (buyError != ShopErrorChecker.ErrorType.None)
                 {
                     SoundManager.I.PlayOnShotSe(DataManager.I.MasterSoundSe.Get(Db.MasterSoundSeConst.ROW.CommonDecide1));
                     StartCoroutine(shopView.QuakeBuyButton());
@@ -290,7 +290,7 @@ namespace Project.Scene
             input.OnReload(() =>
             {
                 var reloadError = ShopErrorChecker.CheckReloadError(ReloadPrice);
-                if (reloadError != ShopErrorChecker.ReloadError.Null)
+                if (reloadError != ShopErrorChecker.ErrorType.None)
                 {
                     StartCoroutine(shopView.QuakeReloadButton());
                     return;
@@ -326,7 +326,7 @@ namespace Project.Scene
             {
                 // The check takes both the price and the card level.
                 var upgradeError = ShopErrorChecker.CheckUpgradeError(UpgradePrice,unit.Level);
-                if (upgradeError != ShopErrorChecker.UpgradeError.Null)
+                if (upgradeError != ShopErrorChecker.ErrorType.None)
                 {
                     StartCoroutine(upgradeView.QuakeUpgradeButton());
                     return;
@@ -366,7 +366,7 @@ namespace Project.Scene
             input.OnDeleteCard(unit =>
             {
                 var deleteError = ShopErrorChecker.CheckDeleteError(DeletePrice);
-                if (deleteError != ShopErrorChecker.DeleteError.Null)
+                if (deleteError != ShopErrorChecker.ErrorType.None)
                 {
                     StartCoroutine(deleteView.QuakeDeleteButton());
                     return;

@@ -67,7 +67,7 @@ namespace Project.UI
 				// The list selection state assumes master IDs run from 1 in list order; see
 				// UpdateListItemSelectState.
 				selectButton.id = item.ID;
-				helpItem.SetTextID(item.TextID);
+				helpItem.SetTextID(item.TextID, null);
 				helpItem.UpdateMessageText();
 				helpItemCache.SetActive(true);
 			}

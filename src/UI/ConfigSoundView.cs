@@ -197,7 +197,7 @@ namespace Project.UI
 		/// </summary>
 		public void MoveCursor(bool isUp)
 		{
-			buttonGroup.UpdateCursor(isUp: isUp, isDown: !isUp);
+			buttonGroup.UpdateCursor(isPrev: isUp, isNext: !isUp);
 			var targetButton = buttonGroup.SelectedButton;
 
 			// Ids 1 to 4 are the fixed Master, BGM, SE and Voice rows, which are focused directly;

@@ -187,7 +187,7 @@ namespace Project.UI
 		/// </summary>
 		public void MoveCursor(bool isUp)
 		{
-			buttonGroup.UpdateCursor(isUp: isUp, isDown: !isUp);
+			buttonGroup.UpdateCursor(isPrev: isUp, isNext: !isUp);
 		}
 
 		/// <summary>

@@ -67,7 +67,7 @@ namespace Project.UI
 		/// </summary>
 		public void MoveCursor(bool isUp)
 		{
-			buttonGroup.UpdateCursor(isUp: isUp, isDown: !isUp);
+			buttonGroup.UpdateCursor(isPrev: isUp, isNext: !isUp);
 			var target = buttonGroup.SelectedButton;
 			focusScroll.Focus(target.transform as RectTransform, 0.25f);
 		}

@@ -55,7 +55,7 @@ namespace Project.UI
 		/// </summary>
 		public void MoveCursor(bool isUp)
 		{
-			buttonGroup.UpdateCursor(isUp: isUp, isDown: !isUp);
+			buttonGroup.UpdateCursor(isPrev: isUp, isNext: !isUp);
 		}
 
 		public void OnClickMenu(Action<Menu> action)

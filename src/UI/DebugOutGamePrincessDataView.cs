@@ -175,7 +175,7 @@ namespace Project.UI
 		/// </summary>
 		public void MoveCursor(bool isUp)
 		{
-			buttonGroup.UpdateCursor(isUp: isUp, isDown: !isUp);
+			buttonGroup.UpdateCursor(isPrev: isUp, isNext: !isUp);
 			var targetButton = buttonGroup.SelectedButton;
 			focusScroll.Focus(targetButton.transform as RectTransform, 0.25f);
 		}

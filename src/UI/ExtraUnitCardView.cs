@@ -49,7 +49,7 @@ namespace Project.UI
             {
                 // Units that are still locked get the background sprite and have their info
                 // hidden, as shadow cards.
-                if (!SingletonMonoBehaviour<DataManager>.I.Cache.System.IsUnlockUnit(card.UnitData.ID))
+                if (!SingletonMonoBehaviour<DataManager>.I.Cache.System.IsUnlockUnit(card.UnitData.ID, 0))
                 {
                     card.AttachCardImage(cardBgSprite);
                     card.SetActiveInfo(false);
@@ -94,7 +94,7 @@ namespace Project.UI
                 }
 
                 card = unitListView.CardList[tempIdx];
-            } while (!SingletonMonoBehaviour<DataManager>.I.Cache.System.IsUnlockUnit(card.UnitData.ID));
+            } while (!SingletonMonoBehaviour<DataManager>.I.Cache.System.IsUnlockUnit(card.UnitData.ID, 0));
 
             unitListView.SetSelectIdx(tempIdx);
             unitListView.FocusSelectCard();
@@ -117,7 +117,7 @@ namespace Project.UI
                 }
 
                 card = unitListView.CardList[tempIdx];
-            } while (!SingletonMonoBehaviour<DataManager>.I.Cache.System.IsUnlockUnit(card.UnitData.ID));
+            } while (!SingletonMonoBehaviour<DataManager>.I.Cache.System.IsUnlockUnit(card.UnitData.ID, 0));
 
             unitListView.SetSelectIdx(tempIdx);
             unitListView.FocusSelectCard();

@@ -49,7 +49,7 @@ namespace Project.UI
 
         public override void ApplyParam(Data.UnitData param)
         {
-            detailView.ApplyUnitData(param);
+            detailView.ApplyUnitData(param, false);
         }
 
         public void OnClickClose(Action action)

@@ -275,7 +275,7 @@ namespace Project.UI
         {
             var time = 0f;
             var quakeTime = 0.5f;
-            buyButtonQuaker.Quake(power: 3f, quakeTime);
+            buyButtonQuaker.Quake(magnitude: 3f, quakeTime);
             while (time <= quakeTime)
             {
                 time += Time.unscaledDeltaTime;
@@ -290,7 +290,7 @@ namespace Project.UI
         {
             var time = 0f;
             var quakeTime = 0.5f;
-            reloadButtonQuaker.Quake(power: 3f, quakeTime);
+            reloadButtonQuaker.Quake(magnitude: 3f, quakeTime);
             while (time <= quakeTime)
             {
                 time += Time.unscaledDeltaTime;

@@ -93,9 +93,9 @@ namespace Project.UI
 		{
 			// Hide every card from the last call first; the ones still needed are activated again
 			// below.
-			foreach (var cardView in CardList)
+			foreach (var card in CardList)
 			{
-				cardView.gameObject.SetActive(false);
+				card.gameObject.SetActive(false);
 			}
 			CardList.Clear();
 

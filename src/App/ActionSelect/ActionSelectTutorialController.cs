@@ -91,9 +91,9 @@ namespace Project.App.ActionSelect
             scene.HeaderView.Interactable = false;
             scene.CardView.InteractableDeckButton(false);
             scene.CardView.InteractableCard(false);
-            arrowObj = TutorialManager.I.InstantiateArrowObject();
+            arrowObj = TutorialManager.I.InstantiateArrowObject(null);
             arrowObj.SetActive(false);
-            bgView = TutorialManager.I.InstantiateBgView();
+            bgView = TutorialManager.I.InstantiateBgView(null);
             ChangeStep(Step.TutorialStartDialog);
         }
 

@@ -77,11 +77,11 @@ namespace Project.App.Camp
 
             for (int i = 0; i < arrowObjList.Length; i++)
             {
-                arrowObjList[i] = SingletonMonoBehaviour<TutorialManager>.I.InstantiateArrowObject();
+                arrowObjList[i] = SingletonMonoBehaviour<TutorialManager>.I.InstantiateArrowObject(null);
                 arrowObjList[i].SetActive(false);
             }
 
-            bgView = SingletonMonoBehaviour<TutorialManager>.I.InstantiateBgView();
+            bgView = SingletonMonoBehaviour<TutorialManager>.I.InstantiateBgView(null);
             ChangeStep(Step.CampBasicInfomationDialog);
         }
 

@@ -36,7 +36,7 @@ namespace Project.App.ChapterProgress
 			var masterCharacter = SingletonMonoBehaviour<DataManager>.I.MasterCharacter.Get(id);
 			// The name text comes from MasterCharacter and the plate sprite from
 			// MasterCharacterResource; both are keyed by the same id.
-			SingletonMonoBehaviour<TextManager>.I.AttachText(nameText, masterCharacter.NameTextID, TextManager.FontType.Common, true);
+			SingletonMonoBehaviour<TextManager>.I.AttachText(nameText, masterCharacter.NameTextID, TextManager.FontType.Common);
 
 			var masterCharacterResource = SingletonMonoBehaviour<DataManager>.I.MasterCharacterResource.Get(id);
 			this.plateImage.sprite = SingletonMonoBehaviour<AssetLoader>.I.GetSprite(masterCharacterResource.ChapterProgressNameRID);

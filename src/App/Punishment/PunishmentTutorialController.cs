@@ -143,11 +143,11 @@ namespace Project.App.Punishment
             // Arrows are created hidden. Each step parents and shows the ones it needs.
             for (var i = 0; i < arrowObjList.Length; i++)
             {
-                arrowObjList[i] = SingletonMonoBehaviour<TutorialManager>.I.InstantiateArrowObject();
+                arrowObjList[i] = SingletonMonoBehaviour<TutorialManager>.I.InstantiateArrowObject(null);
                 arrowObjList[i].SetActive(false);
             }
 
-            bgView = SingletonMonoBehaviour<TutorialManager>.I.InstantiateBgView();
+            bgView = SingletonMonoBehaviour<TutorialManager>.I.InstantiateBgView(null);
 
             maskView = SingletonMonoBehaviour<TutorialManager>.I.InstantiateMaskView();
             maskView.SetActive(false);
