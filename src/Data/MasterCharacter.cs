@@ -8,6 +8,15 @@ namespace Project.Data
 	public sealed class MasterCharacter
 	{
 		/// <summary>
+		/// ボイスの再生チャンネル.
+		/// The game menu pauses the other voices, so Quit plays on the channel PauseAllVoice leaves running.
+		/// </summary>
+		public enum VoiceType
+		{
+			Quit = Common.SoundManager.NotPauseVoiceChannel,
+		}
+
+		/// <summary>
 		/// ロード.
 		/// </summary>
 		public void Load()

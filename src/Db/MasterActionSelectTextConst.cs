@@ -44,6 +44,11 @@ namespace Project.Db
             TutorialStrategyCardMessage4,   // チュートリアル説明文4
             TutorialStrategyCardMessage5,   // チュートリアル説明文5
             TutorialStrategyCardMessage6,   // チュートリアル説明文6
+            /// <summary>
+            /// StrategyCardTutorialDialog reads one row per strategy card type from here on, so it
+            /// names the first of the six tutorial messages above.
+            /// </summary>
+            NormalChapter_StrategyCardInfo05 = TutorialStrategyCardMessage1,
         }
     }
 }
