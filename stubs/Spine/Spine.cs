@@ -1,0 +1,180 @@
+// Stand-in for the Spine runtime (namespace Spine): skeleton data holds its animations by name, and a track entry
+// set on an AnimationState completes on the next frame, firing its animation's events first; nothing is posed or drawn.
+using System;
+using System.Collections.Generic;
+
+namespace Spine
+{
+    // Items is kept exactly Count long.
+    public class ExposedList<T>
+    {
+        public T[] Items = new T[0];
+
+        public int Count;
+
+        public void Add(T item)
+        {
+            Array.Resize(ref Items, Count + 1);
+            Items[Count++] = item;
+        }
+    }
+
+    public class EventData
+    {
+        public EventData(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; }
+    }
+
+    public class Event
+    {
+        public Event(float time, EventData data)
+        {
+            Time = time;
+            Data = data;
+        }
+
+        public float Time { get; }
+
+        public EventData Data { get; }
+    }
+
+    public class Animation
+    {
+        public Animation(string name, float duration, params Event[] events)
+        {
+            Name = name;
+            Duration = duration;
+            Events = events;
+        }
+
+        public string Name { get; }
+
+        public float Duration { get; set; }
+
+        // The events keyed in the animation (Spine keeps them in an event timeline).
+        public Event[] Events { get; }
+    }
+
+    public class SkeletonData
+    {
+        public ExposedList<Animation> Animations { get; } = new ExposedList<Animation>();
+
+        // Null when no animation has the name.
+        public Animation FindAnimation(string animationName)
+        {
+            for (int i = 0; i < Animations.Count; i++)
+            {
+                if (Animations.Items[i].Name == animationName)
+                {
+                    return Animations.Items[i];
+                }
+            }
+
+            return null;
+        }
+    }
+
+    public class Skeleton
+    {
+        public float ScaleX { get; set; } = 1f;
+
+        public string SkinName { get; private set; }
+
+        public void SetSkin(string skinName) => SkinName = skinName;
+
+        // No slots are posed here.
+        public void SetSlotsToSetupPose()
+        {
+        }
+    }
+
+    public class TrackEntry
+    {
+        internal TrackEntry(Animation animation, bool loop, int frame)
+        {
+            Animation = animation;
+            Loop = loop;
+            Frame = frame;
+        }
+
+        public Animation Animation { get; }
+
+        public bool Loop { get; }
+
+        public event AnimationState.TrackEntryDelegate Complete;
+
+        // The frame it was set on; it completes on a later frame.
+        internal int Frame { get; }
+
+        internal bool IsComplete { get; private set; }
+
+        internal void OnComplete()
+        {
+            IsComplete = true;
+            Complete?.Invoke(this);
+        }
+    }
+
+    public class AnimationState
+    {
+        public delegate void TrackEntryDelegate(TrackEntry trackEntry);
+
+        public delegate void TrackEntryEventDelegate(TrackEntry trackEntry, Spine.Event e);
+
+        private readonly SkeletonData data;
+
+        private readonly List<TrackEntry> tracks = new List<TrackEntry>();
+
+        public AnimationState(SkeletonData data)
+        {
+            this.data = data;
+        }
+
+        public event TrackEntryDelegate Complete;
+
+        public event TrackEntryEventDelegate Event;
+
+        // As Spine does, an animation the data does not hold is an error.
+        public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
+        {
+            var animation = data.FindAnimation(animationName);
+            if (animation == null)
+            {
+                throw new ArgumentException("Animation not found: " + animationName, nameof(animationName));
+            }
+
+            while (tracks.Count <= trackIndex)
+            {
+                tracks.Add(null);
+            }
+
+            return tracks[trackIndex] = new TrackEntry(animation, loop, UnityEngine.Time.frameCount);
+        }
+
+        public TrackEntry GetCurrent(int trackIndex) => trackIndex < tracks.Count ? tracks[trackIndex] : null;
+
+        // Each entry set on an earlier frame fires its animation's events, then completes, once; it stays current.
+        internal void Update()
+        {
+            foreach (var entry in tracks.ToArray())
+            {
+                if (entry == null || entry.IsComplete || UnityEngine.Time.frameCount <= entry.Frame)
+                {
+                    continue;
+                }
+
+                foreach (var e in entry.Animation.Events)
+                {
+                    Event?.Invoke(entry, e);
+                }
+
+                entry.OnComplete();
+                Complete?.Invoke(entry);
+            }
+        }
+    }
+}
