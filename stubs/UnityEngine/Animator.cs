@@ -72,6 +72,7 @@ namespace UnityEngine
             new[] { new AnimatorClipInfo { clip = new AnimationClip { name = GetCurrentAnimatorStateInfo(layerIndex).stateName } } };
 
         public void SetTrigger(string name) => Set(StringToHash(name), true);
+        public void SetTrigger(int id) => Set(id, true);
         public void SetBool(string name, bool value) => Set(StringToHash(name), value);
         public void SetBool(int id, bool value) => Set(id, value);
         public void SetInteger(string name, int value) => Set(StringToHash(name), value);
