@@ -106,6 +106,8 @@ namespace UnityEngine
 
         public Transform transform { get; private set; }
 
+        public GameObject gameObject { get { return this; } }
+
         public int layer { get; set; }
 
         public string tag { get; set; } = "Untagged";

@@ -212,4 +212,16 @@ namespace UnityEngine
             fourCornersArray[3] = this.TransformPoint(new Vector3(r.xMax, r.yMin, 0f));
         }
     }
+
+    public static class RectTransformUtility
+    {
+        /// <summary>The screen point seen through the camera (none: screen space) in the rectangle's local space.</summary>
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            var world = cam == null ? new Vector3(screenPoint.x, screenPoint.y, 0f) : cam.ScreenToWorldPoint(new Vector3(screenPoint.x, screenPoint.y, 0f));
+            var local = rect.InverseTransformPoint(world);
+            localPoint = new Vector2(local.x, local.y);
+            return true;
+        }
+    }
 }
