@@ -65,6 +65,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SaveCipherRoundTripsAndHidesThePlainText()
+        {
+            const string save = "{\"language\":\"日本語\",\"money\":1200}";
+            var cipher = Project.Common.AESCryption.Encrypt(save);
+
+            Assert.DoesNotContain("money", cipher);
+            Assert.Equal(save, Project.Common.AESCryption.Decrypt(cipher));
+            Assert.Equal(Encoding.UTF8.GetBytes(save), Project.Common.AESCryption.DecryptToBytes(cipher));
+            Assert.ThrowsAny<System.Security.Cryptography.CryptographicException>(() => Project.Common.AESCryption.Decrypt(cipher.Substring(0, 24)));
+        }
+
+        [Fact]
         public void SceneManagerCoroutineWaitsTheNextFrameForASceneThatIsNotThere()
         {
             var manager = new GameObject("SceneManager").AddComponent<Framework.SceneManager>();
