@@ -2,8 +2,9 @@
 // prefabs and their cloning. Resources.Load reads the repo's Resources/ folder: a file's extension
 // gives its asset type; a GameObject prefab is an object carrying the game's class named by the
 // path's last segment, else a blank object. Created scene roots and prefabs get their null
-// serialized fields filled: a Component field gets a child carrying it, a GameObject field an
-// empty child, an asset field a blank placeholder, arrays and lists are empty.
+// serialized fields filled, six levels deep: a Component field gets a child carrying it (or, for
+// a class of the game's, the one on the object or above it: a view's scene), a GameObject field
+// an empty child, an asset field a blank placeholder, arrays and lists are empty.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -165,7 +166,7 @@ namespace UnityEngine
     /// <summary>What a scene or prefab holds in its serialized fields when the stand-in creates it.</summary>
     internal static class ContentFiller
     {
-        internal const int MaxDepth = 3;
+        internal const int MaxDepth = 6;
 
         internal static bool IsSerialized(FieldInfo f)
         {
@@ -207,6 +208,16 @@ namespace UnityEngine
             if (type.IsAbstract || type.IsInterface || type.ContainsGenericParameters) return null;
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
+                if (type.Assembly != typeof(Object).Assembly)
+                {
+                    // A reference to the game's own class on the object or above it (a view's
+                    // scene, a controller's view) is that object, not a new one.
+                    for (var t = owner; t != null; t = t.parent)
+                    {
+                        var existing = t.gameObject.GetComponent(type);
+                        if (existing != null) return existing;
+                    }
+                }
                 if (depth >= MaxDepth) return null;
                 var child = new GameObject(name);
                 child.transform.SetParent(owner, false);
