@@ -168,10 +168,13 @@ namespace UnityEngine
         {
             get
             {
-                switch (System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName)
+                var culture = System.Globalization.CultureInfo.CurrentUICulture;
+                switch (culture.TwoLetterISOLanguageName)
                 {
                     case "ja": return SystemLanguage.Japanese;
-                    case "zh": return SystemLanguage.Chinese;
+                    case "zh":
+                        return culture.Name.Contains("Hant") || culture.Name.EndsWith("TW") || culture.Name.EndsWith("HK")
+                            ? SystemLanguage.ChineseTraditional : SystemLanguage.ChineseSimplified;
                     default: return SystemLanguage.English;
                 }
             }

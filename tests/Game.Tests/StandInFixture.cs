@@ -27,7 +27,6 @@ namespace Game.Tests
         {
             FrameLoop.Reset();
             Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", null);
-            Environment.SetEnvironmentVariable("GAME_RESOURCES_PATH", null);
             try { Directory.Delete(this.PersistentDataPath, true); } catch (IOException) { }
         }
     }
