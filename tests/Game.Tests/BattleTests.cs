@@ -1,0 +1,338 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using Project.App.Battle;
+using Project.Common;
+using Project.Scene;
+using Project.UI;
+using Spine.Unity;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The battle on a scene put together here as the battle scene and the unit prefab hold it,
+    /// over master tables written for the test. Ability ids are the ABILITY_ID values.
+    /// </summary>
+    public class BattleTests : StandInFixture
+    {
+        private const int EffectRid = 900;
+        private const int NearUnit = 1, FarUnit = 2, SelfDestructUnit = 3, AllyUnit = 4;
+
+        private readonly string resourcesPath;
+        private readonly BattleScene scene;
+        private readonly GameObject unitPrefab;
+        private int uniqueId;
+
+        public BattleTests()
+        {
+            this.resourcesPath = Path.Combine(this.PersistentDataPath, "Resources");
+            Environment.SetEnvironmentVariable("GAME_RESOURCES_PATH", this.resourcesPath);
+            WriteTables();
+
+            new GameObject("SceneManager").AddComponent<Framework.SceneManager>();
+            new GameObject().AddComponent<DataManager>();
+            new GameObject().AddComponent<AssetLoader>();
+            var soundPrefab = Resources.Load<GameObject>("System/SoundManager");
+            Serialize(Field(soundPrefab.GetComponent<SoundManager>(), "seMixer"), "channelNum", 4);
+            UnityEngine.Object.Instantiate(soundPrefab);
+
+            var data = DataManager.I;
+            foreach (var table in new object[]
+            {
+                data.MasterResourceCatalog, data.MasterResourceLocalAsset, data.MasterBattleConfig, data.MasterSoundSe, data.MasterSoundUnitSe,
+                data.MasterUnit, data.MasterUnitAbility, data.MasterUnitType, data.MasterUnitResource, data.MasterUnitLife, data.MasterUnitPower,
+                data.MasterSummonAbility, data.MasterSummonAbilityParam, data.MasterMoveAbility, data.MasterMoveAbilityParam,
+                data.MasterAttackAbility, data.MasterAttackAbilityParam, data.MasterDefenseAbility, data.MasterDefenseAbilityParam,
+                data.MasterDisappearAbility, data.MasterDisappearAbilityParam, data.MasterOtherAbility, data.MasterOtherAbilityParam,
+            })
+            {
+                table.GetType().GetMethod("Load").Invoke(table, null);
+            }
+            AssetLoader.I.LoadAsset(EffectRid);
+
+            // The battle scene's root carries the managers; its own Awake fetches them and then
+            // stops at the views, which this scene leaves out.
+            var root = new GameObject("Battle");
+            root.SetActive(false);
+            var cardView = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("BattlePlayerCardView"));
+            cardView.SetActive(false);
+            Serialize(root.AddComponent<CardManager>(), "playerCardView", cardView.GetComponent<BattlePlayerCardView>());
+            var unitManager = root.AddComponent<UnitManager>();
+            Serialize(unitManager, "playerBattleUnitList", new List<BattleUnit>());
+            Serialize(unitManager, "enemyBattleUnitList", new List<BattleUnit>());
+            root.AddComponent<ManaManager>();
+            root.AddComponent<Project.App.Battle.EffectManager>();
+            this.scene = root.AddComponent<BattleScene>();
+            root.SetActive(true);
+            Assert.NotNull(this.scene.CardManager);
+
+            // The unit prefab: the unit, its mover and its skeleton with the animations the unit data names.
+            this.unitPrefab = Resources.Load<GameObject>("BattleUnit");
+            this.unitPrefab.AddComponent<UnitMover>();
+            var skeletonController = this.unitPrefab.AddComponent<UnitSkeletonController>();
+            var skeleton = new GameObject("Skeleton").AddComponent<SkeletonAnimation>();
+            skeleton.transform.SetParent(this.unitPrefab.transform);
+            foreach (var anime in new[] { "wait", "move", "attack", "damage", "death", "overheat" })
+            {
+                skeleton.skeletonDataAsset.GetSkeletonData(true).Animations.Add(new Spine.Animation(anime, 1f));
+            }
+            Serialize(skeletonController, "skeleton", skeleton);
+            Serialize(skeletonController, "skeletonRenderer", skeleton);
+            Serialize(skeletonController, "center", skeleton.transform);
+            var statusView = Resources.Load<GameObject>("BattleUnitStatusView").GetComponent<BattleUnitStatusView>();
+            Serialize(Field(statusView, "statusEffectIconPrefab"), "iconSpriteList", Enumerable.Range(0, 9).Select(_ => new Sprite()).ToArray());
+            FrameLoop.Exceptions.Clear();
+        }
+
+        [Fact]
+        public void DamageBetweenUnitsFollowsRangeAffinityAndCriticalRate()
+        {
+            var near = Unit(NearUnit, TeamType.Player, 0f);
+            var far = Unit(FarUnit, TeamType.Enemy, 3f);
+
+            // Near beats Far (x1.5) and its critical rate of 100% doubles the hit.
+            var hit = DamageCalculator.CalcDamage(near, far);
+            Assert.Equal(300, hit.DamageVal);
+            Assert.True(hit.IsCritical);
+
+            // Far against Near is the bad matchup (x0.5), and a 0% critical rate never doubles.
+            var back = DamageCalculator.CalcDamage(far, near);
+            Assert.Equal(40, back.DamageVal);
+            Assert.False(back.IsCritical);
+        }
+
+        [Fact]
+        public void SummonAbilityTrashCardDiscardsFromTheHand()
+        {
+            var unit = Unit(NearUnit, TeamType.Player, 0f);
+            var cards = this.scene.CardManager;
+            cards.HandUnitList.Add(new BattleUnitData(FarUnit, 90, 1, false));
+            cards.HandUnitList.Add(new BattleUnitData(FarUnit, 91, 1, false));
+
+            Assert.IsType<TrashCardAbility>(unit.SummonAbility);
+            unit.SummonAbility.Activate(this.scene, unit);
+
+            Assert.Single(cards.HandUnitList);
+            Assert.Single(cards.DiscardUnitList);
+            Assert.Equal(FarUnit, cards.DiscardUnitList[0].ID);
+        }
+
+        [Fact]
+        public void MoveAbilityDamageCutHoldsItsRateOnlyWhileMoving()
+        {
+            var unit = Unit(NearUnit, TeamType.Player, 0f);
+
+            Assert.IsType<DamageCutAbility>(unit.MoveAbility);
+            unit.MoveAbility.Activate(unit);
+            Assert.Equal(0.3f, unit.MoveAbility.DamageCutRate, 3);
+
+            unit.MoveAbility.DeactivateByEndMoveState();
+            Assert.Equal(0f, unit.MoveAbility.DamageCutRate);
+            Assert.Empty(FrameLoop.Exceptions);
+        }
+
+        [Fact]
+        public void AttackAbilitySelfDestructHitsDirectlyAtItsRateAndNeverCritically()
+        {
+            var bomber = Unit(SelfDestructUnit, TeamType.Player, 0f);
+            var far = Unit(FarUnit, TeamType.Enemy, 3f);
+
+            Assert.IsType<SelfDestructAbility>(bomber.AttackAbility);
+            var hit = DamageCalculator.CalcDamage(bomber, far);
+
+            // 200 power x 25%; its Middle-against-Far matchup and 100% critical rate do not count.
+            Assert.Equal(50, hit.DamageVal);
+            Assert.False(hit.IsCritical);
+        }
+
+        [Fact]
+        public void DefenseAbilityShieldTakesHitsUntilItBreaks()
+        {
+            var unit = Unit(NearUnit, TeamType.Player, 0f);
+            Assert.IsType<ShieldAbility>(unit.DefenseAbility);
+            Assert.Equal(500, unit.DefenseAbility.Life);
+
+            Assert.Equal(0, unit.ApplyDamage(300));
+            Assert.Equal(200, unit.DefenseAbility.Life);
+            // The breaking hit is absorbed whole; only the next one reaches the unit.
+            Assert.Equal(0, unit.ApplyDamage(300));
+            Assert.Equal(1000, unit.Life);
+            Assert.Equal(300, unit.ApplyDamage(300));
+            Assert.Equal(700, unit.Life);
+            Assert.Empty(FrameLoop.Exceptions);
+        }
+
+        [Fact]
+        public void DisappearAbilityAttackSpeedUpBoostsAlliesInRange()
+        {
+            var unit = Unit(NearUnit, TeamType.Player, 0f);
+            var near = Unit(AllyUnit, TeamType.Player, 4f);
+            var away = Unit(AllyUnit, TeamType.Player, 8f);
+            var list = (List<BattleUnit>)Field(this.scene.UnitManager, "playerBattleUnitList");
+            list.AddRange(new[] { unit, near, away });
+
+            Assert.IsType<AttackMoveSpeedUpAbility>(unit.DisappearAbility);
+            unit.DisappearAbility.Activate(this.scene, unit);
+
+            Assert.True(near.ExistsStatusEffect(BaseStatusEffect.ActivationTag.DisappearAbilityAttackSpeedUP));
+            Assert.True(near.ExistsStatusEffect(BaseStatusEffect.ActivationTag.DisappearAbilityMoveSpeedUP));
+            Assert.False(away.ExistsStatusEffect(BaseStatusEffect.ActivationTag.DisappearAbilityAttackSpeedUP));
+            Assert.False(unit.ExistsStatusEffect(BaseStatusEffect.ActivationTag.DisappearAbilityAttackSpeedUP));
+        }
+
+        [Fact]
+        public void OtherAbilityHandCardAddPowerWorksWhileSuchACardIsInHand()
+        {
+            var unit = Unit(NearUnit, TeamType.Player, 0f);
+            var card = new BattleUnitData(NearUnit, 90, 1, false);
+            this.scene.CardManager.HandUnitList.Add(card);
+
+            Assert.IsType<HandCardAddPowerAbility>(unit.OtherAbility);
+            unit.OtherAbility.ActivateByUpdateStatusEffect(this.scene, unit);
+            Assert.Equal(1.5f, unit.OtherAbility.PowerUpRate, 3);
+            Assert.True(unit.ExistsStatusEffect(BaseStatusEffect.ActivationTag.HandCardAddPowerAbility));
+
+            this.scene.CardManager.HandUnitList.Remove(card);
+            unit.OtherAbility.ActivateByUpdateStatusEffect(this.scene, unit);
+            Assert.Equal(0f, unit.OtherAbility.PowerUpRate);
+            Assert.False(unit.ExistsStatusEffect(BaseStatusEffect.ActivationTag.HandCardAddPowerAbility));
+        }
+
+        [Fact]
+        public void CoolTimeOverheatRunsOutAfterItsTime()
+        {
+            var unit = Unit(NearUnit, TeamType.Player, 0f);
+            Assert.IsType<CoolTimeAbility>(unit.AttackAbility);
+
+            // Two attacks (the ability's count) overheat the unit for 0.5 s.
+            for (int i = 0; i < 2; i++)
+            {
+                unit.AttackAbility.ActivateBeforeAttack(this.scene, unit);
+                unit.AttackAbility.ActivateAfterAttack(this.scene, unit, new List<IDefender>());
+            }
+            Assert.True(unit.IsCoolTime);
+            var effect = unit.transform.Cast<Transform>().Last().gameObject;
+
+            int frames = 0;
+            while (unit.IsCoolTime && frames < 60)
+            {
+                unit.UpdateUnit();
+                FrameLoop.Step();
+                frames++;
+            }
+
+            Assert.InRange(frames, 30, 31);
+            Assert.Equal(BattleUnit.State.Move, unit.CurrentState);
+            Assert.True(effect == null);
+            Assert.Empty(FrameLoop.Exceptions);
+        }
+
+        private BattleUnit Unit(int id, TeamType team, float x)
+        {
+            var unit = UnityEngine.Object.Instantiate(this.unitPrefab).GetComponent<BattleUnit>();
+            unit.transform.position = new Vector3(x, 0f, 0f);
+            var statusView = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("BattleUnitStatusView")).GetComponent<BattleUnitStatusView>();
+            unit.Init(team, this.scene, null, 0, new BattleUnitData(id, ++this.uniqueId, 1, false), this.scene.UnitManager, statusView);
+            return unit;
+        }
+
+        private static object Field(object target, string name)
+        {
+            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
+        }
+
+        /// <summary>Sets a serialized field as the scene or prefab file would.</summary>
+        private static void Serialize(object target, string name, object value)
+        {
+            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+        }
+
+        private void WriteTables()
+        {
+            // Summon 2 TrashCard, move 2 DamageCut, attack 9 CoolTime or 7 SelfDestruct, defense 1 Shield,
+            // disappear 1 AttackSpeedUp, other 2 HandCardAddPower; the others have none.
+            Table("db_mst_unit_ability",
+                new[] { NearUnit, 2, 1, 2, 1, 9, 1, 1, 1, 1, 1, 2, 1 },
+                new[] { FarUnit, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0 },
+                new[] { SelfDestructUnit, 0, 0, 0, 0, 7, 2, 0, 0, 0, 0, 0, 0 },
+                new[] { AllyUnit, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0 });
+            Table("db_mst_summon_ability", new[] { 2, 0, 0, 0, 0, 0 });
+            Table("db_mst_summon_ability_param", new[] { 1, 1 });
+            Table("db_mst_move_ability", new[] { 2, 0, 0, 0, 0 });
+            Table("db_mst_move_ability_param", new[] { 1, 3000, 0, 0 });
+            Table("db_mst_attack_ability", new[] { 7, 0, 0, 0, 0, 0 }, new[] { 9, 0, 0, EffectRid, 0, 0 });
+            Table("db_mst_attack_ability_param", new[] { 1, 2, 50, 0 }, new[] { 2, 2500, 0, 0 });
+            Table("db_mst_defense_ability", new[] { 1, 0, 0, 0, 0, 0 });
+            Table("db_mst_defense_ability_param", new[] { 1, 5000 });
+            Table("db_mst_disappear_ability", new[] { 1, 0, 0, 0, 0 });
+            Table("db_mst_disappear_ability_param", new[] { 1, 500, 100, 150 });
+            Table("db_mst_other_ability", new[] { 2, 0, 0, 0 });
+            Table("db_mst_other_ability_param", new[] { 1, 0 }, new[] { 2, 150 });
+
+            // Range type (1 Near, 2 Middle, 3 Far) in column 8, critical rate x100 in column 15.
+            Table("db_mst_unit",
+                UnitRow(NearUnit, 1, 10000), UnitRow(FarUnit, 3, 0), UnitRow(SelfDestructUnit, 2, 10000), UnitRow(AllyUnit, 1, 0));
+            Table("db_mst_unit_life", new[] { NearUnit, FarUnit, SelfDestructUnit, AllyUnit }.Select(id => new[] { id }.Concat(Enumerable.Repeat(1000, 40)).ToArray()).ToArray());
+            Table("db_mst_unit_power",
+                new[] { NearUnit }.Concat(Enumerable.Repeat(100, 40)).ToArray(),
+                new[] { FarUnit }.Concat(Enumerable.Repeat(80, 40)).ToArray(),
+                new[] { SelfDestructUnit }.Concat(Enumerable.Repeat(200, 40)).ToArray(),
+                new[] { AllyUnit }.Concat(Enumerable.Repeat(50, 40)).ToArray());
+            Table("db_mst_unit_type", "isiii", new object[] { 1, "BattleUnit", EffectRid, EffectRid, EffectRid });
+            Table("db_mst_unit_resource", "iiisssssssiiii", new[] { NearUnit, FarUnit, SelfDestructUnit, AllyUnit }
+                .Select(id => new object[] { id, 0, 0, "skin", "wait", "move", "attack", "damage", "death", "overheat", 0, 0, 0, 0 }).ToArray());
+            Table("db_mst_sound_unit_se", new[] { NearUnit, 0, 0, 0, 0 }, new[] { FarUnit, 0, 0, 0, 0 }, new[] { SelfDestructUnit, 0, 0, 0, 0 }, new[] { AllyUnit, 0, 0, 0, 0 });
+            Table("db_mst_sound_se", Enumerable.Range(0, 100).Select(_ => new[] { 0 }).ToArray());
+            // Good matchup x1.5 and bad x0.5 (rows 7 and 8, thousandths).
+            Table("db_mst_battle_config", new[] { 0, 0, 0, 0, 0, 0, 0, 1500, 500 }.Select(v => new[] { v }).ToArray());
+            Table("db_mst_resource_catalog", "iisii", new object[] { EffectRid, 1, "BattleAnimationEffect", 1, 0 });
+            Table("db_mst_resource_local_asset", "is", new object[] { 1, "Battle/Effect/" });
+        }
+
+        private static int[] UnitRow(int id, int rangeType, int criticalRate)
+        {
+            var row = new int[25];
+            row[0] = id;
+            row[6] = 1;
+            row[8] = rangeType;
+            row[15] = criticalRate;
+            row[16] = 1;
+            return row;
+        }
+
+        private void Table(string name, params int[][] rows)
+        {
+            Table(name, new string('i', rows[0].Length), rows.Select(r => r.Cast<object>().ToArray()).ToArray());
+        }
+
+        /// <summary>Writes Resources/Db/name.bytes in Framework.Db's layout; types: i int, s string.</summary>
+        private void Table(string name, string types, params object[][] rows)
+        {
+            var bytes = new List<byte>();
+            bytes.AddRange(BitConverter.GetBytes((short)types.Length));
+            bytes.AddRange(BitConverter.GetBytes((short)rows.Length));
+            bytes.AddRange(types.Select(t => (byte)(t == 's' ? 2 : 3)));
+            foreach (var row in rows)
+            {
+                for (int c = 0; c < types.Length; c++)
+                {
+                    if (types[c] == 'i') bytes.AddRange(BitConverter.GetBytes((int)row[c]));
+                }
+            }
+            foreach (var row in rows)
+            {
+                for (int c = 0; c < types.Length; c++)
+                {
+                    if (types[c] == 's') bytes.AddRange(Encoding.UTF8.GetBytes((string)row[c]).Append((byte)0));
+                }
+            }
+            Directory.CreateDirectory(Path.Combine(this.resourcesPath, "Db"));
+            File.WriteAllBytes(Path.Combine(this.resourcesPath, "Db", name + ".bytes"), bytes.ToArray());
+        }
+    }
+}
