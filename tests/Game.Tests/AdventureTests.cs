@@ -1,0 +1,168 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using Project.App.Adventure;
+using Project.Common;
+using UnityEngine;
+using Xunit;
+using Command = Project.Data.AdventureScriptData.Command;
+
+namespace Game.Tests
+{
+    public class AdventureTests : StandInFixture
+    {
+        private const int BgmRid = 100, StillRid = 200, FadeInRid = 300, FadeOutRid = 301, PortraitRid = 400;
+
+        private readonly string resources;
+
+        public AdventureTests()
+        {
+            this.resources = Path.Combine(this.PersistentDataPath, "Resources");
+            Environment.SetEnvironmentVariable("GAME_RESOURCES_PATH", this.resources);
+        }
+
+        /// <summary>A table in Framework.Db's layout; each cell an int or a string column.</summary>
+        private void WriteTable(string name, params object[][] rows)
+        {
+            var bytes = new List<byte> { (byte)rows[0].Length, 0, (byte)rows.Length, 0 };
+            foreach (var cell in rows[0]) bytes.Add((byte)(cell is string ? 2 : 3));
+            foreach (var row in rows)
+                foreach (var cell in row)
+                    if (!(cell is string)) bytes.AddRange(BitConverter.GetBytes((int)cell));
+            foreach (var row in rows)
+                foreach (var cell in row)
+                    if (cell is string s) { bytes.AddRange(Encoding.UTF8.GetBytes(s)); bytes.Add(0); }
+            this.WriteFile("Db/" + name + ".bytes", bytes.ToArray());
+        }
+
+        private void WriteFile(string path, byte[] bytes)
+        {
+            var full = Path.Combine(this.resources, path);
+            Directory.CreateDirectory(Path.GetDirectoryName(full));
+            File.WriteAllBytes(full, bytes);
+        }
+
+        /// <summary>A script row: command, scenario, character, Def1-3, Def4, transition, still, sound, four messages.</summary>
+        private static object[] Row(Command command, int character = 0, int def1 = 0, int transition = 0, int still = 0, int sound = 0, string message = "")
+        {
+            return new object[] { (int)command, 1, character, def1, 0, 0, "", transition, still, sound, message, message, message, message };
+        }
+
+        /// <summary>The tables, the managers as EntryPointScene makes them, and the adventure part as AdventureScene holds it, its script loaded.</summary>
+        private (AdventureManager, ScriptManager) StartScript()
+        {
+            this.WriteTable("db_mst_resource_local_asset", new object[] { 1, "Adventure/" });
+            this.WriteTable("db_mst_resource_catalog",
+                new object[] { BgmRid, 1, "bgm_test", 1, 0 },
+                new object[] { StillRid, 1, "still_test", 1, 0 },
+                new object[] { FadeInRid, 1, "fade_in", 1, 0 },
+                new object[] { FadeOutRid, 1, "fade_out", 1, 0 },
+                new object[] { PortraitRid, 1, "CharacterPortrait", 1, 0 });
+            this.WriteFile("Adventure/bgm_test.wav", new byte[0]);
+            this.WriteFile("Adventure/still_test.png", new byte[0]);
+            this.WriteFile("Adventure/fade_in.png", new byte[0]);
+            this.WriteFile("Adventure/fade_out.png", new byte[0]);
+            this.WriteTable("db_mst_adventure_sound", new object[] { 1, BgmRid }, new object[] { 2, 0 });
+            this.WriteTable("db_mst_adventure_still", new object[] { 1, StillRid, 1 });
+            this.WriteTable("db_mst_adventure_transition", new object[] { 1, FadeInRid, FadeOutRid });
+            this.WriteTable("db_mst_adventure_character", new object[] { 1, 1, 0, 0, PortraitRid, 0, 0 });
+            // Bg, MessageWindowShow, WaitTime and StopBgm had no entry in the command list before.
+            this.WriteTable("adv_test",
+                Row(Command.PlayBgm, sound: 1),
+                Row(Command.Bg, def1: 300, still: 1),
+                Row(Command.CompleteInitialize),
+                Row(Command.FadeIn, def1: 300, transition: 1),
+                Row(Command.MessageWindowShow, def1: 200),
+                Row(Command.CharacterPortrait, character: 1, def1: 300),
+                Row(Command.Message, character: 1, sound: 2, message: "Hello"),
+                Row(Command.WaitTime, def1: 500),
+                Row(Command.StopBgm),
+                Row(Command.FadeOut, def1: 300, transition: 1),
+                Row(Command.End));
+
+            new GameObject().AddComponent<DataManager>();
+            new GameObject().AddComponent<AssetLoader>();
+            UnityEngine.Object.Instantiate(Resources.Load<GameObject>("System/SoundManager"));
+            UnityEngine.Object.Instantiate(Resources.Load<GameObject>("System/TextManager"));
+            DataManager.I.LoadResourceMasterData();
+            DataManager.I.MasterAdventureCharacter.Load();
+            DataManager.I.MasterAdventureSound.Load();
+            DataManager.I.MasterAdventureStill.Load();
+            DataManager.I.MasterAdventureTransition.Load();
+
+            var adv = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("AdventureManager")).GetComponent<AdventureManager>();
+            var script = adv.gameObject.AddComponent<ScriptManager>();
+            // The serialized link the scene sets; the stand-in fills only what it creates itself.
+            typeof(ScriptManager).GetField("advManager", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(script, adv);
+            adv.Init();
+            adv.Setup();
+            script.LoadScript("adv_test");
+            foreach (var rid in script.GetResourceIDList()) AssetLoader.I.LoadAsset(rid);
+            Assert.True(FrameLoop.RunUntil(() => !AssetLoader.I.IsLoading, 10));
+            return (adv, script);
+        }
+
+        [Fact]
+        public void ScriptRunsEachRowInOrderToItsEnd()
+        {
+            var (adv, script) = this.StartScript();
+            adv.MessageView.SetActiveAutoMode(true);
+
+            // The frame at which each row's work is first seen.
+            var seen = new Dictionary<string, int>();
+            void See(string what, bool now) { if (now && !seen.ContainsKey(what)) seen[what] = Time.frameCount; }
+            for (int frame = 0; frame < 1000 && !script.IsEnd; frame++)
+            {
+                script.ExecScript();
+                See("bgm", SoundManager.I.PlayingBgmRID == BgmRid);
+                See("bg", adv.StillManager.IsPlaying);
+                See("initialized", script.IsCompleteInitialize);
+                See("fadeIn", adv.FadeManager.IsPlaying);
+                See("window", adv.MessageView.IsPlayingFade);
+                See("portrait", adv.CharacterManager.IsPlaying);
+                See("message", adv.MessageList.Count == 1);
+                See("bgmStopped", seen.ContainsKey("bgm") && SoundManager.I.PlayingBgmRID == -1);
+                See("fadeOut", seen.ContainsKey("message") && adv.FadeManager.IsPlaying);
+                FrameLoop.Step();
+            }
+
+            Assert.Empty(FrameLoop.Exceptions);
+            Assert.True(script.IsEnd);
+            int end = Time.frameCount;
+            // PlayBgm does not hold the script, so Bg starts in the same frame; Bg holds it until
+            // its fade ends; CompleteInitialize ends that frame's run, and FadeIn starts the next.
+            Assert.Equal(seen["bgm"], seen["bg"]);
+            Assert.True(seen["bg"] + 18 <= seen["initialized"]);
+            Assert.Equal(seen["initialized"] + 1, seen["fadeIn"]);
+            Assert.True(seen["fadeIn"] + 18 <= seen["window"]);
+            Assert.True(seen["window"] + 12 <= seen["portrait"]);
+            Assert.True(seen["portrait"] + 18 <= seen["message"]);
+            // The message ends under auto mode, then WaitTime holds 0.5 s (30 frames).
+            Assert.True(seen["message"] + 30 <= seen["bgmStopped"]);
+            Assert.Equal(seen["bgmStopped"], seen["fadeOut"]);
+            Assert.True(seen["fadeOut"] + 18 <= end);
+            Assert.Equal("Hello", adv.MessageList[0].Message);
+            Assert.NotNull(adv.CharacterManager.GetCharacterPortrait(1));
+        }
+
+        [Fact]
+        public void SkipModeSkipsEveryRowWithoutWaiting()
+        {
+            var (adv, script) = this.StartScript();
+            adv.MessageView.SetActiveSkipMode(true);
+            Assert.True(adv.IsSkip);
+
+            Assert.True(FrameLoop.RunUntil(() => { script.ExecScript(); return script.IsEnd; }, 1000));
+
+            Assert.Empty(FrameLoop.Exceptions);
+            // Fades and the wait (1.6 s, 96 frames, in all) end at once: a frame per row that holds
+            // the script, and the message its two steps, shown then ended.
+            Assert.True(Time.frameCount < 20, "frames: " + Time.frameCount);
+            Assert.Equal("Hello", adv.MessageList[0].Message);
+            Assert.Equal(-1, SoundManager.I.PlayingBgmRID);
+            Assert.False(adv.FadeManager.IsPlaying);
+        }
+    }
+}
