@@ -14,6 +14,7 @@ namespace Game.Tests
     public abstract class StandInFixture : IDisposable
     {
         protected readonly string PersistentDataPath;
+        private readonly string resourcesPath = Environment.GetEnvironmentVariable("GAME_RESOURCES_PATH");
 
         protected StandInFixture()
         {
@@ -27,6 +28,7 @@ namespace Game.Tests
         {
             FrameLoop.Reset();
             Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", null);
+            Environment.SetEnvironmentVariable("GAME_RESOURCES_PATH", this.resourcesPath);
             try { Directory.Delete(this.PersistentDataPath, true); } catch (IOException) { }
         }
     }
