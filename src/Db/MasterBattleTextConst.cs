@@ -28,7 +28,7 @@ namespace Project.Db
             TutorialBattleUnitTypeAffinityMessage2 = 3,						// チュートリアル_弓ユニットタイプ相性表示2
             TutorialBattleUnitTypeAffinityMessage3 = 4,						// チュートリアル_弓ユニットタイプ相性表示3
             /// <summary>
-            /// Adding a row means appending the next value, 6, rather than reusing one.
+            /// Adding a row means appending the next value rather than reusing one.
             /// </summary>
             GuideCardInfo = 5,// カード情報
             RangeTypeTutorial_closeRange = 6,							// 射程タイプチュートリアル_近距離 (7: middle, 8: long range follow it)
