@@ -26,14 +26,14 @@ namespace UnityEngine
         // (in unscaled time), and never before the next frame.
         public bool isPlaying =>
             playing && !paused && clip != null &&
-            (loop || Time.frameCount == playFrame || Time.unscaledTime - startTime < clip.length);
+            (loop || Time.frameCount == playFrame || Time.realtimeSinceStartup - startTime < clip.length);
 
         public void Play()
         {
             if (clip == null) return;
             playing = true;
             paused = false;
-            startTime = Time.unscaledTime;
+            startTime = Time.realtimeSinceStartup;
             playFrame = Time.frameCount;
         }
 
@@ -43,14 +43,14 @@ namespace UnityEngine
         {
             if (!playing || paused) return;
             paused = true;
-            pauseTime = Time.unscaledTime;
+            pauseTime = Time.realtimeSinceStartup;
         }
 
         public void UnPause()
         {
             if (!paused) return;
             paused = false;
-            startTime += Time.unscaledTime - pauseTime;
+            startTime += Time.realtimeSinceStartup - pauseTime;
         }
 
         public void Stop() { playing = false; paused = false; }

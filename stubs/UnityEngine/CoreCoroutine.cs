@@ -74,18 +74,9 @@ namespace UnityEngine
 
         public bool isDone { get { return this.done; } }
 
-        public float progress { get { return this.done ? 1f : 0f; } }
-
-        public bool allowSceneActivation { get; set; } = true;
-
-        public int priority { get; set; }
-
-        public event Action<AsyncOperation> completed;
-
         internal void Complete()
         {
             this.done = true;
-            this.completed?.Invoke(this);
         }
     }
 

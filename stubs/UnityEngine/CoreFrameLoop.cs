@@ -115,9 +115,7 @@ namespace UnityEngine
 
         public static float time { get; private set; }
 
-        public static float unscaledTime { get; private set; }
-
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
+        internal static float realtimeSinceStartup { get; private set; }
 
         internal static void Advance()
         {
@@ -125,7 +123,7 @@ namespace UnityEngine
             if (frameCount > 1)
             {
                 time += deltaTime;
-                unscaledTime += unscaledDeltaTime;
+                realtimeSinceStartup += unscaledDeltaTime;
             }
         }
 
@@ -133,7 +131,7 @@ namespace UnityEngine
         {
             frameCount = 0;
             time = 0f;
-            unscaledTime = 0f;
+            realtimeSinceStartup = 0f;
             timeScale = 1f;
         }
     }
@@ -230,8 +228,6 @@ namespace UnityEngine
         public static ILogger unityLogger { get; } = new ConsoleLogger();
 
         public static void Log(object message) { unityLogger.Log(message); }
-
-        public static void LogWarning(object message) { unityLogger.Log("Warning: " + message); }
 
         public static void LogError(object message) { unityLogger.Log("Error: " + message); }
 

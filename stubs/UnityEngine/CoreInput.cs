@@ -70,7 +70,7 @@ namespace UnityEngine
             script.Add(new KeyValuePair<int, KeyCode>(frame, key));
         }
 
-        public static Vector3 mousePosition { get; set; }
+        public static Vector3 mousePosition { get { return Vector3.zero; } }
 
         public static bool anyKey { get { return down.Count > 0; } }
 
@@ -109,7 +109,6 @@ namespace UnityEngine
             script.Clear();
             down.Clear();
             up.Clear();
-            mousePosition = Vector3.zero;
         }
     }
 }

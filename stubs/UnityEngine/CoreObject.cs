@@ -22,8 +22,6 @@ namespace UnityEngine
             set { this.objectName = value; }
         }
 
-        public int GetInstanceID() { return this.instanceId; }
-
         public override string ToString() { return this.name + " (" + this.GetType().FullName + ")"; }
 
         public override bool Equals(object other) { return other is Object o && this == o; }
@@ -48,8 +46,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Cloner.Clone(original, parent, worldPositionStays, null, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Clone(original, null, true, position, rotation); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, true, position, rotation); }
-        public static Object Instantiate(Object original) { return Cloner.Clone(original, null, false, null, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, false, null, null); }
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
 
@@ -57,12 +53,6 @@ namespace UnityEngine
         {
             if (IsNull(obj)) return;
             FrameLoop.QueueDestroy(obj, Time.time + t);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            if (IsNull(obj)) return;
-            Lifecycle.DestroyNow(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)
@@ -110,7 +100,7 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public string tag { get; set; } = "Untagged";
+        internal string tag { get; set; } = "Untagged";
 
         public bool activeSelf { get { return this.activeSelfValue; } }
 
@@ -185,14 +175,10 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() { return this.components.Where(c => !c.isDestroyed && c is T).Cast<T>().ToArray(); }
 
-        public T GetComponentInChildren<T>() { return this.GetComponentInChildren<T>(false); }
-
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             return this.GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         }
-
-        public T[] GetComponentsInChildren<T>() { return this.GetComponentsInChildren<T>(false); }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
@@ -218,12 +204,6 @@ namespace UnityEngine
             return default;
         }
 
-        public bool CompareTag(string tag) { return this.tag == tag; }
-
-        public static GameObject Find(string name)
-        {
-            return Lifecycle.AllGameObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-        }
     }
 
     public class Component : Object
@@ -240,16 +220,8 @@ namespace UnityEngine
             set { if (this.gameObjectValue != null) this.gameObjectValue.name = value; else base.name = value; }
         }
 
-        public string tag { get { return this.gameObject.tag; } set { this.gameObject.tag = value; } }
-
-        public bool CompareTag(string tag) { return this.gameObject.CompareTag(tag); }
-
         public T GetComponent<T>() { return this.gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return this.gameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return this.gameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return this.gameObject.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return this.gameObject.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>() { return this.gameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return this.gameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return this.gameObject.GetComponentInParent<T>(); }
     }
@@ -274,7 +246,7 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled
+        internal bool isActiveAndEnabled
         {
             get { return this.enabledValue && this.gameObject != null && this.gameObject.activeInHierarchy; }
         }

@@ -19,15 +19,10 @@ namespace UnityEngine
     {
         private readonly byte[] data;
 
-        public TextAsset() : this(string.Empty) { }
-
-        public TextAsset(string text) : this(System.Text.Encoding.UTF8.GetBytes(text)) { }
-
         internal TextAsset(byte[] data) { this.data = data; }
 
         public byte[] bytes { get { return this.data; } }
 
-        public string text { get { return System.Text.Encoding.UTF8.GetString(this.data); } }
     }
 
     public class ResourceRequest : AsyncOperation
@@ -64,7 +59,7 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
-        public static Object Load(string path, Type systemTypeInstance)
+        private static Object Load(string path, Type systemTypeInstance)
         {
             var key = RootPath + "|" + path + "|" + systemTypeInstance.FullName;
             if (loaded.TryGetValue(key, out var cached) && cached) return cached;
@@ -73,13 +68,9 @@ namespace UnityEngine
             return asset;
         }
 
-        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
-
-        public static ResourceRequest LoadAsync(string path, Type type)
+        public static ResourceRequest LoadAsync(string path)
         {
-            var request = new ResourceRequest { asset = Load(path, type) };
+            var request = new ResourceRequest { asset = Load(path, typeof(Object)) };
             request.Complete();
             return request;
         }
@@ -302,8 +293,6 @@ namespace UnityEngine
             {
                 toRect.sizeDelta = fromRect.sizeDelta;
                 toRect.pivot = fromRect.pivot;
-                toRect.anchorMin = fromRect.anchorMin;
-                toRect.anchorMax = fromRect.anchorMax;
             }
             foreach (var component in source.components)
             {

@@ -32,19 +32,13 @@ namespace UnityEngine.SceneManagement
 
         public bool isLoaded { get { return this.data != null && this.data.isLoaded; } }
 
-        public int handle { get { return this.data == null ? 0 : this.data.handle; } }
-
-        public bool IsValid() { return this.data != null; }
-
-        public GameObject[] GetRootGameObjects() { return this.data == null ? new GameObject[0] : this.data.roots.ToArray(); }
-
         public static bool operator ==(Scene a, Scene b) { return a.data == b.data; }
 
         public static bool operator !=(Scene a, Scene b) { return a.data != b.data; }
 
         public override bool Equals(object obj) { return obj is Scene s && s == this; }
 
-        public override int GetHashCode() { return this.handle; }
+        public override int GetHashCode() { return this.data == null ? 0 : this.data.handle; }
     }
 
     public static class SceneManager
@@ -91,8 +85,6 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadSceneAsync(sceneName, mode); }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
-
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             if (FindSceneClass(sceneName) == null)
@@ -112,7 +104,7 @@ namespace UnityEngine.SceneManagement
             return UnloadSceneAsync(GetSceneByName(sceneName));
         }
 
-        public static AsyncOperation UnloadSceneAsync(Scene scene)
+        private static AsyncOperation UnloadSceneAsync(Scene scene)
         {
             if (!scene.isLoaded) return null;
             var request = new Pending { name = scene.name, unload = true, operation = new AsyncOperation(), scene = scene.data };

@@ -34,7 +34,7 @@ namespace UnityEngine
 
         public IEnumerator GetEnumerator() { return this.children.ToArray().GetEnumerator(); }
 
-        public Vector3 lossyScale
+        internal Vector3 lossyScale
         {
             get { return this.parentValue == null ? this.localScale : Vector3.Scale(this.parentValue.lossyScale, this.localScale); }
         }
@@ -65,16 +65,14 @@ namespace UnityEngine
 
         public Vector3 right { get { return this.rotation * Vector3.right; } }
 
-        public Vector3 up { get { return this.rotation * Vector3.up; } }
-
         public Vector3 forward { get { return this.rotation * Vector3.forward; } }
 
-        public Vector3 TransformPoint(Vector3 point)
+        internal Vector3 TransformPoint(Vector3 point)
         {
             return this.position + this.rotation * Vector3.Scale(this.lossyScale, point);
         }
 
-        public Vector3 InverseTransformPoint(Vector3 point)
+        internal Vector3 InverseTransformPoint(Vector3 point)
         {
             var local = Quaternion.Inverse(this.rotation) * (point - this.position);
             var scale = this.lossyScale;
@@ -133,11 +131,6 @@ namespace UnityEngine
             }
         }
 
-        public int GetSiblingIndex()
-        {
-            return this.parentValue == null ? 0 : this.parentValue.children.IndexOf(this);
-        }
-
         public void SetSiblingIndex(int index)
         {
             if (this.parentValue == null) return;
@@ -162,15 +155,6 @@ namespace UnityEngine
             return current;
         }
 
-        public bool IsChildOf(Transform parent)
-        {
-            for (var t = this; t != null; t = t.parentValue)
-            {
-                if (t == parent) return true;
-            }
-            return false;
-        }
-
         internal IEnumerable<Transform> SelfAndDescendants()
         {
             yield return this;
@@ -185,11 +169,7 @@ namespace UnityEngine
     {
         public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
 
-        public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-
-        public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-
-        public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
+        internal Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
 
         public Vector2 anchoredPosition
         {

@@ -8,7 +8,7 @@ namespace UnityEngine
     {
         // As in Unity: the first enabled camera tagged "MainCamera".
         public static Camera main =>
-            Lifecycle.FindObjects(typeof(Camera)).Cast<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
+            Lifecycle.FindObjects(typeof(Camera)).Cast<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.tag == "MainCamera");
 
         public float orthographicSize { get; set; } = 5f;
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
