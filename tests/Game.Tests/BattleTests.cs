@@ -204,6 +204,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ManaIsWhatTheChargeHoldsAfterUseAndTime()
+        {
+            var mana = this.scene.ManaManager;
+            mana.Setup(1f, 3);
+            Assert.Equal(3, mana.Mana);
+
+            mana.Consume(2);
+            Assert.Equal(1, mana.Mana);
+            for (int i = 0; i < 61; i++) mana.UpdateMana();
+            Assert.Equal(2, mana.Mana);
+            mana.Recovery(20);
+            Assert.Equal(ManaManager.ManaMax, mana.Mana);
+        }
+
+        [Fact]
         public void CoolTimeOverheatRunsOutAfterItsTime()
         {
             var unit = Unit(NearUnit, TeamType.Player, 0f);

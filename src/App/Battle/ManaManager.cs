@@ -11,7 +11,7 @@ namespace Project.App.Battle
     {
         private Action onChangedChargeValue;
 
-        public int Mana { get { return ManaMax; } }
+        public int Mana { get { return (int)(chargeValue / chargeValuePerMana); } }
         public const int ManaMax = 10;
 
         private float chargeValue;
