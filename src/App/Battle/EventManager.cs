@@ -20,6 +20,7 @@ namespace Project.App.Battle
         [SerializeField] private BattleSkillCutinEvent playerSkillCutinEvent;
         [SerializeField] private BattleSkillCutinEvent enemySkillCutinEvent;
         [SerializeField] private BattleWinEvent battleWinEvent;
+        [SerializeField] private BattleLoseEvent battleLoseEvent;
         [SerializeField] private UnitObtainEvent unitObtainEvent;
 
         /// <summary>
@@ -45,6 +46,7 @@ namespace Project.App.Battle
             enemySkillCutinEvent.gameObject.SetActive(false);
 
             battleWinEvent.gameObject.SetActive(false);
+            battleLoseEvent.gameObject.SetActive(false);
 
             // The obtain event is hidden through RootObject. ProcEvent toggles every event through
             // RootObject.
@@ -112,7 +114,8 @@ namespace Project.App.Battle
 
         public void PlayBattleLoseEvent()
         {
-
+            eventList.Add(battleLoseEvent);
+            StartCoroutine(ProcEvent());
         }
 
         public void PlayUnitObtainEvent(Vector3 start, int after, System.Action onFinish)
