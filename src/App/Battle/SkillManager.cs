@@ -26,7 +26,7 @@ namespace Project.App.Battle
         /// </summary>
         public float ChargeRate => chargeValue / chargeMaxValue;
 
-        public bool IsSkillGaugeMax => true;
+        public bool IsSkillGaugeMax => chargeMaxValue <= chargeValue;
 
         public void Setup(int skillId, int level, float battleInitSkillGauge, float skillGaugeMax, float skillRecoveryValueTimeElapsed, float skillRecoveryValueUseUnitCard, float skillRecoveryValueEnemyUnitKill)
         {
