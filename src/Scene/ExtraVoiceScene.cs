@@ -79,7 +79,7 @@ namespace Project.Scene
                 // cannot start a parallel load.
                 input.ChangeState(ExtraVoiceInputController.State.None);
                 var voiceRow = DataManager.I.MasterExtraVoice.Get(id);
-                var voiceData = DataManager.I.MasterVoice.Get(voiceRow.ID);
+                var voiceData = DataManager.I.MasterVoice.Get(voiceRow.VoiceID);
                 StartCoroutine(LoadVoice(voiceData.RID, () =>
                 {
                     // Stopping first keeps only one line audible when lines are replayed quickly.

@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Project.Common;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Gaps found on the system side (boot, save, extra, config, check portals), each through the game's own path.</summary>
+    public class SystemSideGapTests : StandInFixture
+    {
+        private readonly string resources;
+
+        public SystemSideGapTests()
+        {
+            // The Resources the boot reads, in a folder of this test's own so tables can be added.
+            this.resources = Path.Combine(this.PersistentDataPath, "Resources");
+            var source = Environment.GetEnvironmentVariable("GAME_RESOURCES_PATH");
+            foreach (var file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+            {
+                var target = Path.Combine(this.resources, Path.GetRelativePath(source, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+            Environment.SetEnvironmentVariable("GAME_RESOURCES_PATH", this.resources);
+        }
+
+        /// <summary>Writes Resources/Db/name.bytes in Framework.Db's layout, int columns only.</summary>
+        private void Table(string name, params int[][] rows)
+        {
+            var bytes = new List<byte>();
+            bytes.AddRange(BitConverter.GetBytes((short)rows[0].Length));
+            bytes.AddRange(BitConverter.GetBytes((short)rows.Length));
+            bytes.AddRange(rows[0].Select(_ => (byte)3));
+            foreach (var row in rows)
+                foreach (var cell in row)
+                    bytes.AddRange(BitConverter.GetBytes(cell));
+            File.WriteAllBytes(Path.Combine(this.resources, "Db", name + ".bytes"), bytes.ToArray());
+        }
+
+        private static void Boot()
+        {
+            FrameLoop.RunInitializers(typeof(Framework.ProjectInitializer).Assembly);
+            Assert.True(FrameLoop.RunUntil(() => SceneManager.GetSceneByName("Title").isLoaded && !SceneManager.GetSceneByName("Splash").isLoaded, 1200),
+                string.Join("\n", FrameLoop.Exceptions));
+        }
+
+        [Fact]
+        public void ExtraVoicePlaysTheVoiceItsRowNames()
+        {
+            // Extra voice row 5 of character 1 names voice 13 (RID 3013, character 1's quit voice).
+            this.Table("db_mst_extra_voice", new[] { 5, 1, 13, 101 });
+            this.Table("db_mst_common_text", Enumerable.Range(0, 20).Select(_ => new[] { 101 }).ToArray());
+            Boot();
+            DataManager.I.Cache.System.GetCharacterStatusCacheData(1).SetGameClear(true);
+            DataManager.I.SaveSystemData();
+
+            Framework.SceneManager.I.TransitionScene(Framework.BaseScene.SceneID.ExtraVoice);
+            var scene = (Project.Scene.ExtraVoiceScene)null;
+            Assert.True(FrameLoop.RunUntil(() => (scene = Framework.SceneManager.I.Get<Project.Scene.ExtraVoiceScene>()) != null
+                && !SceneManager.GetSceneByName("Title").isLoaded && !Framework.SceneManager.I.Get<Project.Scene.TransitionScene>().SingleColorTransition.IsActive, 600),
+                string.Join("\n", FrameLoop.Exceptions));
+            FrameLoop.Step();
+            SoundManager.I.StopAllVoice();
+
+            // Enter on the first (and only) line of the cleared character.
+            Input.PressOnFrame(KeyCode.Return, Time.frameCount + 1);
+            Assert.True(FrameLoop.RunUntil(() => SoundManager.I.IsPlayingVoice(), 60), string.Join("\n", FrameLoop.Exceptions));
+        }
+    }
+}
