@@ -156,6 +156,7 @@ namespace Project.App.Adventure
                         break;
 
                     case AdventureScriptData.Command.CharacterPortrait:
+                    case AdventureScriptData.Command.CharacterPortraitNoWait:
                     case AdventureScriptData.Command.CharacterLoad:
                         {
                             var characterData = DataManager.I.MasterAdventureCharacter.Get(data.CharacterID);
