@@ -80,7 +80,7 @@ namespace Project.Data
 		/// <summary>
 		/// テストプレイ中かどうか
 		/// </summary>
-		public bool IsTest { get { return false; } }
+		public bool IsTest { get; private set; }
 
 		/// <summary>
 		/// リセット処理
@@ -237,6 +237,7 @@ namespace Project.Data
 		/// </summary>
 		public void SetTest( bool isTest )
 		{
+			IsTest = isTest;
 		}
 	}
 }

@@ -46,6 +46,8 @@ namespace Game.Tests
             FrameLoop.RunInitializers(typeof(Framework.ProjectInitializer).Assembly);
             Assert.True(FrameLoop.RunUntil(() => SceneManager.GetSceneByName("Title").isLoaded && !SceneManager.GetSceneByName("Splash").isLoaded, 1200),
                 string.Join("\n", FrameLoop.Exceptions));
+            // Title's preload puts the save back into the cache; it is done within a second.
+            FrameLoop.RunUntil(null, 60);
         }
 
         [Fact]
@@ -56,7 +58,6 @@ namespace Game.Tests
             this.Table("db_mst_common_text", Enumerable.Range(0, 20).Select(_ => new[] { 101 }).ToArray());
             Boot();
             DataManager.I.Cache.System.GetCharacterStatusCacheData(1).SetGameClear(true);
-            DataManager.I.SaveSystemData();
 
             Framework.SceneManager.I.TransitionScene(Framework.BaseScene.SceneID.ExtraVoice);
             var scene = (Project.Scene.ExtraVoiceScene)null;
@@ -69,6 +70,27 @@ namespace Game.Tests
             // Enter on the first (and only) line of the cleared character.
             Input.PressOnFrame(KeyCode.Return, Time.frameCount + 1);
             Assert.True(FrameLoop.RunUntil(() => SoundManager.I.IsPlayingVoice(), 60), string.Join("\n", FrameLoop.Exceptions));
+        }
+
+        [Fact]
+        public void TheChapterProgressCheckPortalGetsItsSceneBackAfterTheEvent()
+        {
+            // Chapter 1 of character 1 against character 2.
+            this.Table("db_mst_chapter_table", new[] { 1, 1, 1, 3, 2, 0, 0, 0, 0, 0, 0, 0, 0, 0 });
+            Boot();
+
+            // What the portal's start button does, on the data the portal marked as test data.
+            DataManager.I.Cache.Local.SetTest(true);
+            DataManager.I.Cache.Game.SetCharacterID(1);
+            DataManager.I.Cache.Game.SetChapter(1);
+            GameFlowManager.I.ChangeFlow(GameFlowManager.FlowType.Test_ChapterProgressCheckPortal);
+            GameFlowManager.I.Exec();
+            Assert.True(FrameLoop.RunUntil(() => Framework.SceneManager.I.Get<Project.Scene.ChapterProgressScene>() != null && !SceneManager.GetSceneByName("Title").isLoaded, 600));
+            FrameLoop.RunUntil(null, 10);
+
+            // The event's end hands on to the flow, which in test mode is still the portal's.
+            GameFlowManager.I.Exec();
+            Assert.True(FrameLoop.RunUntil(() => SceneManager.GetSceneByName("ChapterProgressCheckPortal").isLoaded, 600), string.Join("\n", FrameLoop.Exceptions));
         }
     }
 }
