@@ -20,7 +20,7 @@ namespace Game.Tests
     /// </summary>
     public class BattleTests : StandInFixture
     {
-        private const int EffectRid = 900;
+        private const int EffectRid = 900, HealSeRid = 901;
         private const int NearUnit = 1, FarUnit = 2, SelfDestructUnit = 3, AllyUnit = 4;
 
         private readonly string resourcesPath;
@@ -219,6 +219,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void RegenerationSkillHealsWithItsOwnSound()
+        {
+            Directory.CreateDirectory(Path.Combine(this.resourcesPath, "Battle/Effect"));
+            File.WriteAllBytes(Path.Combine(this.resourcesPath, "Battle/Effect/se_heal.wav"), new byte[0]);
+            AssetLoader.I.LoadAsset(HealSeRid);
+            Assert.True(FrameLoop.RunUntil(() => !AssetLoader.I.IsLoading, 10));
+            var unit = Unit(AllyUnit, TeamType.Player, 0f);
+            ((List<BattleUnit>)Field(this.scene.UnitManager, "playerBattleUnitList")).Add(unit);
+
+            new OwnUnitRegenerationSkill(3f, 0.1f, EffectRid, HealSeRid).Activate(TeamType.Player, this.scene);
+            unit.UpdateUnit();
+
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), source => source.clip != null && source.clip.name == "se_heal");
+        }
+
+        [Fact]
         public void CoolTimeOverheatRunsOutAfterItsTime()
         {
             var unit = Unit(NearUnit, TeamType.Player, 0f);
@@ -305,7 +321,7 @@ namespace Game.Tests
             Table("db_mst_sound_se", Enumerable.Range(0, 100).Select(_ => new[] { 0 }).ToArray());
             // Good matchup x1.5 and bad x0.5 (rows 7 and 8, thousandths).
             Table("db_mst_battle_config", new[] { 0, 0, 0, 0, 0, 0, 0, 1500, 500 }.Select(v => new[] { v }).ToArray());
-            Table("db_mst_resource_catalog", "iisii", new object[] { EffectRid, 1, "BattleAnimationEffect", 1, 0 });
+            Table("db_mst_resource_catalog", "iisii", new object[] { EffectRid, 1, "BattleAnimationEffect", 1, 0 }, new object[] { HealSeRid, 1, "se_heal", 1, 0 });
             Table("db_mst_resource_local_asset", "is", new object[] { 1, "Battle/Effect/" });
         }
 

@@ -22,13 +22,10 @@ namespace Project.App.Battle
             this.se1Rid = se1Rid;
         }
 
-        /// <summary>
-        /// No sound id is played here; se1Rid is only stored.
-        /// </summary>
         public void Activate(TeamType teamType, BattleScene battleScene)
         {
             // Heals each second by the rate times each unit's own max life.
-            battleScene.UnitManager.AddRegenerationStatusEffectToTargetTeamAllUnit(teamType, duration, RecoveryInterval, recoveryRate, effectRid);
+            battleScene.UnitManager.AddRegenerationStatusEffectToTargetTeamAllUnit(teamType, duration, RecoveryInterval, recoveryRate, effectRid, se1Rid);
         }
     }
 }

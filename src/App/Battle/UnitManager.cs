@@ -170,7 +170,7 @@ namespace Project.App.Battle
             }
         }
 
-        public void AddRegenerationStatusEffectToTargetTeamAllUnit(TeamType teamType, float duration, float interval, float recoveryRate, int effectRid)
+        public void AddRegenerationStatusEffectToTargetTeamAllUnit(TeamType teamType, float duration, float interval, float recoveryRate, int effectRid, int seRid)
         {
             var unitList = teamType == TeamType.Player ? playerBattleUnitList : enemyBattleUnitList;
 
@@ -179,7 +179,7 @@ namespace Project.App.Battle
                 // The amount is a share of each unit's max life, cut to int, e.g. 850 * 0.05 =
                 // 42.5 becomes 42.
                 var val = unit.LifeMax * recoveryRate;
-                unit.AddStatusEffect(new RegenerationStatusEffect(duration, interval, (int)val, effectRid), effectRid);
+                unit.AddStatusEffect(new RegenerationStatusEffect(duration, interval, (int)val, seRid), effectRid);
             }
         }
 
