@@ -1,5 +1,5 @@
 // Stand-in for the Spine runtime (namespace Spine): skeleton data holds its animations by name, and a track entry
-// set on an AnimationState completes on the next frame, firing its animation's events first; nothing is posed or drawn.
+// set on an AnimationState completes on the next frame; no events are keyed here, and nothing is posed or drawn.
 using System;
 using System.Collections.Generic;
 
@@ -10,7 +10,7 @@ namespace Spine
     {
         public T[] Items = new T[0];
 
-        public int Count;
+        internal int Count;
 
         public void Add(T item)
         {
@@ -21,42 +21,25 @@ namespace Spine
 
     public class EventData
     {
-        public EventData(string name)
-        {
-            Name = name;
-        }
-
         public string Name { get; }
     }
 
     public class Event
     {
-        public Event(float time, EventData data)
-        {
-            Time = time;
-            Data = data;
-        }
-
-        public float Time { get; }
-
         public EventData Data { get; }
     }
 
     public class Animation
     {
-        public Animation(string name, float duration, params Event[] events)
+        public Animation(string name, float duration)
         {
             Name = name;
             Duration = duration;
-            Events = events;
         }
 
         public string Name { get; }
 
-        public float Duration { get; set; }
-
-        // The events keyed in the animation (Spine keeps them in an event timeline).
-        public Event[] Events { get; }
+        public float Duration { get; }
     }
 
     public class SkeletonData
@@ -64,7 +47,7 @@ namespace Spine
         public ExposedList<Animation> Animations { get; } = new ExposedList<Animation>();
 
         // Null when no animation has the name.
-        public Animation FindAnimation(string animationName)
+        internal Animation FindAnimation(string animationName)
         {
             for (int i = 0; i < Animations.Count; i++)
             {
@@ -82,11 +65,11 @@ namespace Spine
     {
         public float ScaleX { get; set; } = 1f;
 
-        public string SkinName { get; private set; }
+        // No skins or slots are posed here.
+        public void SetSkin(string skinName)
+        {
+        }
 
-        public void SetSkin(string skinName) => SkinName = skinName;
-
-        // No slots are posed here.
         public void SetSlotsToSetupPose()
         {
         }
@@ -94,16 +77,13 @@ namespace Spine
 
     public class TrackEntry
     {
-        internal TrackEntry(Animation animation, bool loop, int frame)
+        internal TrackEntry(Animation animation, int frame)
         {
             Animation = animation;
-            Loop = loop;
             Frame = frame;
         }
 
         public Animation Animation { get; }
-
-        public bool Loop { get; }
 
         public event AnimationState.TrackEntryDelegate Complete;
 
@@ -129,12 +109,10 @@ namespace Spine
 
         private readonly List<TrackEntry> tracks = new List<TrackEntry>();
 
-        public AnimationState(SkeletonData data)
+        internal AnimationState(SkeletonData data)
         {
             this.data = data;
         }
-
-        public event TrackEntryDelegate Complete;
 
         public event TrackEntryEventDelegate Event;
 
@@ -152,12 +130,12 @@ namespace Spine
                 tracks.Add(null);
             }
 
-            return tracks[trackIndex] = new TrackEntry(animation, loop, UnityEngine.Time.frameCount);
+            return tracks[trackIndex] = new TrackEntry(animation, UnityEngine.Time.frameCount);
         }
 
         public TrackEntry GetCurrent(int trackIndex) => trackIndex < tracks.Count ? tracks[trackIndex] : null;
 
-        // Each entry set on an earlier frame fires its animation's events, then completes, once; it stays current.
+        // Each entry set on an earlier frame completes, once; it stays current.
         internal void Update()
         {
             foreach (var entry in tracks.ToArray())
@@ -167,13 +145,7 @@ namespace Spine
                     continue;
                 }
 
-                foreach (var e in entry.Animation.Events)
-                {
-                    Event?.Invoke(entry, e);
-                }
-
                 entry.OnComplete();
-                Complete?.Invoke(entry);
             }
         }
     }

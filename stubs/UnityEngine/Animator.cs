@@ -7,7 +7,6 @@ namespace UnityEngine
     public enum AnimatorUpdateMode
     {
         Normal = 0,
-        AnimatePhysics = 1,
         UnscaledTime = 2,
     }
 
@@ -77,17 +76,12 @@ namespace UnityEngine
         public void SetBool(int id, bool value) => Set(id, value);
         public void SetInteger(string name, int value) => Set(StringToHash(name), value);
         public void SetFloat(string name, float value) => Set(StringToHash(name), value);
-        public bool GetBool(string name) => Get(StringToHash(name)) is bool b && b;
-        public int GetInteger(string name) => Get(StringToHash(name)) is int i ? i : 0;
-        public float GetFloat(string name) => Get(StringToHash(name)) is float f ? f : 0f;
 
         void Set(int id, object value)
         {
             parameters.RemoveAll(p => p.Key == id);
             parameters.Add(new KeyValuePair<int, object>(id, value));
         }
-
-        object Get(int id) => parameters.Find(p => p.Key == id).Value;
 
         // Evaluating the state machine is a no-op: no controller, so no transition can fire.
         public void Update(float deltaTime) { }

@@ -24,11 +24,11 @@ namespace UnityEngine
 
     public class AssetBundleCreateRequest : AsyncOperation
     {
-        public AssetBundle assetBundle { get; internal set; }
+        public AssetBundle assetBundle { get; }
     }
 
     public class AssetBundleRequest : AsyncOperation
     {
-        public Object asset { get; internal set; }
+        public Object asset { get; }
     }
 }

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public sealed class AudioClip : Object
     {
-        public float length { get; internal set; }
+        public float length { get; }
     }
 
     public sealed class AudioSource : Behaviour
@@ -67,12 +67,11 @@ namespace UnityEngine.Audio
         readonly Dictionary<string, float> values = new Dictionary<string, float>();
 
         public bool SetFloat(string name, float value) { values[name] = value; return true; }
-        public bool GetFloat(string name, out float value) => values.TryGetValue(name, out value);
     }
 
     public sealed class AudioMixerGroup : Object
     {
         // A blank group belongs to a blank mixer of its own.
-        public AudioMixer audioMixer { get; internal set; } = new AudioMixer();
+        public AudioMixer audioMixer { get; } = new AudioMixer();
     }
 }

@@ -53,7 +53,7 @@ namespace UnityEngine
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 
-        public Material() { }
+        internal Material() { }
         public Material(Material source)
         {
             name = source.name;
@@ -62,9 +62,7 @@ namespace UnityEngine
         }
 
         public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0f;
         public void SetTexture(string name, Texture value) => textures[name] = value;
-        public Texture GetTexture(string name) => textures.TryGetValue(name, out var t) ? t : null;
     }
 
     public sealed class Mesh : Object { }
@@ -77,29 +75,25 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
+        public int width { get; internal set; }
+        public int height { get; internal set; }
     }
 
     public class Texture2D : Texture
     {
         internal Texture2D() { }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        internal Texture2D(int width, int height) { this.width = width; this.height = height; }
     }
 
     public class RenderTexture : Texture { }
 
     public sealed class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
 
         public Sprite() { }
 
-        // pivot is given normalised (0..1) and kept in pixels, as Unity does.
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
-            new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), name = texture?.name };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { rect = rect, name = texture?.name };
     }
 
     public sealed class Font : Object { }
@@ -119,7 +113,7 @@ namespace UnityEngine
     public struct UIVertex
     {
         public Vector3 position;
-        public Color32 color;
+        internal Color32 color;
     }
 
     public struct UICharInfo
@@ -130,12 +124,11 @@ namespace UnityEngine
 
     public struct TextGenerationSettings
     {
-        public Font font;
-        public int fontSize;
-        public float lineSpacing;
+        internal int fontSize;
+        internal float lineSpacing;
         public float scaleFactor;
         public bool resizeTextForBestFit;
-        public Vector2 generationExtents;
+        internal Vector2 generationExtents;
     }
 
     public sealed class TextGenerator

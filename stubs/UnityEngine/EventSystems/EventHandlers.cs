@@ -5,12 +5,6 @@ namespace UnityEngine.EventSystems
 
     public interface IPointerEnterHandler { void OnPointerEnter(PointerEventData eventData); }
 
-    public interface IPointerExitHandler { void OnPointerExit(PointerEventData eventData); }
-
-    public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
-
-    public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
-
     public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
 
     public interface IDragHandler { void OnDrag(PointerEventData eventData); }

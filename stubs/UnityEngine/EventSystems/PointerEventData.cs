@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.EventSystems.PointerEventData: holds the button, position and delta it is given.
+// Stand-in for Unity's UnityEngine.EventSystems.PointerEventData: the button, position and delta the game reads; nothing sends pointer events here.
 namespace UnityEngine.EventSystems
 {
     public class PointerEventData
@@ -7,13 +7,12 @@ namespace UnityEngine.EventSystems
         {
             Left = 0,
             Right = 1,
-            Middle = 2,
         }
 
-        public InputButton button { get; set; }
+        public InputButton button { get; }
 
-        public Vector2 position { get; set; }
+        public Vector2 position { get; }
 
-        public Vector2 delta { get; set; }
+        public Vector2 delta { get; }
     }
 }

@@ -14,12 +14,10 @@ namespace UnityEngine.Events
         // Listeners added at run time are not serialized, so a copy of the event starts without them.
         [NonSerialized] private List<Delegate> listeners;
 
-        protected void AddCall(Delegate call) => (listeners ??= new List<Delegate>()).Add(call);
-
-        protected void RemoveCall(Delegate call) => listeners?.Remove(call);
+        internal void AddCall(Delegate call) => (listeners ??= new List<Delegate>()).Add(call);
 
         // A copy, so listeners added or removed while invoking take effect from the next Invoke.
-        protected Delegate[] Calls() => listeners?.ToArray() ?? Array.Empty<Delegate>();
+        internal Delegate[] Calls() => listeners?.ToArray() ?? Array.Empty<Delegate>();
 
         public void RemoveAllListeners() => listeners?.Clear();
     }
@@ -28,8 +26,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => AddCall(call);
-
-        public void RemoveListener(UnityAction call) => RemoveCall(call);
 
         public void Invoke()
         {
@@ -45,9 +41,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0> call) => AddCall(call);
 
-        public void RemoveListener(UnityAction<T0> call) => RemoveCall(call);
-
-        public void Invoke(T0 arg0)
+        internal void Invoke(T0 arg0)
         {
             foreach (UnityAction<T0> call in Calls())
             {

@@ -10,13 +10,13 @@ namespace UnityEngine.UI
 
         [SerializeField] private bool m_RaycastTarget = true;
 
-        [SerializeField] protected Material m_Material;
+        [SerializeField] private Material m_Material;
 
         private static Material defaultMaterial;
 
         public virtual Color color { get => m_Color; set => m_Color = value; }
 
-        public virtual bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
+        public virtual bool raycastTarget { set => m_RaycastTarget = value; }
 
         // With none set, the shared default UI material, as in Unity.
         public virtual Material material
@@ -26,10 +26,6 @@ namespace UnityEngine.UI
         }
 
         public RectTransform rectTransform => transform as RectTransform;
-
-        public virtual void SetNativeSize()
-        {
-        }
     }
 
     public class Image : Graphic
@@ -40,10 +36,10 @@ namespace UnityEngine.UI
 
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
 
-        public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
+        public float fillAmount { set => m_FillAmount = Mathf.Clamp01(value); }
 
         // Sizes the rect to the sprite's pixel size, as with a canvas of 100 pixels per unit.
-        public override void SetNativeSize()
+        public void SetNativeSize()
         {
             if (sprite != null && rectTransform != null)
             {
@@ -64,9 +60,7 @@ namespace UnityEngine.UI
 
         public virtual string text { get => m_Text; set => m_Text = value ?? string.Empty; }
 
-        public Font font { get => m_Font; set => m_Font = value; }
-
-        public int fontSize { get => m_FontSize; set => m_FontSize = value; }
+        public Font font { set => m_Font = value; }
 
         public float lineSpacing { get => m_LineSpacing; set => m_LineSpacing = value; }
 
@@ -78,7 +72,7 @@ namespace UnityEngine.UI
                 var generator = new TextGenerator();
                 generator.Populate(text, GetGenerationSettings(rectTransform.sizeDelta));
                 var chars = generator.GetCharactersArray();
-                return fontSize * lineSpacing - (chars.Length == 0 ? 0f : chars.Min(c => c.cursorPos.y));
+                return m_FontSize * lineSpacing - (chars.Length == 0 ? 0f : chars.Min(c => c.cursorPos.y));
             }
         }
 
@@ -86,8 +80,7 @@ namespace UnityEngine.UI
         {
             return new TextGenerationSettings
             {
-                font = font,
-                fontSize = fontSize,
+                fontSize = m_FontSize,
                 lineSpacing = lineSpacing,
                 generationExtents = extents,
                 scaleFactor = 1f,

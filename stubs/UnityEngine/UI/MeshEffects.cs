@@ -51,15 +51,15 @@ namespace UnityEngine.UI
         public abstract void ModifyMesh(VertexHelper vh);
     }
 
-    public class Shadow : BaseMeshEffect
+    public abstract class Shadow : BaseMeshEffect
     {
         [SerializeField] private Color m_EffectColor = new Color(0f, 0f, 0f, 0.5f);
 
         [SerializeField] private Vector2 m_EffectDistance = new Vector2(1f, -1f);
 
-        public Color effectColor { get => m_EffectColor; set => m_EffectColor = value; }
+        public Color effectColor => m_EffectColor;
 
-        public Vector2 effectDistance { get => m_EffectDistance; set => m_EffectDistance = value; }
+        public Vector2 effectDistance => m_EffectDistance;
 
         // Appends a copy of verts[start..end) and turns the originals into the shadow: moved by (x, y), in color.
         protected void ApplyShadow(List<UIVertex> verts, Color32 color, int start, int end, float x, float y)
@@ -73,45 +73,9 @@ namespace UnityEngine.UI
                 verts[i] = vertex;
             }
         }
-
-        public override void ModifyMesh(VertexHelper vh)
-        {
-            if (!IsActive())
-            {
-                return;
-            }
-
-            var verts = new List<UIVertex>();
-            vh.GetUIVertexStream(verts);
-            ApplyShadow(verts, effectColor, 0, verts.Count, effectDistance.x, effectDistance.y);
-            vh.Clear();
-            vh.AddUIVertexTriangleStream(verts);
-        }
     }
 
-    public class Outline : Shadow
+    public abstract class Outline : Shadow
     {
-        // Four shadows, one at each corner of effectDistance.
-        public override void ModifyMesh(VertexHelper vh)
-        {
-            if (!IsActive())
-            {
-                return;
-            }
-
-            var verts = new List<UIVertex>();
-            vh.GetUIVertexStream(verts);
-            int start = 0;
-            int end = verts.Count;
-            foreach (var sign in new[] { new Vector2(1f, 1f), new Vector2(1f, -1f), new Vector2(-1f, 1f), new Vector2(-1f, -1f) })
-            {
-                ApplyShadow(verts, effectColor, start, end, effectDistance.x * sign.x, effectDistance.y * sign.y);
-                start = end;
-                end = verts.Count;
-            }
-
-            vh.Clear();
-            vh.AddUIVertexTriangleStream(verts);
-        }
     }
 }

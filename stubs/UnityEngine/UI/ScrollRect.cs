@@ -10,9 +10,9 @@ namespace UnityEngine.UI
         [SerializeField] private RectTransform m_Viewport;
 
         // Made on first use when the scene gave none.
-        public RectTransform content { get => m_Content != null ? m_Content : (m_Content = CreateChild<RectTransform>("Content")); set => m_Content = value; }
+        public RectTransform content => m_Content != null ? m_Content : (m_Content = CreateChild<RectTransform>("Content"));
 
-        public RectTransform viewport { get => m_Viewport != null ? m_Viewport : (m_Viewport = CreateChild<RectTransform>("Viewport")); set => m_Viewport = value; }
+        public RectTransform viewport => m_Viewport != null ? m_Viewport : (m_Viewport = CreateChild<RectTransform>("Viewport"));
 
         // The content has no velocity here; it moves only where it is placed.
         public void StopMovement()
@@ -24,6 +24,6 @@ namespace UnityEngine.UI
     {
         [SerializeField] private float m_ReferencePixelsPerUnit = 100f;
 
-        public float referencePixelsPerUnit { get => m_ReferencePixelsPerUnit; set => m_ReferencePixelsPerUnit = value; }
+        public float referencePixelsPerUnit => m_ReferencePixelsPerUnit;
     }
 }

@@ -6,13 +6,11 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
+    public class Selectable : UIBehaviour
     {
         protected enum SelectionState
         {
             Normal,
-            Highlighted,
-            Pressed,
             Selected,
             Disabled,
         }
@@ -52,14 +50,14 @@ namespace UnityEngine.UI
 
         [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
-        public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
+        public ButtonClickedEvent onClick => m_OnClick;
     }
 
     public class Toggle : Selectable
     {
         [SerializeField] private bool m_IsOn;
 
-        public bool isOn { get => m_IsOn; set => m_IsOn = value; }
+        public bool isOn => m_IsOn;
     }
 
     public class Slider : Selectable
@@ -68,7 +66,7 @@ namespace UnityEngine.UI
 
         [SerializeField] private UnityEvent<float> m_OnValueChanged = new UnityEvent<float>();
 
-        public UnityEvent<float> onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+        public UnityEvent<float> onValueChanged => m_OnValueChanged;
 
         // A change of value tells the listeners; setting the same value does not.
         public float value
@@ -96,7 +94,7 @@ namespace UnityEngine.UI
                 this.text = text;
             }
 
-            public string text { get; set; }
+            public string text { get; }
         }
 
         [SerializeField] private List<OptionData> m_Options = new List<OptionData>();
@@ -105,9 +103,9 @@ namespace UnityEngine.UI
 
         [SerializeField] private UnityEvent<int> m_OnValueChanged = new UnityEvent<int>();
 
-        public List<OptionData> options { get => m_Options; set => m_Options = value; }
+        public List<OptionData> options => m_Options;
 
-        public UnityEvent<int> onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+        public UnityEvent<int> onValueChanged => m_OnValueChanged;
 
         // As in Unity: ignored with no options, kept within the options, and a change tells the listeners.
         public int value
@@ -151,11 +149,11 @@ namespace UnityEngine.UI
         [SerializeField] private UnityEvent<string> m_OnValueChanged = new UnityEvent<string>();
 
         // Made on first use when the scene gave none.
-        public Text textComponent { get => m_TextComponent != null ? m_TextComponent : (m_TextComponent = CreateChild<Text>("Text")); set => m_TextComponent = value; }
+        public Text textComponent => m_TextComponent != null ? m_TextComponent : (m_TextComponent = CreateChild<Text>("Text"));
 
-        public UnityEvent<string> onEndEdit { get => m_OnEndEdit; set => m_OnEndEdit = value; }
+        public UnityEvent<string> onEndEdit => m_OnEndEdit;
 
-        public UnityEvent<string> onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+        public UnityEvent<string> onValueChanged => m_OnValueChanged;
 
         // A change of text tells the onValueChanged listeners; onEndEdit is for whoever ends the edit.
         public string text
