@@ -18,7 +18,7 @@ namespace Game.Tests
         {
             // The Resources the boot reads, in a folder of this test's own so tables can be added.
             this.resources = Path.Combine(this.PersistentDataPath, "Resources");
-            var source = Environment.GetEnvironmentVariable("GAME_RESOURCES_PATH");
+            var source = Resources.RootPath;
             foreach (var file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
             {
                 var target = Path.Combine(this.resources, Path.GetRelativePath(source, file));
