@@ -14,6 +14,35 @@ namespace Game.Tests
     /// <summary>Config, extra, profile, debug scenes and check portals, through the game's own scenes.</summary>
     public class ConfigExtraTests : StandInFixture
     {
+        private readonly string resources;
+
+        public ConfigExtraTests()
+        {
+            // The Resources the boot reads, in a folder of this test's own so tables can be added.
+            this.resources = Path.Combine(this.PersistentDataPath, "Resources");
+            var source = Resources.RootPath;
+            foreach (var file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+            {
+                var target = Path.Combine(this.resources, Path.GetRelativePath(source, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+            Environment.SetEnvironmentVariable("GAME_RESOURCES_PATH", this.resources);
+        }
+
+        /// <summary>Writes Resources/Db/name.bytes in Framework.Db's layout, int columns only.</summary>
+        private void Table(string name, params int[][] rows)
+        {
+            var bytes = new List<byte>();
+            bytes.AddRange(BitConverter.GetBytes((short)rows[0].Length));
+            bytes.AddRange(BitConverter.GetBytes((short)rows.Length));
+            bytes.AddRange(rows[0].Select(_ => (byte)3));
+            foreach (var row in rows)
+                foreach (var cell in row)
+                    bytes.AddRange(BitConverter.GetBytes(cell));
+            File.WriteAllBytes(Path.Combine(this.resources, "Db", name + ".bytes"), bytes.ToArray());
+        }
+
         private static object Field(object target, string name)
         {
             return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
@@ -48,15 +77,36 @@ namespace Game.Tests
             return Enumerable.Range(0, count).Select(_ => Child<ConfigListItem>(view)).ToArray();
         }
 
-        private static void Boot(Action<ConfigScene> fillConfig)
+        /// <summary>Boots to the Title; the Config scene it loads gets its page rows before its setup.</summary>
+        private static void Boot()
         {
             FrameLoop.RunInitializers(typeof(Framework.ProjectInitializer).Assembly);
             var config = (ConfigScene)null;
             Assert.True(FrameLoop.RunUntil(() => (config = Framework.SceneManager.I?.Get<ConfigScene>()) != null, 1200), string.Join("\n", FrameLoop.Exceptions));
-            fillConfig(config);
+            var main = config.MainView;
+            var system = main.SystemView;
+            Serialize(system, "itemList", Rows(system, Field(system, "buttonGroup"), 7, (SelectableButton)Field(system, "laungaugeButton"), (SelectableButton)Field(system, "windowModeButton")));
+            var sound = main.SoundView;
+            Serialize(sound, "itemList", Rows(sound, Field(sound, "buttonGroup"), 4).ToList());
+            var voice = (ConfigCharaVoiceListItem)Field(sound, "charaVoicePrefab");
+            Serialize(voice, "buttonList", new[] { new GameObject("Adv").AddComponent<SelectableButton>(), new GameObject("Sys").AddComponent<SelectableButton>() });
+            foreach (var b in voice.ButtonList) b.transform.SetParent(voice.transform);
+            Serialize(voice, "itemList", new[] { Child<ConfigListItem>(voice), Child<ConfigListItem>(voice) });
             Assert.True(FrameLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetSceneByName("Title").isLoaded && !UnityEngine.SceneManagement.SceneManager.GetSceneByName("Splash").isLoaded, 1200),
                 string.Join("\n", FrameLoop.Exceptions));
             FrameLoop.RunUntil(null, 60);
+        }
+
+        /// <summary>Goes to the scene as the Extra menu does and waits until it takes input.</summary>
+        private static T Enter<T>(Framework.BaseScene.SceneID id) where T : Framework.BaseScene
+        {
+            Framework.SceneManager.I.TransitionScene(id);
+            var scene = (T)null;
+            Assert.True(FrameLoop.RunUntil(() => (scene = Framework.SceneManager.I.Get<T>()) != null
+                && !UnityEngine.SceneManagement.SceneManager.GetSceneByName("Title").isLoaded && !Framework.SceneManager.I.Get<TransitionScene>().SingleColorTransition.IsActive, 600),
+                string.Join("\n", FrameLoop.Exceptions));
+            FrameLoop.Step();
+            return scene;
         }
 
         private static void Press(KeyCode key)
@@ -68,18 +118,7 @@ namespace Game.Tests
         [Fact]
         public void ConfigChangesSystemSoundAndVoiceSettingsAndSavesThemOnBack()
         {
-            Boot(config =>
-            {
-                var main = config.MainView;
-                var system = main.SystemView;
-                Serialize(system, "itemList", Rows(system, Field(system, "buttonGroup"), 7, (SelectableButton)Field(system, "laungaugeButton"), (SelectableButton)Field(system, "windowModeButton")));
-                var sound = main.SoundView;
-                Serialize(sound, "itemList", Rows(sound, Field(sound, "buttonGroup"), 4).ToList());
-                var voice = (ConfigCharaVoiceListItem)Field(sound, "charaVoicePrefab");
-                Serialize(voice, "buttonList", new[] { new GameObject("Adv").AddComponent<SelectableButton>(), new GameObject("Sys").AddComponent<SelectableButton>() });
-                foreach (var b in voice.ButtonList) b.transform.SetParent(voice.transform);
-                Serialize(voice, "itemList", new[] { Child<ConfigListItem>(voice), Child<ConfigListItem>(voice) });
-            });
+            Boot();
             var scene = Framework.SceneManager.I.Get<ConfigScene>();
             var input = (Project.App.Config.ConfigInputController)Field(scene, "input");
             var cache = DataManager.I.Cache.Config;
@@ -117,6 +156,26 @@ namespace Game.Tests
             cache = DataManager.I.Cache.Config;
             Assert.Equal((textSpeed + 1, !skip, master + 1, true),
                 (cache.System.TextSpeed, cache.System.AlreadyReadSkip, cache.Sound.MasterVolume, cache.Sound.GetCharaVoiceCacheData(1).IsMuteAdventureVoice));
+        }
+    
+        [Fact]
+        public void ExtraSoundPlaysAPlayedTrackAndPausesItOnASecondPress()
+        {
+            // Track 1 is BGM 1 (RID 1001), track 2 a BGM never played.
+            this.Table("db_mst_extra_sound", new[] { 1, 101, 1 }, new[] { 2, 102, 2 });
+            this.Table("db_mst_common_text", Enumerable.Range(0, 20).Select(_ => new[] { 101 }).ToArray());
+            Boot();
+            DataManager.I.Cache.System.Extra.PlayedBgmFromRid(1001);
+            var scene = Enter<ExtraSoundScene>(Framework.BaseScene.SceneID.ExtraSound);
+            var buttons = (List<ExtraSoundItemButton>)Field(scene.SoundView, "buttonList");
+            Func<int, string> icons = i => (((GameObject)Field(buttons[i], "playIconObj")).activeSelf ? "play" : "") + (((GameObject)Field(buttons[i], "pauseIconObj")).activeSelf ? "pause" : "");
+
+            Press(KeyCode.Return);
+            FrameLoop.RunUntil(null, 5);
+            Assert.Equal(1001, SoundManager.I.PlayingBgmRID);
+            Assert.Equal(("play", ""), (icons(0), icons(1)));
+            Press(KeyCode.Return);
+            Assert.Equal(("pause", ""), (icons(0), icons(1)));
         }
     }
 }
