@@ -150,5 +150,65 @@ namespace Game.Tests
             // The Title's Config scene and the Dialog scene's missing manager throw as the README says; nothing on the result's side.
             Assert.DoesNotContain(FrameLoop.Exceptions, e => e.ToString().Contains("Result"));
         }
+
+        [Fact]
+        public void PunishmentItemsScoreByPartAndPhaseAndTheGaugeMovesThePhaseUpToItsMax()
+        {
+            // Item 1 (base 100) on the head: x1.5 very-liked in phase 1, x0.5 disliked in phase 2, x2 liked in phase 3.
+            this.Table("db_mst_punishment_item", R(1, 0, 0, 1, 100, 1, "", ""));
+            this.Table("punishment_script_test", R(1, (int)PunishmentReactionScriptData.Parts.Head, 1500, 1, 500, 3, 2000, 2));
+            new GameObject().AddComponent<DataManager>();
+            DataManager.I.MasterPunishmentItem.Load();
+            var script = new PunishmentReactionScriptData();
+            script.Load("punishment_script_test");
+            // A gauge of 400 with its second and third phases from 100 and 300, as PunishmentScene makes it.
+            var data = new PunishmentData(3, 400, 100, 300, new List<PunishmentItemData> { new PunishmentItemData(1) });
+
+            var hit = DamageCalculator.CalcDamage(script, data.GamePhase, 1, PunishmentReactionScriptData.Parts.Head);
+            Assert.Equal((150, PunishmentReactionScriptData.ReactionType.VeryLike), (hit.damage, hit.reactionType));
+            data.AddScore(hit.damage);
+            Assert.Equal(2, data.GamePhase);
+
+            hit = DamageCalculator.CalcDamage(script, data.GamePhase, 1, PunishmentReactionScriptData.Parts.Head);
+            Assert.Equal((50, PunishmentReactionScriptData.ReactionType.Dislike), (hit.damage, hit.reactionType));
+            data.AddScore(hit.damage);
+            data.AddScore(hit.damage);
+            Assert.Equal((250, 2), (data.Score, data.GamePhase));
+            data.AddScore(hit.damage);
+            Assert.Equal(3, data.GamePhase);
+
+            // Phase 3 doubles, and the gauge stops at its max.
+            data.AddScore(DamageCalculator.CalcDamage(script, data.GamePhase, 1, PunishmentReactionScriptData.Parts.Head).damage);
+            Assert.Equal(400, data.Score);
+
+            // A part the script has no row for, or no part hit, scores nothing.
+            Assert.Equal(0, DamageCalculator.CalcDamage(script, 3, 1, PunishmentReactionScriptData.Parts.Leg).damage);
+            Assert.Equal(0, DamageCalculator.CalcDamage(script, 3, 1, PunishmentReactionScriptData.Parts.None).damage);
+        }
+
+        [Fact]
+        public void TutorialFlagsAreKeptPerTypeAndTheAdventureStartTutorialNeedsItsCharacterAndChapter()
+        {
+            // The managers as EntryPointScene makes them; the shipped tutorial row names character 0, chapter 0.
+            new GameObject().AddComponent<DataManager>();
+            DataManager.I.MasterTutorial.Load();
+            UnityEngine.Object.Instantiate(Resources.Load<GameObject>("System/TutorialManager"));
+            var tutorial = TutorialManager.I;
+
+            tutorial.AllFinish();
+            Assert.True(tutorial.IsAllFinished());
+            Assert.False(tutorial.CheckActivateActionSelectTutorial(0, 0));
+
+            tutorial.Initialize(TutorialManager.TutorialType.ActionSelect);
+            Assert.False(tutorial.IsAllFinished());
+            Assert.True(tutorial.IsFinished(TutorialManager.TutorialType.Result));
+            Assert.True(tutorial.CheckActivateActionSelectTutorial(0, 0));
+            Assert.False(tutorial.CheckActivateActionSelectTutorial(1, 0));
+            Assert.False(tutorial.CheckActivateActionSelectTutorial(0, 1));
+
+            tutorial.AllInitialize();
+            Assert.False(tutorial.IsFinished(TutorialManager.TutorialType.CharacterSelect));
+            Assert.False(tutorial.IsFinished(TutorialManager.TutorialType.Punishment));
+        }
     }
 }
