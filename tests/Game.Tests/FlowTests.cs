@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Project.Common;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Menu = Project.UI.TitleView.Menu;
+
+namespace Game.Tests
+{
+    /// <summary>The out-game jobs (title, character select, chapter progress, action select, credit) and the flows that chain them through GameFlowManager.</summary>
+    public class FlowTests : StandInFixture
+    {
+        private readonly string resources;
+
+        public FlowTests()
+        {
+            // The Resources the boot reads, in a folder of this test's own so tables can be added.
+            this.resources = Path.Combine(this.PersistentDataPath, "Resources");
+            var source = Resources.RootPath;
+            foreach (var file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+            {
+                var target = Path.Combine(this.resources, Path.GetRelativePath(source, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+            Environment.SetEnvironmentVariable("GAME_RESOURCES_PATH", this.resources);
+        }
+
+        /// <summary>Writes Resources/Db/name.bytes in Framework.Db's layout; each cell an int or a string column.</summary>
+        private void Table(string name, params object[][] rows)
+        {
+            var bytes = new List<byte> { (byte)rows[0].Length, 0, (byte)rows.Length, 0 };
+            foreach (var cell in rows[0]) bytes.Add((byte)(cell is string ? 2 : 3));
+            foreach (var row in rows)
+                foreach (var cell in row)
+                    if (!(cell is string)) bytes.AddRange(BitConverter.GetBytes((int)cell));
+            foreach (var row in rows)
+                foreach (var cell in row)
+                    if (cell is string s) { bytes.AddRange(System.Text.Encoding.UTF8.GetBytes(s)); bytes.Add(0); }
+            File.WriteAllBytes(Path.Combine(this.resources, "Db", name + ".bytes"), bytes.ToArray());
+        }
+
+        private void Table(string name, params int[][] rows)
+        {
+            this.Table(name, rows.Select(r => r.Cast<object>().ToArray()).ToArray());
+        }
+
+        /// <summary>Chapter 1 of character 1 against character 2 (prologue 11, opening 12, first event 14), three phases
+        /// drawing two cards each from a fixed deck: shop, camp, event, normal battle, shop, boss battle.</summary>
+        private void ChapterTables()
+        {
+            this.Table("db_mst_chapter_table", new[] { 1, 1, 1, 3, 2, 11, 12, 13, 0, 0, 1, 0, 0, 0 });
+            this.Table("db_mst_chapter_phase_table", Enumerable.Range(1, 3).Select(p => new[] { p, 1, 1, p, 2, 0, 0, 0, 0, 0, 0, 0 }).ToArray());
+            this.Table("db_mst_chapter_strategy_card_deck", new[] { 4, 5, 6, 1, 4, 3 }.Select((card, i) => new[] { 1, i + 1, card, 1 }).ToArray());
+            this.Table("db_mst_chapter_event_table", new[] { 1, 1, 1, 14, 0 });
+            this.Table("db_mst_chapter_strategy_card", Enumerable.Range(1, 6).Select(id => new object[] { id, 101, 101, "", "", 0 }).ToArray());
+        }
+
+        /// <summary>Every character's system voices: brand call, title call, and its quit voice for each of the others.</summary>
+        private void VoiceTable()
+        {
+            this.Table("db_mst_system_voice", Enumerable.Range(1, 10)
+                .Select(c => new[] { c, c * 10 + 1, c * 10 + 2 }.Concat(Enumerable.Repeat(c * 10 + 3, 16)).ToArray()).ToArray());
+        }
+
+        /// <summary>A text-id table whose every row names text 101.</summary>
+        private void TextTable(string name)
+        {
+            this.Table(name, Enumerable.Range(0, 40).Select(_ => new[] { 101 }).ToArray());
+        }
+
+        private static string Errors => string.Join("\n", FrameLoop.Exceptions.Select(e => e.ToString()));
+
+        private static void Boot()
+        {
+            FrameLoop.RunInitializers(typeof(Framework.ProjectInitializer).Assembly);
+            Assert.True(FrameLoop.RunUntil(() => SceneManager.GetSceneByName("Title").isLoaded && !SceneManager.GetSceneByName("Splash").isLoaded, 1200), Errors);
+            FrameLoop.RunUntil(null, 60);
+        }
+
+        /// <summary>Runs frames until the scene is the active one and set up. The transition itself stops at
+        /// ConfigScene.OnApply (its list items are scene content), after every scene's OnSetup has run.
+        /// The stand-in's Animator has no controller, so no state carries the Idle tag that ends the
+        /// animation transition's cover: its wait is ended each frame, as reaching Idle would.</summary>
+        private static void WaitFor(string scene, Func<bool> ready = null)
+        {
+            var id = Enum.Parse<Framework.BaseScene.SceneID>(scene);
+            var setUp = typeof(Framework.BaseScene).GetField("isCompleteSetUp", BindingFlags.NonPublic | BindingFlags.Instance);
+            var cover = Handler<Project.UI.AnimationTransition>(Framework.SceneManager.I.Get<Project.Scene.TransitionScene>(), "animationTransition");
+            Assert.True(FrameLoop.RunUntil(() =>
+                {
+                    cover.StopAllCoroutines();
+                    return SceneManager.GetActiveScene().name == scene && Framework.SceneManager.I.Get(id) is Framework.BaseScene s && (ready ?? (() => (bool)setUp.GetValue(s)))();
+                }, 900),
+                scene + " not reached; loaded: " + string.Join(",", Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name)) + "\n" + Errors);
+            FrameLoop.Step();
+        }
+
+        /// <summary>What a title menu button does: the view hands the entry to the input controller's handler.</summary>
+        private static void Choose(Menu menu)
+        {
+            var view = Framework.SceneManager.I.Get<Project.Scene.TitleScene>().TitleView;
+            var handler = (Action<Menu>)typeof(Project.UI.TitleView).GetField("onSelectedMenu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
+            handler(menu);
+        }
+
+        private static T Handler<T>(object owner, string field)
+        {
+            return (T)owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        /// <summary>What the card view's OK button does with the hand card at idx, after checking its type. The card
+        /// view's hand is laid out in OnApply, which the transition does not reach, so the card is made as it makes them.</summary>
+        private static void UseCard(int idx, Project.Data.MasterChapterStrategyCard.CardType type)
+        {
+            var scene = Framework.SceneManager.I.Get<Project.Scene.ActionSelectScene>();
+            Assert.Equal((int)type, scene.HandCardList[idx]);
+            var card = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("StrategyCard")).GetComponent<Project.UI.StrategyCard>();
+            card.ApplyParam(scene.HandCardList[idx]);
+            Handler<Action<int, Project.UI.StrategyCard>>(scene.Input, "onUseCard")(idx, card);
+        }
+
+        [Fact]
+        public void NewGameRunsFromTitleThroughCharacterSelectToActionSelect()
+        {
+            this.ChapterTables();
+            this.VoiceTable();
+            this.TextTable("db_mst_character_select_text");
+            this.TextTable("db_mst_common_text");
+            Boot();
+
+            Choose(Menu.NewGame);
+            WaitFor("Adventure");
+            Assert.Equal(Project.Define.GameConfig.PrologueAdvID, DataManager.I.Cache.Local.AdventureID);
+
+            // The adventure's end hands on to the flow: the prologue is done, so character select comes next.
+            GameFlowManager.I.Exec();
+            WaitFor("CharacterSelect");
+
+            // The confirm view's positive button decides the card under the cursor: character 1.
+            Handler<Action<int>>(Framework.SceneManager.I.Get<Project.Scene.CharacterSelectScene>().Input, "onDecidedCard")(1);
+            Assert.Equal(1, DataManager.I.Cache.Game.CharacterID);
+            Assert.Equal(11, DataManager.I.Cache.Local.AdventureID);
+
+            GameFlowManager.I.Exec();
+            WaitFor("ChapterProgress");
+            // The chapter's event ends and hands on to the chapter progress flow the scene chose.
+            GameFlowManager.I.Exec();
+            WaitFor("Adventure");
+            Assert.Equal(12, DataManager.I.Cache.Local.AdventureID);
+
+            GameFlowManager.I.Exec();
+            WaitFor("ActionSelect");
+            Assert.Equal(Project.Data.GameCacheData.ContinuePointType.None, DataManager.I.Cache.Game.ContinuePoint);
+            UseCard(0, Project.Data.MasterChapterStrategyCard.CardType.Shop);
+            WaitFor("Shop", () => true);
+
+            // The shop's end hands on to the flow: the next phase draws the next two cards. (Its progress
+            // event needs the map prefab's phase positions, scene content, so only the load is waited for.)
+            GameFlowManager.I.Exec();
+            WaitFor("ActionSelect", () => Framework.SceneManager.I.Get<Project.Scene.ActionSelectScene>().HandCardList.Count > 0);
+            Assert.Equal(2, DataManager.I.Cache.Game.Phase);
+            Assert.Equal(new[] { 6, 1 }, Framework.SceneManager.I.Get<Project.Scene.ActionSelectScene>().HandCardList);
+            Assert.True(DataManager.I.LoadSaveData());
+            Assert.Equal(2, DataManager.I.Cache.Game.Phase);
+        }
+    }
+}
