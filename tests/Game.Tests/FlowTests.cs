@@ -49,13 +49,16 @@ namespace Game.Tests
             this.Table(name, rows.Select(r => r.Cast<object>().ToArray()).ToArray());
         }
 
-        /// <summary>Chapter 1 of character 1 against character 2 (prologue 11, opening 12, first event 14), three phases
-        /// drawing two cards each from a fixed deck: shop, camp, event, normal battle, shop, boss battle.</summary>
+        /// <summary>Chapter 1 of character 1 against character 2 (prologue 11, opening 12, first event 14), punishment 21, three phases
+        /// drawing two cards each from fixed deck 1: shop, camp, event, normal battle, shop, boss battle (deck 2: event, boss
+        /// battle, shop, camp). Battle lots: 1 draws battle 501; 3 draws 503 (502 has no chance).</summary>
         private void ChapterTables()
         {
-            this.Table("db_mst_chapter_table", new[] { 1, 1, 1, 3, 2, 11, 12, 13, 0, 0, 1, 0, 0, 0 });
-            this.Table("db_mst_chapter_phase_table", Enumerable.Range(1, 3).Select(p => new[] { p, 1, 1, p, 2, 0, 0, 0, 0, 0, 0, 0 }).ToArray());
-            this.Table("db_mst_chapter_strategy_card_deck", new[] { 4, 5, 6, 1, 4, 3 }.Select((card, i) => new[] { 1, i + 1, card, 1 }).ToArray());
+            this.Table("db_mst_chapter_table", new[] { 1, 1, 1, 3, 2, 11, 12, 13, 0, 21, 1, 0, 0, 0 });
+            this.Table("db_mst_chapter_phase_table", Enumerable.Range(1, 3).Select(p => new[] { p, 1, 1, p, 2, 1, 2, 3, 0, 0, 0, 0 }).ToArray());
+            this.Table("db_mst_chapter_battle_lot_table", new[] { 1, 1, 501 }, new[] { 3, 0, 502 }, new[] { 3, 2, 503 });
+            this.Table("db_mst_chapter_strategy_card_deck", new[] { 4, 5, 6, 1, 4, 3 }.Select((card, i) => new[] { 1, i + 1, card, 1 })
+                .Concat(new[] { 6, 3, 4, 5 }.Select((card, i) => new[] { 2, i + 1, card, 1 })).ToArray());
             this.Table("db_mst_chapter_event_table", new[] { 1, 1, 1, 14, 0 });
             this.Table("db_mst_chapter_strategy_card", Enumerable.Range(1, 6).Select(id => new object[] { id, 101, 101, "", "", 0 }).ToArray());
         }
@@ -97,7 +100,8 @@ namespace Game.Tests
                     return SceneManager.GetActiveScene().name == scene && Framework.SceneManager.I.Get(id) is Framework.BaseScene s && (ready ?? (() => (bool)setUp.GetValue(s)))();
                 }, 900),
                 scene + " not reached; loaded: " + string.Join(",", Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name)) + "\n" + Errors);
-            FrameLoop.Step();
+            // A scene whose setup does not finish here is given the frames its load takes (fade, preload, loading).
+            FrameLoop.RunUntil(null, ready == null ? 1 : 120);
         }
 
         /// <summary>What a title menu button does: the view hands the entry to the input controller's handler.</summary>
@@ -167,6 +171,83 @@ namespace Game.Tests
             Assert.Equal(new[] { 6, 1 }, Framework.SceneManager.I.Get<Project.Scene.ActionSelectScene>().HandCardList);
             Assert.True(DataManager.I.LoadSaveData());
             Assert.Equal(2, DataManager.I.Cache.Game.Phase);
+        }
+
+        [Fact]
+        public void ContinueResumesTheSavedRunAtItsContinuePoint()
+        {
+            this.ChapterTables();
+            this.VoiceTable();
+            Boot();
+
+            // Without a save, Continue is ignored and the title stays.
+            Choose(Menu.Continue);
+            FrameLoop.RunUntil(null, 60);
+            Assert.Equal("Title", SceneManager.GetActiveScene().name);
+
+            // A run saved at the start of chapter 1, then left in memory for another character.
+            var game = DataManager.I.Cache.Game;
+            game.SetupStartData(1);
+            game.SetContinuePoint(Project.Data.GameCacheData.ContinuePointType.ChapterStart);
+            DataManager.I.SaveAllData();
+            game.SetupStartData(2);
+
+            Choose(Menu.Continue);
+            WaitFor("Adventure");
+            Assert.Equal(1, DataManager.I.Cache.Game.CharacterID);
+            Assert.Equal(12, DataManager.I.Cache.Local.AdventureID);
+            Assert.Equal(new[] { 4, 5, 6, 1, 4, 3 }, DataManager.I.Cache.Game.StrategyDeck.CardIDList);
+            GameFlowManager.I.Exec();
+            WaitFor("ActionSelect");
+            Assert.Equal(new[] { 4, 5 }, Framework.SceneManager.I.Get<Project.Scene.ActionSelectScene>().HandCardList);
+        }
+
+        /// <summary>A run of character 1 at phase 1 of chapter 1 with the given deck, in action select.</summary>
+        private void StartActionSelect(int deckId)
+        {
+            this.ChapterTables();
+            this.VoiceTable();
+            Boot();
+            DataManager.I.Cache.Game.SetupStartData(1);
+            DataManager.I.Cache.Game.StrategyDeck.SetupDeck(DataManager.I.MasterChapterStrategyCardDeck.Get(deckId));
+            Framework.SceneManager.I.TransitionScene(Framework.BaseScene.SceneID.ActionSelect);
+            WaitFor("ActionSelect");
+        }
+
+        [Fact]
+        public void AnEventCardPlaysItsAdventureAndRewardThenTheNextPhase()
+        {
+            this.StartActionSelect(2);
+
+            UseCard(0, Project.Data.MasterChapterStrategyCard.CardType.Event);
+            WaitFor("Adventure");
+            Assert.Equal(1, DataManager.I.Cache.Game.EventCount);
+            Assert.Equal(14, DataManager.I.Cache.Local.AdventureID);
+            GameFlowManager.I.Exec();
+            WaitFor("Reward", () => true);
+            GameFlowManager.I.Exec();
+            WaitFor("ActionSelect", () => Framework.SceneManager.I.Get<Project.Scene.ActionSelectScene>().HandCardList.Count > 0);
+            Assert.Equal(2, DataManager.I.Cache.Game.Phase);
+            Assert.Equal(new[] { 4, 5 }, Framework.SceneManager.I.Get<Project.Scene.ActionSelectScene>().HandCardList);
+            Assert.Equal(new[] { 6 }, DataManager.I.Cache.Game.StrategyDeck.UseCardIDList);
+        }
+
+        [Fact]
+        public void ABossCardDrawsItsBattleAndAWinIsSavedBeforeThePunishment()
+        {
+            this.StartActionSelect(2);
+
+            UseCard(1, Project.Data.MasterChapterStrategyCard.CardType.BossBattle);
+            WaitFor("Battle", () => true);
+            Assert.Equal(503, DataManager.I.Cache.Local.BattleID);
+
+            // The battle is won: the flow saves the run to resume after the boss, then turns to the chapter's
+            // punishment (the stand-in's battle scene cannot be left: its OnFinish needs the battle's managers).
+            GameFlowManager.I.Exec();
+            Assert.Equal(21, DataManager.I.Cache.Local.PunishmentID);
+            Assert.True(DataManager.I.LoadSaveData());
+            Assert.Equal(Project.Data.GameCacheData.ContinuePointType.BossBattleAfter, DataManager.I.Cache.Game.ContinuePoint);
+            Assert.Equal(1, DataManager.I.Cache.Game.Result.BossBattleWinCount);
         }
     }
 }
