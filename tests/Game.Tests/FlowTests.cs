@@ -249,5 +249,37 @@ namespace Game.Tests
             Assert.Equal(Project.Data.GameCacheData.ContinuePointType.BossBattleAfter, DataManager.I.Cache.Game.ContinuePoint);
             Assert.Equal(1, DataManager.I.Cache.Game.Result.BossBattleWinCount);
         }
+
+        [Fact]
+        public void TitleExtraOpensOnlyOnceACharacterIsClearedAndExitQuitsOnConfirm()
+        {
+            this.VoiceTable();
+            this.TextTable("db_mst_common_text");
+            this.Table("db_mst_dialog", Enumerable.Range(0, 20).Select(_ => new[] { 0, 101, 0, 0, 0, 101, 101, 0, 0 }).ToArray());
+            Boot();
+
+            Choose(Menu.Extra);
+            FrameLoop.RunUntil(null, 60);
+            Assert.Equal("Title", SceneManager.GetActiveScene().name);
+
+            DataManager.I.Cache.System.GetCharacterStatusCacheData(1).SetGameClear(true);
+            Choose(Menu.Extra);
+            WaitFor("Extra", () => true);
+
+            Framework.SceneManager.I.TransitionScene(Framework.BaseScene.SceneID.Title);
+            WaitFor("Title", () => true);
+            // The Dialog scene's manager is scene content: made here as its prefab, the quit dialog's two button texts with it.
+            var manager = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("DialogManager")).GetComponent<DialogManager>();
+            typeof(Project.UI.BaseDialog).GetField("buttonTextList", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(Handler<Project.UI.GameQuitConfirmDialog>(manager, "quitConfirmDialog"), new[] { new GameObject().AddComponent<UnityEngine.UI.Text>(), new GameObject().AddComponent<UnityEngine.UI.Text>() });
+            Choose(Menu.Exit);
+            var dialog = Handler<List<Project.UI.BaseDialog>>(DialogManager.I, "dialogList").OfType<Project.UI.GameQuitConfirmDialog>().Single();
+            Handler<Action>(dialog, "onNegative")();
+            Assert.False(Application.IsQuitRequested);
+            Choose(Menu.Exit);
+            dialog = Handler<List<Project.UI.BaseDialog>>(DialogManager.I, "dialogList").OfType<Project.UI.GameQuitConfirmDialog>().Last();
+            Handler<Action>(dialog, "onPositive")();
+            Assert.True(Application.IsQuitRequested);
+        }
     }
 }
