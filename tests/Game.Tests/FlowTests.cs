@@ -281,5 +281,34 @@ namespace Game.Tests
             Handler<Action>(dialog, "onPositive")();
             Assert.True(Application.IsQuitRequested);
         }
+
+        [Fact]
+        public void TheLastCharacterClearedSeesTheEpilogueAndCreditsThenTheResult()
+        {
+            // After chapter 1 comes the epilogue row (adventure 15).
+            this.ChapterTables();
+            this.Table("db_mst_chapter_table", new[] { 1, 1, 1, 3, 2, 11, 12, 13, 0, 21, 1, 0, 0, 0 }, new[] { 2, 1, 2, 3, 3, 0, 0, 0, 15, 0, 1, 0, 0, 0 });
+            this.VoiceTable();
+            Boot();
+            var system = DataManager.I.Cache.System;
+            foreach (var id in Enumerable.Range(2, 9)) system.GetCharacterStatusCacheData(id).SetGameClear(true);
+            DataManager.I.Cache.Game.SetupStartData(1);
+            DataManager.I.Cache.Game.SetPhase(3);
+            DataManager.I.Cache.Game.AddChapter();
+
+            // What the boss flow's last step does after the chapter ending.
+            Framework.SceneManager.I.TransitionScene(Framework.BaseScene.SceneID.ChapterProgress);
+            WaitFor("ChapterProgress", () => true);
+            GameFlowManager.I.Exec();
+            WaitFor("Adventure");
+            Assert.Equal(15, DataManager.I.Cache.Local.AdventureID);
+            Assert.Equal(1, DataManager.I.Cache.Game.Phase);
+
+            // The credits roll once and hand on to the result by themselves.
+            GameFlowManager.I.Exec();
+            WaitFor("Credit", () => true);
+            WaitFor("Result", () => true);
+            Assert.False(DataManager.I.Cache.Local.IsGameOver);
+        }
     }
 }
