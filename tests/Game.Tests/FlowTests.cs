@@ -310,5 +310,28 @@ namespace Game.Tests
             WaitFor("Result", () => true);
             Assert.False(DataManager.I.Cache.Local.IsGameOver);
         }
+
+        [Fact]
+        public void AChapterStartsWithTheTutorialDeckOnlyWhileTheActionSelectTutorialIsUnfinished()
+        {
+            // The action select tutorial is chapter 1 of character 1, with deck 2.
+            this.ChapterTables();
+            this.Table("db_mst_tutorial", new[] { 1, 1, 1, 2, 0, 0, 0, 0, 0, 0, 0 });
+            Boot();
+            DataManager.I.Cache.Game.SetupStartData(1);
+
+            // What chapter progress hands on to when its event ends: a save at the chapter start, then the opening.
+            GameFlowManager.I.ChangeFlow(GameFlowManager.FlowType.ChapterProgress);
+            GameFlowManager.I.Exec();
+            Assert.Equal(new[] { 6, 3, 4, 5 }, DataManager.I.Cache.Game.StrategyDeck.CardIDList);
+            Assert.True(DataManager.I.LoadSaveData());
+            Assert.Equal(Project.Data.GameCacheData.ContinuePointType.ChapterStart, DataManager.I.Cache.Game.ContinuePoint);
+
+            TutorialManager.I.Finish(TutorialManager.TutorialType.ActionSelect);
+            GameFlowManager.I.ChangeFlow(GameFlowManager.FlowType.ChapterProgress);
+            GameFlowManager.I.ChangeGameFlowStep(1);
+            GameFlowManager.I.Exec();
+            Assert.Equal(new[] { 4, 5, 6, 1, 4, 3 }, DataManager.I.Cache.Game.StrategyDeck.CardIDList);
+        }
     }
 }
