@@ -63,7 +63,7 @@ namespace Game.Tests
             this.Table("db_mst_chapter_strategy_card", Enumerable.Range(1, 6).Select(id => new object[] { id, 101, 101, "", "", 0 }).ToArray());
         }
 
-        /// <summary>Every character's system voices: brand call, title call, and its quit voice for each of the others.</summary>
+        /// <summary>Every character's system voices: its brand call, its title call, and its quit voice (shipped voice rows) for all the others.</summary>
         private void VoiceTable()
         {
             this.Table("db_mst_system_voice", Enumerable.Range(1, 10)
@@ -107,9 +107,7 @@ namespace Game.Tests
         /// <summary>What a title menu button does: the view hands the entry to the input controller's handler.</summary>
         private static void Choose(Menu menu)
         {
-            var view = Framework.SceneManager.I.Get<Project.Scene.TitleScene>().TitleView;
-            var handler = (Action<Menu>)typeof(Project.UI.TitleView).GetField("onSelectedMenu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
-            handler(menu);
+            Handler<Action<Menu>>(Framework.SceneManager.I.Get<Project.Scene.TitleScene>().TitleView, "onSelectedMenu")(menu);
         }
 
         private static T Handler<T>(object owner, string field)
