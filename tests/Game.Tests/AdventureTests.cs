@@ -1,8 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Reflection;
-using System.Text;
 using Project.App.Adventure;
 using Project.Common;
 using UnityEngine;
@@ -15,43 +11,36 @@ namespace Game.Tests
     {
         private const int BgmRid = 100, StillRid = 200, FadeInRid = 300, FadeOutRid = 301, PortraitRid = 400;
 
-        private readonly string resources;
-
         public AdventureTests()
         {
-            this.resources = Path.Combine(this.PersistentDataPath, "Resources");
-            Environment.SetEnvironmentVariable("GAME_RESOURCES_PATH", this.resources);
-        }
-
-        /// <summary>A table in Framework.Db's layout; each cell an int or a string column.</summary>
-        private void WriteTable(string name, params object[][] rows)
-        {
-            var bytes = new List<byte> { (byte)rows[0].Length, 0, (byte)rows.Length, 0 };
-            foreach (var cell in rows[0]) bytes.Add((byte)(cell is string ? 2 : 3));
-            foreach (var row in rows)
-                foreach (var cell in row)
-                    if (!(cell is string)) bytes.AddRange(BitConverter.GetBytes((int)cell));
-            foreach (var row in rows)
-                foreach (var cell in row)
-                    if (cell is string s) { bytes.AddRange(Encoding.UTF8.GetBytes(s)); bytes.Add(0); }
-            this.WriteFile("Db/" + name + ".bytes", bytes.ToArray());
-        }
-
-        private void WriteFile(string path, byte[] bytes)
-        {
-            var full = Path.Combine(this.resources, path);
-            Directory.CreateDirectory(Path.GetDirectoryName(full));
-            File.WriteAllBytes(full, bytes);
+            this.UseOwnResources(false);
         }
 
         /// <summary>A script row: command, scenario, character, Def1-3, Def4, transition, still, sound, four messages.</summary>
-        private static object[] Row(Command command, int character = 0, int def1 = 0, int transition = 0, int still = 0, int sound = 0, string message = "")
+        private static object[] Row(Command command, int character = 0, int def1 = 0, int def2 = 0, int transition = 0, int still = 0, int sound = 0, string message = "")
         {
-            return new object[] { (int)command, 1, character, def1, 0, 0, "", transition, still, sound, message, message, message, message };
+            return new object[] { (int)command, 1, character, def1, def2, 0, "", transition, still, sound, message, message, message, message };
         }
 
-        /// <summary>The tables, the managers as EntryPointScene makes them, and the adventure part as AdventureScene holds it, its script loaded.</summary>
-        private (AdventureManager, ScriptManager) StartScript()
+        // Bg, MessageWindowShow, WaitTime and StopBgm had no entry in the command list before.
+        private static readonly object[][] TestScript =
+        {
+            Row(Command.PlayBgm, sound: 1),
+            Row(Command.Bg, def1: 300, still: 1),
+            Row(Command.CompleteInitialize),
+            Row(Command.FadeIn, def1: 300, transition: 1),
+            Row(Command.MessageWindowShow, def1: 200),
+            Row(Command.CharacterPortrait, character: 1, def1: 300),
+            Row(Command.Message, character: 1, sound: 2, message: "Hello"),
+            Row(Command.WaitTime, def1: 500),
+            Row(Command.StopBgm),
+            Row(Command.FadeOut, def1: 300, transition: 1),
+            Row(Command.End),
+        };
+
+        /// <summary>The tables, the managers as EntryPointScene makes them, and the adventure part as AdventureScene holds it,
+        /// the script loaded and its assets loaded as AdventureScene.OnLoad loads them.</summary>
+        private (AdventureManager, ScriptManager) StartScript(params object[][] rows)
         {
             this.WriteTable("db_mst_resource_local_asset", new object[] { 1, "Adventure/" });
             this.WriteTable("db_mst_resource_catalog",
@@ -60,27 +49,15 @@ namespace Game.Tests
                 new object[] { FadeInRid, 1, "fade_in", 1, 0 },
                 new object[] { FadeOutRid, 1, "fade_out", 1, 0 },
                 new object[] { PortraitRid, 1, "CharacterPortrait", 1, 0 });
-            this.WriteFile("Adventure/bgm_test.wav", new byte[0]);
-            this.WriteFile("Adventure/still_test.png", new byte[0]);
-            this.WriteFile("Adventure/fade_in.png", new byte[0]);
-            this.WriteFile("Adventure/fade_out.png", new byte[0]);
+            this.WriteResource("Adventure/bgm_test.wav", new byte[0]);
+            this.WriteResource("Adventure/still_test.png", new byte[0]);
+            this.WriteResource("Adventure/fade_in.png", new byte[0]);
+            this.WriteResource("Adventure/fade_out.png", new byte[0]);
             this.WriteTable("db_mst_adventure_sound", new object[] { 1, BgmRid }, new object[] { 2, 0 });
             this.WriteTable("db_mst_adventure_still", new object[] { 1, StillRid, 1 });
             this.WriteTable("db_mst_adventure_transition", new object[] { 1, FadeInRid, FadeOutRid });
             this.WriteTable("db_mst_adventure_character", new object[] { 1, 1, 0, 0, PortraitRid, 0, 0 });
-            // Bg, MessageWindowShow, WaitTime and StopBgm had no entry in the command list before.
-            this.WriteTable("adv_test",
-                Row(Command.PlayBgm, sound: 1),
-                Row(Command.Bg, def1: 300, still: 1),
-                Row(Command.CompleteInitialize),
-                Row(Command.FadeIn, def1: 300, transition: 1),
-                Row(Command.MessageWindowShow, def1: 200),
-                Row(Command.CharacterPortrait, character: 1, def1: 300),
-                Row(Command.Message, character: 1, sound: 2, message: "Hello"),
-                Row(Command.WaitTime, def1: 500),
-                Row(Command.StopBgm),
-                Row(Command.FadeOut, def1: 300, transition: 1),
-                Row(Command.End));
+            this.WriteTable("adv_test", rows);
 
             new GameObject().AddComponent<DataManager>();
             new GameObject().AddComponent<AssetLoader>();
@@ -95,7 +72,7 @@ namespace Game.Tests
             var adv = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("AdventureManager")).GetComponent<AdventureManager>();
             var script = adv.gameObject.AddComponent<ScriptManager>();
             // The serialized link the scene sets; the stand-in fills only what it creates itself.
-            typeof(ScriptManager).GetField("advManager", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(script, adv);
+            Serialize(script, "advManager", adv);
             adv.Init();
             adv.Setup();
             script.LoadScript("adv_test");
@@ -107,7 +84,7 @@ namespace Game.Tests
         [Fact]
         public void ScriptRunsEachRowInOrderToItsEnd()
         {
-            var (adv, script) = this.StartScript();
+            var (adv, script) = this.StartScript(TestScript);
             adv.MessageView.SetActiveAutoMode(true);
 
             // The frame at which each row's work is first seen.
@@ -150,7 +127,7 @@ namespace Game.Tests
         [Fact]
         public void SkipModeSkipsEveryRowWithoutWaiting()
         {
-            var (adv, script) = this.StartScript();
+            var (adv, script) = this.StartScript(TestScript);
             adv.MessageView.SetActiveSkipMode(true);
             Assert.True(adv.IsSkip);
 
@@ -163,6 +140,19 @@ namespace Game.Tests
             Assert.Equal("Hello", adv.MessageList[0].Message);
             Assert.Equal(-1, SoundManager.I.PlayingBgmRID);
             Assert.False(adv.FadeManager.IsPlaying);
+        }
+
+        [Fact]
+        public void APortraitFirstShownWithoutWaitingIsLoadedWithTheScript()
+        {
+            var (adv, script) = this.StartScript(
+                Row(Command.CharacterPortraitNoWait, character: 1, def2: 50),
+                Row(Command.End));
+
+            script.ExecScript();
+
+            Assert.True(script.IsEnd);
+            Assert.NotNull(adv.CharacterManager.GetCharacterPortrait(1));
         }
     }
 }

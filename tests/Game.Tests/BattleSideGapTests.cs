@@ -1,7 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Linq;
 using Project.App.Battle;
 using Project.Common;
 using Project.Scene;
@@ -17,15 +13,12 @@ namespace Game.Tests
     {
         private const int DrawCardSkillId = 5;
 
-        private readonly string resourcesPath;
-
         public BattleSideGapTests()
         {
-            this.resourcesPath = Path.Combine(this.PersistentDataPath, "Resources");
-            Environment.SetEnvironmentVariable("GAME_RESOURCES_PATH", this.resourcesPath);
+            this.UseOwnResources(false);
             // Skill 5 draws (effect type 2) Val1 = 2 cards at level 1.
-            Table("db_mst_skill", new[] { DrawCardSkillId, 0, 0, 2, 0, 0, 0, 0 });
-            Table("db_mst_skill_param", new[] { DrawCardSkillId, 1, 2, 0, 0 });
+            WriteTable("db_mst_skill", new[] { DrawCardSkillId, 0, 0, 2, 0, 0, 0, 0 });
+            WriteTable("db_mst_skill_param", new[] { DrawCardSkillId, 1, 2, 0, 0 });
             new GameObject().AddComponent<DataManager>();
             DataManager.I.MasterSkill.Load();
             DataManager.I.MasterSkillParam.Load();
@@ -49,21 +42,6 @@ namespace Game.Tests
 
             skill.ConsumeAll();
             Assert.False(skill.IsSkillGaugeMax);
-        }
-
-        /// <summary>Writes Resources/Db/name.bytes (int columns only) in Framework.Db's layout.</summary>
-        private void Table(string name, params int[][] rows)
-        {
-            var bytes = new List<byte>();
-            bytes.AddRange(BitConverter.GetBytes((short)rows[0].Length));
-            bytes.AddRange(BitConverter.GetBytes((short)rows.Length));
-            bytes.AddRange(rows[0].Select(_ => (byte)3));
-            foreach (var row in rows)
-            {
-                foreach (var value in row) bytes.AddRange(BitConverter.GetBytes(value));
-            }
-            Directory.CreateDirectory(Path.Combine(this.resourcesPath, "Db"));
-            File.WriteAllBytes(Path.Combine(this.resourcesPath, "Db", name + ".bytes"), bytes.ToArray());
         }
     }
 }

@@ -1,9 +1,5 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Text;
 using Project.App.Battle;
 using Project.Common;
 using Project.Scene;
@@ -23,15 +19,13 @@ namespace Game.Tests
         private const int EffectRid = 900, HealSeRid = 901;
         private const int NearUnit = 1, FarUnit = 2, SelfDestructUnit = 3, AllyUnit = 4;
 
-        private readonly string resourcesPath;
         private readonly BattleScene scene;
         private readonly GameObject unitPrefab;
         private int uniqueId;
 
         public BattleTests()
         {
-            this.resourcesPath = Path.Combine(this.PersistentDataPath, "Resources");
-            Environment.SetEnvironmentVariable("GAME_RESOURCES_PATH", this.resourcesPath);
+            this.UseOwnResources(false);
             WriteTables();
 
             new GameObject("SceneManager").AddComponent<Framework.SceneManager>();
@@ -221,8 +215,7 @@ namespace Game.Tests
         [Fact]
         public void RegenerationSkillHealsWithItsOwnSound()
         {
-            Directory.CreateDirectory(Path.Combine(this.resourcesPath, "Battle/Effect"));
-            File.WriteAllBytes(Path.Combine(this.resourcesPath, "Battle/Effect/se_heal.wav"), new byte[0]);
+            this.WriteResource("Battle/Effect/se_heal.wav", new byte[0]);
             AssetLoader.I.LoadAsset(HealSeRid);
             Assert.True(FrameLoop.RunUntil(() => !AssetLoader.I.IsLoading, 10));
             var unit = Unit(AllyUnit, TeamType.Player, 0f);
@@ -272,57 +265,46 @@ namespace Game.Tests
             return unit;
         }
 
-        private static object Field(object target, string name)
-        {
-            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
-        }
-
-        /// <summary>Sets a serialized field as the scene or prefab file would.</summary>
-        private static void Serialize(object target, string name, object value)
-        {
-            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
-        }
-
         private void WriteTables()
         {
             // Summon 2 TrashCard, move 2 DamageCut, attack 9 CoolTime or 7 SelfDestruct, defense 1 Shield,
             // disappear 1 AttackSpeedUp, other 2 HandCardAddPower; the others have none.
-            Table("db_mst_unit_ability",
+            WriteTable("db_mst_unit_ability",
                 new[] { NearUnit, 2, 1, 2, 1, 9, 1, 1, 1, 1, 1, 2, 1 },
                 new[] { FarUnit, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0 },
                 new[] { SelfDestructUnit, 0, 0, 0, 0, 7, 2, 0, 0, 0, 0, 0, 0 },
                 new[] { AllyUnit, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0 });
-            Table("db_mst_summon_ability", new[] { 2, 0, 0, 0, 0, 0 });
-            Table("db_mst_summon_ability_param", new[] { 1, 1 });
-            Table("db_mst_move_ability", new[] { 2, 0, 0, 0, 0 });
-            Table("db_mst_move_ability_param", new[] { 1, 3000, 0, 0 });
-            Table("db_mst_attack_ability", new[] { 7, 0, 0, 0, 0, 0 }, new[] { 9, 0, 0, EffectRid, 0, 0 });
-            Table("db_mst_attack_ability_param", new[] { 1, 2, 50, 0 }, new[] { 2, 2500, 0, 0 });
-            Table("db_mst_defense_ability", new[] { 1, 0, 0, 0, 0, 0 });
-            Table("db_mst_defense_ability_param", new[] { 1, 5000 });
-            Table("db_mst_disappear_ability", new[] { 1, 0, 0, 0, 0 });
-            Table("db_mst_disappear_ability_param", new[] { 1, 500, 100, 150 });
-            Table("db_mst_other_ability", new[] { 2, 0, 0, 0 });
-            Table("db_mst_other_ability_param", new[] { 1, 0 }, new[] { 2, 150 });
+            WriteTable("db_mst_summon_ability", new[] { 2, 0, 0, 0, 0, 0 });
+            WriteTable("db_mst_summon_ability_param", new[] { 1, 1 });
+            WriteTable("db_mst_move_ability", new[] { 2, 0, 0, 0, 0 });
+            WriteTable("db_mst_move_ability_param", new[] { 1, 3000, 0, 0 });
+            WriteTable("db_mst_attack_ability", new[] { 7, 0, 0, 0, 0, 0 }, new[] { 9, 0, 0, EffectRid, 0, 0 });
+            WriteTable("db_mst_attack_ability_param", new[] { 1, 2, 50, 0 }, new[] { 2, 2500, 0, 0 });
+            WriteTable("db_mst_defense_ability", new[] { 1, 0, 0, 0, 0, 0 });
+            WriteTable("db_mst_defense_ability_param", new[] { 1, 5000 });
+            WriteTable("db_mst_disappear_ability", new[] { 1, 0, 0, 0, 0 });
+            WriteTable("db_mst_disappear_ability_param", new[] { 1, 500, 100, 150 });
+            WriteTable("db_mst_other_ability", new[] { 2, 0, 0, 0 });
+            WriteTable("db_mst_other_ability_param", new[] { 1, 0 }, new[] { 2, 150 });
 
             // Range type (1 Near, 2 Middle, 3 Far) in column 8, critical rate x100 in column 15.
-            Table("db_mst_unit",
+            WriteTable("db_mst_unit",
                 UnitRow(NearUnit, 1, 10000), UnitRow(FarUnit, 3, 0), UnitRow(SelfDestructUnit, 2, 10000), UnitRow(AllyUnit, 1, 0));
-            Table("db_mst_unit_life", new[] { NearUnit, FarUnit, SelfDestructUnit, AllyUnit }.Select(id => new[] { id }.Concat(Enumerable.Repeat(1000, 40)).ToArray()).ToArray());
-            Table("db_mst_unit_power",
+            WriteTable("db_mst_unit_life", new[] { NearUnit, FarUnit, SelfDestructUnit, AllyUnit }.Select(id => new[] { id }.Concat(Enumerable.Repeat(1000, 40)).ToArray()).ToArray());
+            WriteTable("db_mst_unit_power",
                 new[] { NearUnit }.Concat(Enumerable.Repeat(100, 40)).ToArray(),
                 new[] { FarUnit }.Concat(Enumerable.Repeat(80, 40)).ToArray(),
                 new[] { SelfDestructUnit }.Concat(Enumerable.Repeat(200, 40)).ToArray(),
                 new[] { AllyUnit }.Concat(Enumerable.Repeat(50, 40)).ToArray());
-            Table("db_mst_unit_type", "isiii", new object[] { 1, "BattleUnit", EffectRid, EffectRid, EffectRid });
-            Table("db_mst_unit_resource", "iiisssssssiiii", new[] { NearUnit, FarUnit, SelfDestructUnit, AllyUnit }
+            WriteTable("db_mst_unit_type", new object[] { 1, "BattleUnit", EffectRid, EffectRid, EffectRid });
+            WriteTable("db_mst_unit_resource", new[] { NearUnit, FarUnit, SelfDestructUnit, AllyUnit }
                 .Select(id => new object[] { id, 0, 0, "skin", "wait", "move", "attack", "damage", "death", "overheat", 0, 0, 0, 0 }).ToArray());
-            Table("db_mst_sound_unit_se", new[] { NearUnit, 0, 0, 0, 0 }, new[] { FarUnit, 0, 0, 0, 0 }, new[] { SelfDestructUnit, 0, 0, 0, 0 }, new[] { AllyUnit, 0, 0, 0, 0 });
-            Table("db_mst_sound_se", Enumerable.Range(0, 100).Select(_ => new[] { 0 }).ToArray());
+            WriteTable("db_mst_sound_unit_se", new[] { NearUnit, 0, 0, 0, 0 }, new[] { FarUnit, 0, 0, 0, 0 }, new[] { SelfDestructUnit, 0, 0, 0, 0 }, new[] { AllyUnit, 0, 0, 0, 0 });
+            WriteTable("db_mst_sound_se", Enumerable.Range(0, 100).Select(_ => new[] { 0 }).ToArray());
             // Good matchup x1.5 and bad x0.5 (rows 7 and 8, thousandths).
-            Table("db_mst_battle_config", new[] { 0, 0, 0, 0, 0, 0, 0, 1500, 500 }.Select(v => new[] { v }).ToArray());
-            Table("db_mst_resource_catalog", "iisii", new object[] { EffectRid, 1, "BattleAnimationEffect", 1, 0 }, new object[] { HealSeRid, 1, "se_heal", 1, 0 });
-            Table("db_mst_resource_local_asset", "is", new object[] { 1, "Battle/Effect/" });
+            WriteTable("db_mst_battle_config", new[] { 0, 0, 0, 0, 0, 0, 0, 1500, 500 }.Select(v => new[] { v }).ToArray());
+            WriteTable("db_mst_resource_catalog", new object[] { EffectRid, 1, "BattleAnimationEffect", 1, 0 }, new object[] { HealSeRid, 1, "se_heal", 1, 0 });
+            WriteTable("db_mst_resource_local_asset", new object[] { 1, "Battle/Effect/" });
         }
 
         private static int[] UnitRow(int id, int rangeType, int criticalRate)
@@ -334,36 +316,6 @@ namespace Game.Tests
             row[15] = criticalRate;
             row[16] = 1;
             return row;
-        }
-
-        private void Table(string name, params int[][] rows)
-        {
-            Table(name, new string('i', rows[0].Length), rows.Select(r => r.Cast<object>().ToArray()).ToArray());
-        }
-
-        /// <summary>Writes Resources/Db/name.bytes in Framework.Db's layout; types: i int, s string.</summary>
-        private void Table(string name, string types, params object[][] rows)
-        {
-            var bytes = new List<byte>();
-            bytes.AddRange(BitConverter.GetBytes((short)types.Length));
-            bytes.AddRange(BitConverter.GetBytes((short)rows.Length));
-            bytes.AddRange(types.Select(t => (byte)(t == 's' ? 2 : 3)));
-            foreach (var row in rows)
-            {
-                for (int c = 0; c < types.Length; c++)
-                {
-                    if (types[c] == 'i') bytes.AddRange(BitConverter.GetBytes((int)row[c]));
-                }
-            }
-            foreach (var row in rows)
-            {
-                for (int c = 0; c < types.Length; c++)
-                {
-                    if (types[c] == 's') bytes.AddRange(Encoding.UTF8.GetBytes((string)row[c]).Append((byte)0));
-                }
-            }
-            Directory.CreateDirectory(Path.Combine(this.resourcesPath, "Db"));
-            File.WriteAllBytes(Path.Combine(this.resourcesPath, "Db", name + ".bytes"), bytes.ToArray());
         }
     }
 }

@@ -3,7 +3,6 @@ using System.Linq;
 using Project.Common;
 using Project.Define;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
@@ -11,13 +10,6 @@ namespace Game.Tests
     /// <summary>The start as the player runs it: ProjectInitializer, EntryPoint, Splash, Title.</summary>
     public class BootTests : StandInFixture
     {
-        private static void Boot()
-        {
-            FrameLoop.RunInitializers(typeof(Framework.ProjectInitializer).Assembly);
-            bool reached = FrameLoop.RunUntil(() => SceneManager.GetSceneByName("Title").isLoaded && !SceneManager.GetSceneByName("Splash").isLoaded, 1200);
-            Assert.True(reached, string.Join("\n", FrameLoop.Exceptions) + " scenes: " + string.Join(",", Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name)) + " frame " + Time.frameCount);
-        }
-
         private static float MixerVolume(string name)
         {
             return Object.FindObjectsOfType<Framework.SoundMixer>().Single(m => m.name == name).GetVolume();

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using Project.Common;
 using Project.Scene;
 using Project.UI;
@@ -14,44 +12,9 @@ namespace Game.Tests
     /// <summary>Config, extra, profile, debug scenes and check portals, through the game's own scenes.</summary>
     public class ConfigExtraTests : StandInFixture
     {
-        private readonly string resources;
-
         public ConfigExtraTests()
         {
-            // The Resources the boot reads, in a folder of this test's own so tables can be added.
-            this.resources = Path.Combine(this.PersistentDataPath, "Resources");
-            var source = Resources.RootPath;
-            foreach (var file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
-            {
-                var target = Path.Combine(this.resources, Path.GetRelativePath(source, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(file, target);
-            }
-            Environment.SetEnvironmentVariable("GAME_RESOURCES_PATH", this.resources);
-        }
-
-        /// <summary>Writes Resources/Db/name.bytes in Framework.Db's layout, int columns only.</summary>
-        private void Table(string name, params int[][] rows)
-        {
-            var bytes = new List<byte>();
-            bytes.AddRange(BitConverter.GetBytes((short)rows[0].Length));
-            bytes.AddRange(BitConverter.GetBytes((short)rows.Length));
-            bytes.AddRange(rows[0].Select(_ => (byte)3));
-            foreach (var row in rows)
-                foreach (var cell in row)
-                    bytes.AddRange(BitConverter.GetBytes(cell));
-            File.WriteAllBytes(Path.Combine(this.resources, "Db", name + ".bytes"), bytes.ToArray());
-        }
-
-        private static object Field(object target, string name)
-        {
-            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
-        }
-
-        /// <summary>Sets a serialized field as the scene or prefab file would.</summary>
-        private static void Serialize(object target, string name, object value)
-        {
-            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+            this.UseOwnResources();
         }
 
         private static T Child<T>(Component parent) where T : Component
@@ -78,7 +41,7 @@ namespace Game.Tests
         }
 
         /// <summary>Boots to the Title; the Config scene it loads gets its page rows before its setup.</summary>
-        private static void Boot()
+        private static new void Boot()
         {
             FrameLoop.RunInitializers(typeof(Framework.ProjectInitializer).Assembly);
             var config = (ConfigScene)null;
@@ -162,8 +125,8 @@ namespace Game.Tests
         public void ExtraSoundPlaysAPlayedTrackAndPausesItOnASecondPress()
         {
             // Track 1 is BGM 1 (RID 1001), track 2 a BGM never played.
-            this.Table("db_mst_extra_sound", new[] { 1, 101, 1 }, new[] { 2, 102, 2 });
-            this.Table("db_mst_common_text", Enumerable.Range(0, 20).Select(_ => new[] { 101 }).ToArray());
+            this.WriteTable("db_mst_extra_sound", new[] { 1, 101, 1 }, new[] { 2, 102, 2 });
+            this.WriteTable("db_mst_common_text", Enumerable.Range(0, 20).Select(_ => new[] { 101 }).ToArray());
             Boot();
             DataManager.I.Cache.System.Extra.PlayedBgmFromRid(1001);
             var scene = Enter<ExtraSoundScene>(Framework.BaseScene.SceneID.ExtraSound);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using Project.Common;
@@ -14,39 +13,9 @@ namespace Game.Tests
     /// <summary>The out-game jobs (title, character select, chapter progress, action select, credit) and the flows that chain them through GameFlowManager.</summary>
     public class FlowTests : StandInFixture
     {
-        private readonly string resources;
-
         public FlowTests()
         {
-            // The Resources the boot reads, in a folder of this test's own so tables can be added.
-            this.resources = Path.Combine(this.PersistentDataPath, "Resources");
-            var source = Resources.RootPath;
-            foreach (var file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
-            {
-                var target = Path.Combine(this.resources, Path.GetRelativePath(source, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(file, target);
-            }
-            Environment.SetEnvironmentVariable("GAME_RESOURCES_PATH", this.resources);
-        }
-
-        /// <summary>Writes Resources/Db/name.bytes in Framework.Db's layout; each cell an int or a string column.</summary>
-        private void Table(string name, params object[][] rows)
-        {
-            var bytes = new List<byte> { (byte)rows[0].Length, 0, (byte)rows.Length, 0 };
-            foreach (var cell in rows[0]) bytes.Add((byte)(cell is string ? 2 : 3));
-            foreach (var row in rows)
-                foreach (var cell in row)
-                    if (!(cell is string)) bytes.AddRange(BitConverter.GetBytes((int)cell));
-            foreach (var row in rows)
-                foreach (var cell in row)
-                    if (cell is string s) { bytes.AddRange(System.Text.Encoding.UTF8.GetBytes(s)); bytes.Add(0); }
-            File.WriteAllBytes(Path.Combine(this.resources, "Db", name + ".bytes"), bytes.ToArray());
-        }
-
-        private void Table(string name, params int[][] rows)
-        {
-            this.Table(name, rows.Select(r => r.Cast<object>().ToArray()).ToArray());
+            this.UseOwnResources();
         }
 
         /// <summary>Chapter 1 of character 1 against character 2 (prologue 11, opening 12, first event 14), punishment 21, three phases
@@ -54,35 +23,26 @@ namespace Game.Tests
         /// battle, shop, camp). Battle lots: 1 draws battle 501; 3 draws 503 (502 has no chance).</summary>
         private void ChapterTables()
         {
-            this.Table("db_mst_chapter_table", new[] { 1, 1, 1, 3, 2, 11, 12, 13, 0, 21, 1, 0, 0, 0 });
-            this.Table("db_mst_chapter_phase_table", Enumerable.Range(1, 3).Select(p => new[] { p, 1, 1, p, 2, 1, 2, 3, 0, 0, 0, 0 }).ToArray());
-            this.Table("db_mst_chapter_battle_lot_table", new[] { 1, 1, 501 }, new[] { 3, 0, 502 }, new[] { 3, 2, 503 });
-            this.Table("db_mst_chapter_strategy_card_deck", new[] { 4, 5, 6, 1, 4, 3 }.Select((card, i) => new[] { 1, i + 1, card, 1 })
+            this.WriteTable("db_mst_chapter_table", new[] { 1, 1, 1, 3, 2, 11, 12, 13, 0, 21, 1, 0, 0, 0 });
+            this.WriteTable("db_mst_chapter_phase_table", Enumerable.Range(1, 3).Select(p => new[] { p, 1, 1, p, 2, 1, 2, 3, 0, 0, 0, 0 }).ToArray());
+            this.WriteTable("db_mst_chapter_battle_lot_table", new[] { 1, 1, 501 }, new[] { 3, 0, 502 }, new[] { 3, 2, 503 });
+            this.WriteTable("db_mst_chapter_strategy_card_deck", new[] { 4, 5, 6, 1, 4, 3 }.Select((card, i) => new[] { 1, i + 1, card, 1 })
                 .Concat(new[] { 6, 3, 4, 5 }.Select((card, i) => new[] { 2, i + 1, card, 1 })).ToArray());
-            this.Table("db_mst_chapter_event_table", new[] { 1, 1, 1, 14, 0 });
-            this.Table("db_mst_chapter_strategy_card", Enumerable.Range(1, 6).Select(id => new object[] { id, 101, 101, "", "", 0 }).ToArray());
+            this.WriteTable("db_mst_chapter_event_table", new[] { 1, 1, 1, 14, 0 });
+            this.WriteTable("db_mst_chapter_strategy_card", Enumerable.Range(1, 6).Select(id => new object[] { id, 101, 101, "", "", 0 }).ToArray());
         }
 
         /// <summary>Every character's system voices: its brand call, its title call, and its quit voice (shipped voice rows) for all the others.</summary>
         private void VoiceTable()
         {
-            this.Table("db_mst_system_voice", Enumerable.Range(1, 10)
+            this.WriteTable("db_mst_system_voice", Enumerable.Range(1, 10)
                 .Select(c => new[] { c, c * 10 + 1, c * 10 + 2 }.Concat(Enumerable.Repeat(c * 10 + 3, 16)).ToArray()).ToArray());
         }
 
         /// <summary>A text-id table whose every row names text 101.</summary>
         private void TextTable(string name)
         {
-            this.Table(name, Enumerable.Range(0, 40).Select(_ => new[] { 101 }).ToArray());
-        }
-
-        private static string Errors => string.Join("\n", FrameLoop.Exceptions.Select(e => e.ToString()));
-
-        private static void Boot()
-        {
-            FrameLoop.RunInitializers(typeof(Framework.ProjectInitializer).Assembly);
-            Assert.True(FrameLoop.RunUntil(() => SceneManager.GetSceneByName("Title").isLoaded && !SceneManager.GetSceneByName("Splash").isLoaded, 1200), Errors);
-            FrameLoop.RunUntil(null, 60);
+            this.WriteTable(name, Enumerable.Range(0, 40).Select(_ => new[] { 101 }).ToArray());
         }
 
         /// <summary>Runs frames until the scene is the active one and set up. The transition itself stops at
@@ -112,7 +72,7 @@ namespace Game.Tests
 
         private static T Handler<T>(object owner, string field)
         {
-            return (T)owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+            return (T)Field(owner, field);
         }
 
         /// <summary>What the card view's OK button does with the hand card at idx, after checking its type. The card
@@ -253,7 +213,7 @@ namespace Game.Tests
         {
             this.VoiceTable();
             this.TextTable("db_mst_common_text");
-            this.Table("db_mst_dialog", Enumerable.Range(0, 20).Select(_ => new[] { 0, 101, 0, 0, 0, 101, 101, 0, 0 }).ToArray());
+            this.WriteTable("db_mst_dialog", Enumerable.Range(0, 20).Select(_ => new[] { 0, 101, 0, 0, 0, 101, 101, 0, 0 }).ToArray());
             Boot();
 
             Choose(Menu.Extra);
@@ -285,7 +245,7 @@ namespace Game.Tests
         {
             // After chapter 1 comes the epilogue row (adventure 15).
             this.ChapterTables();
-            this.Table("db_mst_chapter_table", new[] { 1, 1, 1, 3, 2, 11, 12, 13, 0, 21, 1, 0, 0, 0 }, new[] { 2, 1, 2, 3, 3, 0, 0, 0, 15, 0, 1, 0, 0, 0 });
+            this.WriteTable("db_mst_chapter_table", new[] { 1, 1, 1, 3, 2, 11, 12, 13, 0, 21, 1, 0, 0, 0 }, new[] { 2, 1, 2, 3, 3, 0, 0, 0, 15, 0, 1, 0, 0, 0 });
             this.VoiceTable();
             Boot();
             var system = DataManager.I.Cache.System;
@@ -314,7 +274,7 @@ namespace Game.Tests
         {
             // The action select tutorial is chapter 1 of character 1, with deck 2.
             this.ChapterTables();
-            this.Table("db_mst_tutorial", new[] { 1, 1, 1, 2, 0, 0, 0, 0, 0, 0, 0 });
+            this.WriteTable("db_mst_tutorial", new[] { 1, 1, 1, 2, 0, 0, 0, 0, 0, 0, 0 });
             Boot();
             DataManager.I.Cache.Game.SetupStartData(1);
 

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Text;
 using Project.App.Punishment;
 using Project.Common;
 using Project.Data;
@@ -19,71 +16,30 @@ namespace Game.Tests
     /// <summary>The result (score, rank, unlocks, player rank), punishment and tutorial jobs, over the shipped tables and ones written here.</summary>
     public class ResultPunishmentTests : StandInFixture
     {
-        private readonly string resources;
-
         public ResultPunishmentTests()
         {
-            // The Resources the boot reads, in a folder of this test's own so tables can be added.
-            this.resources = Path.Combine(this.PersistentDataPath, "Resources");
-            var source = Resources.RootPath;
-            foreach (var file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
-            {
-                var target = Path.Combine(this.resources, Path.GetRelativePath(source, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(file, target);
-            }
-            Environment.SetEnvironmentVariable("GAME_RESOURCES_PATH", this.resources);
-        }
-
-        private static string Errors => string.Join("\n", FrameLoop.Exceptions);
-
-        /// <summary>Writes Resources/Db/name.bytes in Framework.Db's layout; each cell an int or a string column.</summary>
-        private void Table(string name, params object[][] rows)
-        {
-            var bytes = new List<byte>();
-            bytes.AddRange(BitConverter.GetBytes((short)rows[0].Length));
-            bytes.AddRange(BitConverter.GetBytes((short)rows.Length));
-            bytes.AddRange(rows[0].Select(c => (byte)(c is string ? 2 : 3)));
-            foreach (var row in rows)
-                foreach (var cell in row)
-                    if (!(cell is string)) bytes.AddRange(BitConverter.GetBytes((int)cell));
-            foreach (var row in rows)
-                foreach (var cell in row)
-                    if (cell is string s) bytes.AddRange(Encoding.UTF8.GetBytes(s).Append((byte)0));
-            File.WriteAllBytes(Path.Combine(this.resources, "Db", name + ".bytes"), bytes.ToArray());
+            this.UseOwnResources();
         }
 
         private static object[] R(params object[] cells) { return cells; }
-
-        private static void Boot()
-        {
-            FrameLoop.RunInitializers(typeof(Framework.ProjectInitializer).Assembly);
-            Assert.True(FrameLoop.RunUntil(() => SceneManager.GetSceneByName("Title").isLoaded && !SceneManager.GetSceneByName("Splash").isLoaded, 1200), Errors);
-            FrameLoop.RunUntil(null, 60);
-        }
-
-        private static object Field(object target, string name)
-        {
-            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
-        }
 
         [Fact]
         public void AGameOverIsScoredRankedAndSavedWithItsUnlocksThenTheFlowReturnsToTitle()
         {
             // Character 1: two five-phase chapters. Score bases: 100 base, 500 clear, 10 a phase, 20/40/80 a
             // normal/elite/boss win, 3 per 10000 money, 5 a card, 200 without continue. Borders S..C 1000/600/300/100.
-            this.Table("db_mst_chapter_table", R(1, 1, 1, 5, 2, 0, 0, 0, 0, 0, 0, 0, 0, 0), R(2, 1, 2, 5, 3, 0, 0, 0, 0, 0, 0, 0, 0, 0));
-            this.Table("db_mst_result_score", R(1, 100, 500, 10, 20, 40, 80, 3, 5, 200));
-            this.Table("db_mst_result_rank_border", R(1, 1000, 600, 300, 100));
+            this.WriteTable("db_mst_chapter_table", R(1, 1, 1, 5, 2, 0, 0, 0, 0, 0, 0, 0, 0, 0), R(2, 1, 2, 5, 3, 0, 0, 0, 0, 0, 0, 0, 0, 0));
+            this.WriteTable("db_mst_result_score", R(1, 100, 500, 10, 20, 40, 80, 3, 5, 200));
+            this.WriteTable("db_mst_result_rank_border", R(1, 1000, 600, 300, 100));
             // Ranks end at 100, 300, 600 total experience; rank 4 is the last. Turns 3, 3, 4, 5 by rank.
-            this.Table("db_mst_player_rank_exp_table", R(1, 100), R(2, 300), R(3, 600), R(4, 1000));
-            this.Table("db_mst_punishment_turn", R(1, 3), R(2, 3), R(3, 4), R(4, 5));
-            this.Table("db_mst_punishment_item", R(1, 0, 0, 1, 10, 1, "", ""), R(2, 0, 0, 3, 10, 1, "", ""), R(3, 0, 0, 4, 10, 1, "", ""));
-            this.Table("db_mst_result_unlock_content", R(0, "rank"), R(0, "turn"), R(0, "item"), R(0, "extra"));
-            this.Table("db_mst_result_text", Enumerable.Range(0, 11).Select(_ => R(0)).ToArray());
+            this.WriteTable("db_mst_player_rank_exp_table", R(1, 100), R(2, 300), R(3, 600), R(4, 1000));
+            this.WriteTable("db_mst_punishment_turn", R(1, 3), R(2, 3), R(3, 4), R(4, 5));
+            this.WriteTable("db_mst_punishment_item", R(1, 0, 0, 1, 10, 1, "", ""), R(2, 0, 0, 3, 10, 1, "", ""), R(3, 0, 0, 4, 10, 1, "", ""));
+            this.WriteTable("db_mst_result_unlock_content", R(0, "rank"), R(0, "turn"), R(0, "item"), R(0, "extra"));
+            this.WriteTable("db_mst_result_text", Enumerable.Range(0, 11).Select(_ => R(0)).ToArray());
             // The shipped system voices, with each character's quit voice as its game-over voice; character 1's win voice 12, which the result preloads.
-            this.Table("db_mst_system_voice", Enumerable.Range(1, 10).Select(c => R(c, c * 10 + 1, c * 10 + 2, 0, 0, 0, 0, 0, 0, c * 10 + 3, 0, 0, 0, 0, 0, 0, 0, c * 10 + 3, 0)).ToArray());
-            this.Table("db_mst_battle_voice", R(1, 1, 0, 0, 0, 0, 0, 0, 0, 0, 12, 0));
+            this.WriteTable("db_mst_system_voice", Enumerable.Range(1, 10).Select(c => R(c, c * 10 + 1, c * 10 + 2, 0, 0, 0, 0, 0, 0, c * 10 + 3, 0, 0, 0, 0, 0, 0, 0, c * 10 + 3, 0)).ToArray());
+            this.WriteTable("db_mst_battle_voice", R(1, 1, 0, 0, 0, 0, 0, 0, 0, 0, 12, 0));
             Boot();
 
             // A run of character 1 lost in chapter 2 phase 3: two normal wins and a boss win, 25000 money, one card.
@@ -111,7 +67,7 @@ namespace Game.Tests
                     var row = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ResultScoreView"), scene.MainView.transform);
                     return row.GetComponent<ResultScoreView>();
                 }).ToArray();
-                typeof(ResultMainView).GetField("scoreViewList", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(scene.MainView, rows);
+                Serialize(scene.MainView, "scoreViewList", rows);
             };
             SceneManager.sceneLoaded += onLoaded;
             try
@@ -155,8 +111,8 @@ namespace Game.Tests
         public void PunishmentItemsScoreByPartAndPhaseAndTheGaugeMovesThePhaseUpToItsMax()
         {
             // Item 1 (base 100) on the head: x1.5 very-liked in phase 1, x0.5 disliked in phase 2, x2 liked in phase 3.
-            this.Table("db_mst_punishment_item", R(1, 0, 0, 1, 100, 1, "", ""));
-            this.Table("punishment_script_test", R(1, (int)PunishmentReactionScriptData.Parts.Head, 1500, 1, 500, 3, 2000, 2));
+            this.WriteTable("db_mst_punishment_item", R(1, 0, 0, 1, 100, 1, "", ""));
+            this.WriteTable("punishment_script_test", R(1, (int)PunishmentReactionScriptData.Parts.Head, 1500, 1, 500, 3, 2000, 2));
             new GameObject().AddComponent<DataManager>();
             DataManager.I.MasterPunishmentItem.Load();
             var script = new PunishmentReactionScriptData();

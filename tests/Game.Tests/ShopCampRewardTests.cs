@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Text;
 using Project.Common;
 using Project.Scene;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
@@ -15,35 +11,10 @@ namespace Game.Tests
     /// <summary>Shop, camp, reward and battle deck, each through the game's own scene classes over master tables written here.</summary>
     public class ShopCampRewardTests : StandInFixture
     {
-        private readonly string resources;
-
         public ShopCampRewardTests()
         {
-            // The shipped Resources in a folder of this test's own, so tables can be added.
-            this.resources = Path.Combine(this.PersistentDataPath, "Resources");
-            var source = Resources.RootPath;
-            foreach (var file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
-            {
-                var target = Path.Combine(this.resources, Path.GetRelativePath(source, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(file, target);
-            }
-            Environment.SetEnvironmentVariable("GAME_RESOURCES_PATH", this.resources);
+            this.UseOwnResources();
             WriteUnitTables();
-        }
-
-        /// <summary>A table in Framework.Db's layout; each cell an int or a string column.</summary>
-        private void Table(string name, params object[][] rows)
-        {
-            var bytes = new List<byte> { (byte)rows[0].Length, 0, (byte)rows.Length, 0 };
-            foreach (var cell in rows[0]) bytes.Add((byte)(cell is string ? 2 : 3));
-            foreach (var row in rows)
-                foreach (var cell in row)
-                    if (!(cell is string)) bytes.AddRange(BitConverter.GetBytes((int)cell));
-            foreach (var row in rows)
-                foreach (var cell in row)
-                    if (cell is string s) { bytes.AddRange(Encoding.UTF8.GetBytes(s)); bytes.Add(0); }
-            File.WriteAllBytes(Path.Combine(this.resources, "Db", name + ".bytes"), bytes.ToArray());
         }
 
         private static object[] Ints(params int[] cells) => cells.Cast<object>().ToArray();
@@ -52,29 +23,21 @@ namespace Game.Tests
         private void WriteUnitTables()
         {
             var ids = new[] { 1, 2, 3 };
-            Table("db_mst_unit", ids.Select(id => { var r = new int[25]; r[0] = id; r[3] = id == 3 ? 2 : 1; r[4] = 1; r[6] = 1; r[8] = 1; r[16] = 1; r[22] = 100; return Ints(r); }).ToArray());
-            Table("db_mst_unit_ability", ids.Select(id => Ints(new[] { id }.Concat(new int[12]).ToArray())).ToArray());
-            Table("db_mst_unit_type", new object[] { 1, "BattleUnit", 0, 0, 0 });
-            Table("db_mst_unit_resource", ids.Select(id => new object[] { id, 0, 0, "skin", "wait", "move", "attack", "damage", "death", "overheat", 0, 0, 0, 0 }).ToArray());
-            Table("db_mst_unit_life", ids.Select(id => Ints(new[] { id }.Concat(Enumerable.Repeat(1000, 40)).ToArray())).ToArray());
-            Table("db_mst_unit_power", ids.Select(id => Ints(new[] { id }.Concat(Enumerable.Repeat(100, 40)).ToArray())).ToArray());
-            Table("db_mst_unit_unlock_condition", Ints(1, 1, 1, 0), Ints(2, 0, 0, 0));
+            WriteTable("db_mst_unit", ids.Select(id => { var r = new int[25]; r[0] = id; r[3] = id == 3 ? 2 : 1; r[4] = 1; r[6] = 1; r[8] = 1; r[16] = 1; r[22] = 100; return Ints(r); }).ToArray());
+            WriteTable("db_mst_unit_ability", ids.Select(id => Ints(new[] { id }.Concat(new int[12]).ToArray())).ToArray());
+            WriteTable("db_mst_unit_type", new object[] { 1, "BattleUnit", 0, 0, 0 });
+            WriteTable("db_mst_unit_resource", ids.Select(id => new object[] { id, 0, 0, "skin", "wait", "move", "attack", "damage", "death", "overheat", 0, 0, 0, 0 }).ToArray());
+            WriteTable("db_mst_unit_life", ids.Select(id => Ints(new[] { id }.Concat(Enumerable.Repeat(1000, 40)).ToArray())).ToArray());
+            WriteTable("db_mst_unit_power", ids.Select(id => Ints(new[] { id }.Concat(Enumerable.Repeat(100, 40)).ToArray())).ToArray());
+            WriteTable("db_mst_unit_unlock_condition", Ints(1, 1, 1, 0), Ints(2, 0, 0, 0));
             foreach (var type in new[] { "db_mst_unit_rarity", "db_mst_unit_range_type", "db_mst_unit_attack_type", "db_mst_unit_speed_type" })
-                Table(type, Enumerable.Range(0, 5).Select(v => Ints(v, 101)).ToArray());
+                WriteTable(type, Enumerable.Range(0, 5).Select(v => Ints(v, 101)).ToArray());
             // Chapter 1 of character 1 against 2: shop 1, camp 1.
             // Every text row points at text 101; each character's voices are its quit voice.
             foreach (var text in new[] { "db_mst_common_text", "db_mst_shop_text", "db_mst_camp_text" })
-                Table(text, Enumerable.Range(0, 40).Select(_ => Ints(101)).ToArray());
-            Table("db_mst_system_voice", Enumerable.Range(1, 10).Select(c => Ints(new[] { c }.Concat(Enumerable.Repeat(c * 10 + 3, 18)).ToArray())).ToArray());
-            Table("db_mst_chapter_table", Ints(1, 1, 1, 3, 2, 0, 0, 0, 0, 0, 0, 1, 1, 0));
-        }
-
-        private static void Boot()
-        {
-            FrameLoop.RunInitializers(typeof(Framework.ProjectInitializer).Assembly);
-            Assert.True(FrameLoop.RunUntil(() => SceneManager.GetSceneByName("Title").isLoaded && !SceneManager.GetSceneByName("Splash").isLoaded, 1200), "boot " +
-                string.Join("\n", FrameLoop.Exceptions));
-            FrameLoop.RunUntil(null, 60);
+                WriteTable(text, Enumerable.Range(0, 40).Select(_ => Ints(101)).ToArray());
+            WriteTable("db_mst_system_voice", Enumerable.Range(1, 10).Select(c => Ints(new[] { c }.Concat(Enumerable.Repeat(c * 10 + 3, 18)).ToArray())).ToArray());
+            WriteTable("db_mst_chapter_table", Ints(1, 1, 1, 3, 2, 0, 0, 0, 0, 0, 0, 1, 1, 0));
         }
 
         private static void StartRun(int money, params int[] units)
@@ -84,11 +47,6 @@ namespace Game.Tests
             game.SetChapter(1);
             game.AddMoney(money);
             foreach (var id in units) game.AddUnit(id, 1);
-        }
-
-        private static object Field(object target, string name)
-        {
-            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
         }
 
         /// <summary>
@@ -110,9 +68,9 @@ namespace Game.Tests
         public void ShopStocksUnlockedUnitsWithOneHalfPriceCardAndRefusesWhatMoneyCannotPay()
         {
             // Shop 1: 4 cards, restock 50 (+10), upgrade 30 (+5), delete 40 (+20); rarity all common; unit table 1 holds units 1 to 3.
-            Table("db_mst_shop_table", Ints(1, 4, 50, 10, 30, 5, 40, 20, 1, 1, 1, 1, 1));
-            Table("db_mst_shop_rarity_lot_table", Ints(1, 1, 0, 0, 0));
-            Table("db_mst_shop_unit_table", Ints(1, 1), Ints(1, 2), Ints(1, 3));
+            WriteTable("db_mst_shop_table", Ints(1, 4, 50, 10, 30, 5, 40, 20, 1, 1, 1, 1, 1));
+            WriteTable("db_mst_shop_rarity_lot_table", Ints(1, 1, 0, 0, 0));
+            WriteTable("db_mst_shop_unit_table", Ints(1, 1), Ints(1, 2), Ints(1, 3));
             Boot();
             StartRun(60, 1, 2);
             TutorialManager.I.Finish(TutorialManager.TutorialType.Shop);
@@ -143,9 +101,9 @@ namespace Game.Tests
         [Fact]
         public void BattleDeckOpensOverTheShopAndGivesItsInputBackOnCancel()
         {
-            Table("db_mst_shop_table", Ints(1, 1, 50, 10, 30, 5, 40, 20, 1, 1, 1, 1, 1));
-            Table("db_mst_shop_rarity_lot_table", Ints(1, 1, 0, 0, 0));
-            Table("db_mst_shop_unit_table", Ints(1, 1));
+            WriteTable("db_mst_shop_table", Ints(1, 1, 50, 10, 30, 5, 40, 20, 1, 1, 1, 1, 1));
+            WriteTable("db_mst_shop_rarity_lot_table", Ints(1, 1, 0, 0, 0));
+            WriteTable("db_mst_shop_unit_table", Ints(1, 1));
             Boot();
             StartRun(60, 1, 2);
             TutorialManager.I.Finish(TutorialManager.TutorialType.Shop);
@@ -170,8 +128,8 @@ namespace Game.Tests
         public void CampSearchDrawsEachDeckUnitOnceOverTheOpponentsBackground()
         {
             // Camp 1 (search reward table 1); search backgrounds: 700 for the opponent (character 2), 800 for character 1.
-            Table("db_mst_camp_table", Ints(1, 1));
-            Table("db_mst_camp_search_resource", Ints(1, 2, 700), Ints(2, 1, 800));
+            WriteTable("db_mst_camp_table", Ints(1, 1));
+            WriteTable("db_mst_camp_search_resource", Ints(1, 2, 700), Ints(2, 1, 800));
             Boot();
             StartRun(0, 1, 2);
             TutorialManager.I.Finish(TutorialManager.TutorialType.Camp);
@@ -186,8 +144,8 @@ namespace Game.Tests
         public void RewardListSkipsAHeldLevelUpUsesPreDrawnCardsAndPaysMoneyOnSelection()
         {
             // Reward 5: money 300 (card 1), level-up flag 1 (card 2), two unit cards (card 3, lot table 1).
-            Table("db_mst_reward_table", Ints(5, 1, 300, 0), Ints(5, 2, 0, 0), Ints(5, 3, 0, 1));
-            Table("db_mst_reward_card", new object[] { 1, "", 1, 0, 0, 101 }, new object[] { 2, "", 2, 1, 0, 101 }, new object[] { 3, "", 3, 0, 2, 101 });
+            WriteTable("db_mst_reward_table", Ints(5, 1, 300, 0), Ints(5, 2, 0, 0), Ints(5, 3, 0, 1));
+            WriteTable("db_mst_reward_card", new object[] { 1, "", 1, 0, 0, 101 }, new object[] { 2, "", 2, 1, 0, 101 }, new object[] { 3, "", 3, 0, 2, 101 });
             Boot();
             StartRun(100, 1);
             var cache = DataManager.I.Cache;

@@ -1,6 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -14,12 +19,15 @@ namespace Game.Tests
     public abstract class StandInFixture : IDisposable
     {
         protected readonly string PersistentDataPath;
+        /// <summary>The test's own Resources folder, once UseOwnResources points the player at it.</summary>
+        protected readonly string ResourcesPath;
         private readonly string resourcesPath = Environment.GetEnvironmentVariable("GAME_RESOURCES_PATH");
 
         protected StandInFixture()
         {
             FrameLoop.Reset();
             this.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            this.ResourcesPath = Path.Combine(this.PersistentDataPath, "Resources");
             Directory.CreateDirectory(this.PersistentDataPath);
             Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", this.PersistentDataPath);
         }
@@ -30,6 +38,68 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", null);
             Environment.SetEnvironmentVariable("GAME_RESOURCES_PATH", this.resourcesPath);
             try { Directory.Delete(this.PersistentDataPath, true); } catch (IOException) { }
+        }
+
+        protected static string Errors => string.Join("\n", FrameLoop.Exceptions);
+
+        /// <summary>Points GAME_RESOURCES_PATH at ResourcesPath, so tables can be added; with shipped, the shipped Resources are copied there first.</summary>
+        protected void UseOwnResources(bool shipped = true)
+        {
+            if (shipped)
+            {
+                var source = Resources.RootPath;
+                foreach (var file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+                    this.WriteResource(Path.GetRelativePath(source, file), File.ReadAllBytes(file));
+            }
+            Environment.SetEnvironmentVariable("GAME_RESOURCES_PATH", this.ResourcesPath);
+        }
+
+        protected void WriteResource(string path, byte[] bytes)
+        {
+            var full = Path.Combine(this.ResourcesPath, path);
+            Directory.CreateDirectory(Path.GetDirectoryName(full));
+            File.WriteAllBytes(full, bytes);
+        }
+
+        /// <summary>Writes Resources/Db/name.bytes in Framework.Db's layout; each cell an int or a string column.</summary>
+        protected void WriteTable(string name, params object[][] rows)
+        {
+            var bytes = new List<byte>();
+            bytes.AddRange(BitConverter.GetBytes((short)rows[0].Length));
+            bytes.AddRange(BitConverter.GetBytes((short)rows.Length));
+            bytes.AddRange(rows[0].Select(c => (byte)(c is string ? 2 : 3)));
+            foreach (var row in rows)
+                foreach (var cell in row)
+                    if (!(cell is string)) bytes.AddRange(BitConverter.GetBytes((int)cell));
+            foreach (var row in rows)
+                foreach (var cell in row)
+                    if (cell is string s) bytes.AddRange(Encoding.UTF8.GetBytes(s).Append((byte)0));
+            this.WriteResource("Db/" + name + ".bytes", bytes.ToArray());
+        }
+
+        protected void WriteTable(string name, params int[][] rows)
+        {
+            this.WriteTable(name, rows.Select(r => r.Cast<object>().ToArray()).ToArray());
+        }
+
+        protected static object Field(object target, string name)
+        {
+            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
+        }
+
+        /// <summary>Sets a serialized field as the scene or prefab file would.</summary>
+        protected static void Serialize(object target, string name, object value)
+        {
+            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+        }
+
+        /// <summary>The start as the player runs it, up to the Title; its preload puts the save back into the cache within a second.</summary>
+        protected static void Boot()
+        {
+            FrameLoop.RunInitializers(typeof(Framework.ProjectInitializer).Assembly);
+            bool reached = FrameLoop.RunUntil(() => SceneManager.GetSceneByName("Title").isLoaded && !SceneManager.GetSceneByName("Splash").isLoaded, 1200);
+            Assert.True(reached, Errors + " scenes: " + string.Join(",", Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name)) + " frame " + Time.frameCount);
+            FrameLoop.RunUntil(null, 60);
         }
     }
 }

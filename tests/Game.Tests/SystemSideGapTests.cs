@@ -1,6 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Project.Common;
 using UnityEngine;
@@ -12,50 +9,17 @@ namespace Game.Tests
     /// <summary>Gaps found on the system side (boot, save, extra, config, check portals), each through the game's own path.</summary>
     public class SystemSideGapTests : StandInFixture
     {
-        private readonly string resources;
-
         public SystemSideGapTests()
         {
-            // The Resources the boot reads, in a folder of this test's own so tables can be added.
-            this.resources = Path.Combine(this.PersistentDataPath, "Resources");
-            var source = Resources.RootPath;
-            foreach (var file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
-            {
-                var target = Path.Combine(this.resources, Path.GetRelativePath(source, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(file, target);
-            }
-            Environment.SetEnvironmentVariable("GAME_RESOURCES_PATH", this.resources);
-        }
-
-        /// <summary>Writes Resources/Db/name.bytes in Framework.Db's layout, int columns only.</summary>
-        private void Table(string name, params int[][] rows)
-        {
-            var bytes = new List<byte>();
-            bytes.AddRange(BitConverter.GetBytes((short)rows[0].Length));
-            bytes.AddRange(BitConverter.GetBytes((short)rows.Length));
-            bytes.AddRange(rows[0].Select(_ => (byte)3));
-            foreach (var row in rows)
-                foreach (var cell in row)
-                    bytes.AddRange(BitConverter.GetBytes(cell));
-            File.WriteAllBytes(Path.Combine(this.resources, "Db", name + ".bytes"), bytes.ToArray());
-        }
-
-        private static void Boot()
-        {
-            FrameLoop.RunInitializers(typeof(Framework.ProjectInitializer).Assembly);
-            Assert.True(FrameLoop.RunUntil(() => SceneManager.GetSceneByName("Title").isLoaded && !SceneManager.GetSceneByName("Splash").isLoaded, 1200),
-                string.Join("\n", FrameLoop.Exceptions));
-            // Title's preload puts the save back into the cache; it is done within a second.
-            FrameLoop.RunUntil(null, 60);
+            this.UseOwnResources();
         }
 
         [Fact]
         public void ExtraVoicePlaysTheVoiceItsRowNames()
         {
             // Extra voice row 5 of character 1 names voice 13 (RID 3013, character 1's quit voice).
-            this.Table("db_mst_extra_voice", new[] { 5, 1, 13, 101 });
-            this.Table("db_mst_common_text", Enumerable.Range(0, 20).Select(_ => new[] { 101 }).ToArray());
+            this.WriteTable("db_mst_extra_voice", new[] { 5, 1, 13, 101 });
+            this.WriteTable("db_mst_common_text", Enumerable.Range(0, 20).Select(_ => new[] { 101 }).ToArray());
             Boot();
             DataManager.I.Cache.System.GetCharacterStatusCacheData(1).SetGameClear(true);
 
@@ -76,7 +40,7 @@ namespace Game.Tests
         public void TheChapterProgressCheckPortalGetsItsSceneBackAfterTheEvent()
         {
             // Chapter 1 of character 1 against character 2.
-            this.Table("db_mst_chapter_table", new[] { 1, 1, 1, 3, 2, 0, 0, 0, 0, 0, 0, 0, 0, 0 });
+            this.WriteTable("db_mst_chapter_table", new[] { 1, 1, 1, 3, 2, 0, 0, 0, 0, 0, 0, 0, 0, 0 });
             Boot();
 
             // What the portal's start button does, on the data the portal marked as test data.
