@@ -206,7 +206,7 @@ namespace Project.UI
             }
             Interactable = false;
 
-            fadeCoroutine = StartCoroutine(ProcFade(duration, 1f, 0f, () =>
+            var fade = StartCoroutine(ProcFade(duration, 1f, 0f, () =>
             {
                 namePlateObj.SetActive(false);
                 messageText.text = "";
@@ -214,6 +214,8 @@ namespace Project.UI
                 ruby.Clear();
                 HideThumbnail();
             }));
+            // A fade of no length ends inside StartCoroutine, clearing fadeCoroutine before it is stored.
+            if (duration > 0f) fadeCoroutine = fade;
         }
 
         public void FadeIn(float duration)
@@ -226,10 +228,12 @@ namespace Project.UI
             }
             Interactable = false;
 
-            fadeCoroutine = StartCoroutine(ProcFade(duration, 0f, 1f, () =>
+            var fade = StartCoroutine(ProcFade(duration, 0f, 1f, () =>
             {
                 Interactable = true;
             }));
+            // A fade of no length ends inside StartCoroutine, clearing fadeCoroutine before it is stored.
+            if (duration > 0f) fadeCoroutine = fade;
         }
 
         public void SetActiveAutoMode(bool isAuto)

@@ -154,5 +154,28 @@ namespace Game.Tests
             Assert.True(script.IsEnd);
             Assert.NotNull(adv.CharacterManager.GetCharacterPortrait(1));
         }
+
+        [Fact]
+        public void MovesAndWindowFadesOfNoLengthEndInNormalAndSkipMode()
+        {
+            var rows = new[]
+            {
+                Row(Command.CharacterPortrait, character: 1),
+                Row(Command.CharacterMove, character: 1, def2: 50),
+                Row(Command.WaitCharacter),
+                Row(Command.MessageWindowShow),
+                Row(Command.End),
+            };
+            foreach (var skip in new[] { false, true })
+            {
+                var (adv, script) = this.StartScript(rows);
+                adv.MessageView.SetActiveSkipMode(skip);
+
+                Assert.True(FrameLoop.RunUntil(() => { script.ExecScript(); return script.IsEnd; }, 60), "skip " + skip + ": row " + Field(script, "readIdx"));
+                Assert.False(adv.CharacterManager.IsPlaying);
+                Assert.False(adv.MessageView.IsPlayingFade);
+                FrameLoop.Reset();
+            }
+        }
     }
 }

@@ -172,7 +172,9 @@ namespace Project.App.Adventure
             StopMove();
             // The move starts from the current world position, not from the position of an earlier
             // move.
-            MoveCoroutine = StartCoroutine(ProcMove(duration, transform.position, targetPos));
+            // A move of no length ends inside StartCoroutine, clearing MoveCoroutine before it is stored.
+            var move = StartCoroutine(ProcMove(duration, transform.position, targetPos));
+            if (duration > 0) MoveCoroutine = move;
         }
 
         /// <summary>

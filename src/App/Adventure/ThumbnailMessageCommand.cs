@@ -37,7 +37,7 @@ namespace Project.App.Adventure
             // The voice starts after the message is queued so the backlog already holds its entry.
             if (voiceRid > 0)
             {
-                SoundManager.I.PlayAdventureVoice(data.CharacterID, soundParam.RID);
+                SoundManager.I.PlayAdventureVoice(characterParam.CharacterID, soundParam.RID);
             }
 
             // Reset each run, since a command instance may be reused between lines.
