@@ -1,5 +1,5 @@
-// Stand-in for the Spine runtime (namespace Spine): skeleton data holds its animations by name, and a track entry
-// set on an AnimationState completes on the next frame; no events are keyed here, and nothing is posed or drawn.
+// Stand-in for the Spine runtime (namespace Spine): skeleton data holds its animations by name, and an
+// AnimationState holds the track entry set on each track; no events are keyed here, and nothing is posed or drawn.
 using System;
 using System.Collections.Generic;
 
@@ -77,32 +77,16 @@ namespace Spine
 
     public class TrackEntry
     {
-        internal TrackEntry(Animation animation, int frame)
+        internal TrackEntry(Animation animation)
         {
             Animation = animation;
-            Frame = frame;
         }
 
         public Animation Animation { get; }
-
-        public event AnimationState.TrackEntryDelegate Complete;
-
-        // The frame it was set on; it completes on a later frame.
-        internal int Frame { get; }
-
-        internal bool IsComplete { get; private set; }
-
-        internal void OnComplete()
-        {
-            IsComplete = true;
-            Complete?.Invoke(this);
-        }
     }
 
     public class AnimationState
     {
-        public delegate void TrackEntryDelegate(TrackEntry trackEntry);
-
         public delegate void TrackEntryEventDelegate(TrackEntry trackEntry, Spine.Event e);
 
         private readonly SkeletonData data;
@@ -130,23 +114,9 @@ namespace Spine
                 tracks.Add(null);
             }
 
-            return tracks[trackIndex] = new TrackEntry(animation, UnityEngine.Time.frameCount);
+            return tracks[trackIndex] = new TrackEntry(animation);
         }
 
         public TrackEntry GetCurrent(int trackIndex) => trackIndex < tracks.Count ? tracks[trackIndex] : null;
-
-        // Each entry set on an earlier frame completes, once; it stays current.
-        internal void Update()
-        {
-            foreach (var entry in tracks.ToArray())
-            {
-                if (entry == null || entry.IsComplete || UnityEngine.Time.frameCount <= entry.Frame)
-                {
-                    continue;
-                }
-
-                entry.OnComplete();
-            }
-        }
     }
 }

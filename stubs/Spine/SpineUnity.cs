@@ -1,5 +1,5 @@
 // Stand-in for Spine's Unity runtime (namespace Spine.Unity): SkeletonDataAsset, SkeletonRenderer and SkeletonAnimation,
-// which advances its AnimationState each frame; nothing is drawn.
+// which holds its AnimationState; nothing is drawn.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -36,10 +36,5 @@ namespace Spine.Unity
         public Spine.AnimationState state => animationState ??= new Spine.AnimationState(skeletonDataAsset.GetSkeletonData(false));
 
         public Spine.AnimationState AnimationState => state;
-
-        private void Update()
-        {
-            animationState?.Update();
-        }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's coroutines and yield instructions: a coroutine runs to its first yield at
 // once; null waits a frame, WaitForSeconds waits on Time, WaitForEndOfFrame for the frame's end,
-// WaitUntil/WaitWhile each frame; a nested IEnumerator, Coroutine or AsyncOperation is waited for.
+// a nested IEnumerator, Coroutine or AsyncOperation is waited for.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -39,24 +39,6 @@ namespace UnityEngine
         public bool MoveNext() { return this.keepWaiting; }
 
         public virtual void Reset() { }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-
-        public override bool keepWaiting { get { return !this.predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-
-        public override bool keepWaiting { get { return this.predicate(); } }
     }
 
     public class WaitForSecondsRealtime : CustomYieldInstruction

@@ -142,8 +142,6 @@ namespace UnityEngine
 
         public static int targetFrameRate { get; set; } = -1;
 
-        public static bool isPlaying { get { return true; } }
-
         /// <summary>The folder named by GAME_PERSISTENT_DATA_PATH, else one under the user's home.</summary>
         public static string persistentDataPath
         {

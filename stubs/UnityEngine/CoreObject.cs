@@ -114,11 +114,6 @@ namespace UnityEngine
             }
         }
 
-        public SceneManagement.Scene scene
-        {
-            get { return new SceneManagement.Scene(this.transform.root.gameObject.sceneData); }
-        }
-
         internal bool IsLive
         {
             get { return !this.isDestroyed && !this.transform.root.gameObject.isPrefabAsset && !Lifecycle.IsSuspended; }
@@ -174,11 +169,6 @@ namespace UnityEngine
         }
 
         public T[] GetComponents<T>() { return this.components.Where(c => !c.isDestroyed && c is T).Cast<T>().ToArray(); }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return this.GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {

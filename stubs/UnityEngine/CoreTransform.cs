@@ -28,10 +28,6 @@ namespace UnityEngine
             get { return this.parentValue == null ? this : this.parentValue.root; }
         }
 
-        public int childCount { get { return this.children.Count; } }
-
-        public Transform GetChild(int index) { return this.children[index]; }
-
         public IEnumerator GetEnumerator() { return this.children.ToArray().GetEnumerator(); }
 
         internal Vector3 lossyScale
@@ -62,10 +58,6 @@ namespace UnityEngine
             get { return this.localRotation.eulerAngles; }
             set { this.localRotation = Quaternion.Euler(value); }
         }
-
-        public Vector3 right { get { return this.rotation * Vector3.right; } }
-
-        public Vector3 forward { get { return this.rotation * Vector3.forward; } }
 
         internal Vector3 TransformPoint(Vector3 point)
         {
@@ -142,18 +134,6 @@ namespace UnityEngine
         public void SetAsFirstSibling() { this.SetSiblingIndex(0); }
 
         public void SetAsLastSibling() { this.SetSiblingIndex(int.MaxValue); }
-
-        /// <summary>A child by name, or a path of names separated by '/'.</summary>
-        public Transform Find(string path)
-        {
-            var current = this;
-            foreach (var part in path.Split('/'))
-            {
-                current = current.children.Find(c => c.gameObject.name == part);
-                if (current == null) return null;
-            }
-            return current;
-        }
 
         internal IEnumerable<Transform> SelfAndDescendants()
         {
