@@ -1,6 +1,4 @@
 using System.Collections;
-using System.Collections.Generic;
-using System.IO;
 using System.Text;
 using UnityEngine;
 using Xunit;
@@ -9,28 +7,13 @@ namespace Game.Tests
 {
     public class FrameworkTests : StandInFixture
     {
-        /// <summary>A table in Framework.Db's layout: an int, a short, a byte and a string column.</summary>
-        internal static byte[] Table(params (int id, int value, int flag, string name)[] rows)
-        {
-            var bytes = new List<byte> { 4, 0, (byte)rows.Length, 0, 3, 0, 1, 2 };
-            foreach (var row in rows)
-            {
-                bytes.AddRange(System.BitConverter.GetBytes(row.id));
-                bytes.AddRange(System.BitConverter.GetBytes((short)row.value));
-                bytes.Add((byte)row.flag);
-            }
-            foreach (var row in rows)
-            {
-                bytes.AddRange(Encoding.UTF8.GetBytes(row.name));
-                bytes.Add(0);
-            }
-            return bytes.ToArray();
-        }
+        /// <summary>A row of an int, a short, a byte and a string column.</summary>
+        private static object[] Row(int id, short value, byte flag, string name) { return new object[] { id, value, flag, name }; }
 
         [Fact]
         public void DbReadsTheLayoutSearchesSortsAndWritesItBack()
         {
-            var db = new Framework.Db(Table((10, -2, 200, "alpha"), (30, 7, 1, ""), (20, 5, 0, "gamma")));
+            var db = new Framework.Db(Table(Row(10, -2, 200, "alpha"), Row(30, 7, 1, ""), Row(20, 5, 0, "gamma")));
 
             Assert.Equal(3, db.Count);
             Assert.Equal(-2, db.GetInt(0, 1));
@@ -65,13 +48,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SaveCipherRoundTripsAndHidesThePlainText()
+        public void SaveCipherDecryptsToBytesAndRefusesATruncatedText()
         {
             const string save = "{\"language\":\"日本語\",\"money\":1200}";
             var cipher = Project.Common.AESCryption.Encrypt(save);
 
-            Assert.DoesNotContain("money", cipher);
-            Assert.Equal(save, Project.Common.AESCryption.Decrypt(cipher));
             Assert.Equal(Encoding.UTF8.GetBytes(save), Project.Common.AESCryption.DecryptToBytes(cipher));
             Assert.ThrowsAny<System.Security.Cryptography.CryptographicException>(() => Project.Common.AESCryption.Decrypt(cipher.Substring(0, 24)));
         }

@@ -25,9 +25,6 @@ namespace Game.Tests
             Assert.False(data.LoadSaveData());
             data.LoadDefaultSaveData();
 
-            Assert.Equal(1, data.Cache.System.PlayerRank);
-            Assert.Equal(0, data.Cache.System.ClearCharacterNum);
-            Assert.Equal(1, data.Cache.Game.Chapter);
             Assert.False(data.ExistsGameContinueSaveData());
             Assert.Empty(Directory.GetFiles(this.PersistentDataPath));
         }

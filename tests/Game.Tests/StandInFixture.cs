@@ -64,17 +64,25 @@ namespace Game.Tests
         /// <summary>Writes Resources/Db/name.bytes in Framework.Db's layout; each cell an int or a string column.</summary>
         protected void WriteTable(string name, params object[][] rows)
         {
+            this.WriteResource("Db/" + name + ".bytes", Table(rows));
+        }
+
+        /// <summary>A table in Framework.Db's layout; each cell's type (int, short, byte or string) is its column's.</summary>
+        protected static byte[] Table(params object[][] rows)
+        {
             var bytes = new List<byte>();
             bytes.AddRange(BitConverter.GetBytes((short)rows[0].Length));
             bytes.AddRange(BitConverter.GetBytes((short)rows.Length));
-            bytes.AddRange(rows[0].Select(c => (byte)(c is string ? 2 : 3)));
+            bytes.AddRange(rows[0].Select(c => (byte)(c is short ? 0 : c is byte ? 1 : c is string ? 2 : 3)));
             foreach (var row in rows)
                 foreach (var cell in row)
-                    if (!(cell is string)) bytes.AddRange(BitConverter.GetBytes((int)cell));
+                    if (cell is short v) bytes.AddRange(BitConverter.GetBytes(v));
+                    else if (cell is byte b) bytes.Add(b);
+                    else if (!(cell is string)) bytes.AddRange(BitConverter.GetBytes((int)cell));
             foreach (var row in rows)
                 foreach (var cell in row)
                     if (cell is string s) bytes.AddRange(Encoding.UTF8.GetBytes(s).Append((byte)0));
-            this.WriteResource("Db/" + name + ".bytes", bytes.ToArray());
+            return bytes.ToArray();
         }
 
         protected void WriteTable(string name, params int[][] rows)
