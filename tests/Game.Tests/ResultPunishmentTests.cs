@@ -145,7 +145,7 @@ namespace Game.Tests
         [Fact]
         public void TutorialFlagsAreKeptPerTypeAndTheAdventureStartTutorialNeedsItsCharacterAndChapter()
         {
-            // The managers as EntryPointScene makes them; the shipped tutorial row names character 0, chapter 0.
+            // The managers as EntryPointScene makes them; the shipped tutorial row names character 1, chapter 11.
             new GameObject().AddComponent<DataManager>();
             DataManager.I.MasterTutorial.Load();
             UnityEngine.Object.Instantiate(Resources.Load<GameObject>("System/TutorialManager"));
@@ -153,14 +153,14 @@ namespace Game.Tests
 
             tutorial.AllFinish();
             Assert.True(tutorial.IsAllFinished());
-            Assert.False(tutorial.CheckActivateActionSelectTutorial(0, 0));
+            Assert.False(tutorial.CheckActivateActionSelectTutorial(1, 11));
 
             tutorial.Initialize(TutorialManager.TutorialType.ActionSelect);
             Assert.False(tutorial.IsAllFinished());
             Assert.True(tutorial.IsFinished(TutorialManager.TutorialType.Result));
-            Assert.True(tutorial.CheckActivateActionSelectTutorial(0, 0));
-            Assert.False(tutorial.CheckActivateActionSelectTutorial(1, 0));
-            Assert.False(tutorial.CheckActivateActionSelectTutorial(0, 1));
+            Assert.True(tutorial.CheckActivateActionSelectTutorial(1, 11));
+            Assert.False(tutorial.CheckActivateActionSelectTutorial(2, 11));
+            Assert.False(tutorial.CheckActivateActionSelectTutorial(1, 12));
 
             tutorial.AllInitialize();
             Assert.False(tutorial.IsFinished(TutorialManager.TutorialType.CharacterSelect));
