@@ -9,11 +9,12 @@ namespace Game.Tests
 {
     public class AdventureTests : StandInFixture
     {
-        private const int BgmRid = 100, StillRid = 200, FadeInRid = 300, FadeOutRid = 301, PortraitRid = 400;
+        /// <summary>The shipped adventure sound 1's BGM.</summary>
+        private const int BgmRid = 10001;
 
         public AdventureTests()
         {
-            this.UseOwnResources(false);
+            this.UseOwnResources();
         }
 
         /// <summary>A script row: command, scenario, character, Def1-3, Def4, transition, still, sound, four messages.</summary>
@@ -38,25 +39,11 @@ namespace Game.Tests
             Row(Command.End),
         };
 
-        /// <summary>The tables, the managers as EntryPointScene makes them, and the adventure part as AdventureScene holds it,
-        /// the script loaded and its assets loaded as AdventureScene.OnLoad loads them.</summary>
+        /// <summary>The script (its rows name the shipped sound, still, transition and character rows), the managers as
+        /// EntryPointScene makes them, and the adventure part as AdventureScene holds it, the script loaded and its assets
+        /// loaded as AdventureScene.OnLoad loads them.</summary>
         private (AdventureManager, ScriptManager) StartScript(params object[][] rows)
         {
-            this.WriteTable("db_mst_resource_local_asset", new object[] { 1, "Adventure/" });
-            this.WriteTable("db_mst_resource_catalog",
-                new object[] { BgmRid, 1, "bgm_test", 1, 0 },
-                new object[] { StillRid, 1, "still_test", 1, 0 },
-                new object[] { FadeInRid, 1, "fade_in", 1, 0 },
-                new object[] { FadeOutRid, 1, "fade_out", 1, 0 },
-                new object[] { PortraitRid, 1, "CharacterPortrait", 1, 0 });
-            this.WriteResource("Adventure/bgm_test.wav", new byte[0]);
-            this.WriteResource("Adventure/still_test.png", new byte[0]);
-            this.WriteResource("Adventure/fade_in.png", new byte[0]);
-            this.WriteResource("Adventure/fade_out.png", new byte[0]);
-            this.WriteTable("db_mst_adventure_sound", new object[] { 1, BgmRid }, new object[] { 2, 0 });
-            this.WriteTable("db_mst_adventure_still", new object[] { 1, StillRid, 1 });
-            this.WriteTable("db_mst_adventure_transition", new object[] { 1, FadeInRid, FadeOutRid });
-            this.WriteTable("db_mst_adventure_character", new object[] { 1, 1, 0, 0, PortraitRid, 0, 0 });
             this.WriteTable("adv_test", rows);
 
             new GameObject().AddComponent<DataManager>();

@@ -18,35 +18,8 @@ namespace Game.Tests
             this.UseOwnResources();
         }
 
-        /// <summary>Chapter 1 of character 1 against character 2 (prologue 11, opening 12, first event 14), punishment 21, three phases
-        /// drawing two cards each from fixed deck 1: shop, camp, event, normal battle, shop, boss battle (deck 2: event, boss
-        /// battle, shop, camp). Battle lots: 1 draws battle 501; 3 draws 503 (502 has no chance).</summary>
-        private void ChapterTables()
-        {
-            this.WriteTable("db_mst_chapter_table", new[] { 1, 1, 1, 3, 2, 11, 12, 13, 0, 21, 1, 0, 0, 0 });
-            this.WriteTable("db_mst_chapter_phase_table", Enumerable.Range(1, 3).Select(p => new[] { p, 1, 1, p, 2, 1, 2, 3, 0, 0, 0, 0 }).ToArray());
-            this.WriteTable("db_mst_chapter_battle_lot_table", new[] { 1, 1, 501 }, new[] { 3, 0, 502 }, new[] { 3, 2, 503 });
-            this.WriteTable("db_mst_chapter_strategy_card_deck", new[] { 4, 5, 6, 1, 4, 3 }.Select((card, i) => new[] { 1, i + 1, card, 1 })
-                .Concat(new[] { 6, 3, 4, 5 }.Select((card, i) => new[] { 2, i + 1, card, 1 })).ToArray());
-            this.WriteTable("db_mst_chapter_event_table", new[] { 1, 1, 1, 14, 0 });
-            this.WriteTable("db_mst_chapter_strategy_card", Enumerable.Range(1, 6).Select(id => new object[] { id, 101, 101, "", "", 0 }).ToArray());
-        }
-
-        /// <summary>Every character's system voices: its brand call, its title call, and its quit voice (shipped voice rows) for all the others.</summary>
-        private void VoiceTable()
-        {
-            this.WriteTable("db_mst_system_voice", Enumerable.Range(1, 10)
-                .Select(c => new[] { c, c * 10 + 1, c * 10 + 2 }.Concat(Enumerable.Repeat(c * 10 + 3, 16)).ToArray()).ToArray());
-        }
-
-        /// <summary>A text-id table whose every row names text 101.</summary>
-        private void TextTable(string name)
-        {
-            this.WriteTable(name, Enumerable.Range(0, 40).Select(_ => new[] { 101 }).ToArray());
-        }
-
-        /// <summary>Runs frames until the scene is the active one and set up. The transition itself stops at
-        /// ConfigScene.OnApply (its list items are scene content), after every scene's OnSetup has run.
+        /// <summary>Runs frames until the scene is the active one and set up. Unless SceneContent gives the Config scene its
+        /// rows, the transition itself stops at ConfigScene.OnApply (its list items are scene content), after every scene's OnSetup has run.
         /// The stand-in's Animator has no controller, so no state carries the Idle tag that ends the
         /// animation transition's cover: its wait is ended each frame, as reaching Idle would.</summary>
         private static void WaitFor(string scene, Func<bool> ready = null)
@@ -86,56 +59,84 @@ namespace Game.Tests
             Handler<Action<int, Project.UI.StrategyCard>>(scene.Input, "onUseCard")(idx, card);
         }
 
-        [Fact]
-        public void NewGameRunsFromTitleThroughCharacterSelectToActionSelect()
+        /// <summary>Plays the adventure the flow chose to its End, touching the message screen each frame as a reader does;
+        /// the scene's own end marks it read and hands on to the next scene.</summary>
+        private static void PlayAdventure(int id, string next)
         {
-            this.ChapterTables();
-            this.VoiceTable();
-            this.TextTable("db_mst_character_select_text");
-            this.TextTable("db_mst_common_text");
-            Boot();
+            WaitFor("Adventure", () =>
+            {
+                var scene = Framework.SceneManager.I.Get<Project.Scene.AdventureScene>();
+                ((UnityEngine.UI.Button)Field(Handler<Project.App.Adventure.AdventureManager>(scene, "advManager").MessageView, "screen")).onClick.Invoke();
+                return scene.ScriptManager.IsEnd;
+            });
 
-            Choose(Menu.NewGame);
-            WaitFor("Adventure");
-            Assert.Equal(Project.Define.GameConfig.PrologueAdvID, DataManager.I.Cache.Local.AdventureID);
+            Assert.Equal(id, DataManager.I.Cache.Local.AdventureID);
+            Assert.True(DataManager.I.Cache.System.Extra.IsReadAdv(id));
+            WaitFor(next);
+        }
 
-            // The adventure's end hands on to the flow: the prologue is done, so character select comes next.
-            GameFlowManager.I.Exec();
-            WaitFor("CharacterSelect");
+        /// <summary>What the scene files hold that the new game's scenes read: the Adventure root's ScriptManager, linked to
+        /// its AdventureManager, and the Config pages' rows (seven system, four sound, two a character's voice).</summary>
+        private static void SceneContent(Scene loaded, LoadSceneMode mode)
+        {
+            if (loaded.name == "Adventure")
+            {
+                var scene = Framework.SceneManager.I.Get<Project.Scene.AdventureScene>();
+                var script = scene.gameObject.AddComponent<Project.App.Adventure.ScriptManager>();
+                Serialize(script, "advManager", Field(scene, "advManager"));
+                typeof(Project.Scene.AdventureScene).GetProperty("ScriptManager").SetValue(scene, script);
+            }
+            else if (loaded.name == "Config")
+            {
+                var main = Framework.SceneManager.I.Get<Project.Scene.ConfigScene>().MainView;
+                Project.UI.ConfigListItem[] Rows(Component view, int count) => Enumerable.Range(0, count)
+                    .Select(_ => UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ConfigListItem"), view.transform).GetComponent<Project.UI.ConfigListItem>()).ToArray();
+                Serialize(main.SystemView, "itemList", Rows(main.SystemView, 7));
+                Serialize(main.SoundView, "itemList", Rows(main.SoundView, 4).ToList());
+                var voice = Handler<Project.UI.ConfigCharaVoiceListItem>(main.SoundView, "charaVoicePrefab");
+                Serialize(voice, "itemList", Rows(voice, 2));
+            }
+        }
 
-            // The confirm view's positive button decides the card under the cursor: character 1.
-            Handler<Action<int>>(Framework.SceneManager.I.Get<Project.Scene.CharacterSelectScene>().Input, "onDecidedCard")(1);
-            Assert.Equal(1, DataManager.I.Cache.Game.CharacterID);
-            Assert.Equal(11, DataManager.I.Cache.Local.AdventureID);
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void NewGameRunsFromTitleThroughItsAdventuresToActionSelectForTheFirstAndLastCharacter(bool last)
+        {
+            SceneManager.sceneLoaded += SceneContent;
+            try
+            {
+                Boot();
+                // The menu is used once the title's transition has faded in (with the Config rows it runs on to the title's start).
+                WaitFor("Title", () => !Framework.SceneManager.I.Get<Project.Scene.TransitionScene>().SingleColorTransition.IsActive);
+                var characters = DataManager.I.MasterCharacter.GetAll();
+                int id = (last ? characters.Last() : characters.First()).ID;
+                var chapter = DataManager.I.MasterChapterTable.Get(id, 1);
 
-            GameFlowManager.I.Exec();
-            WaitFor("ChapterProgress");
-            // The chapter's event ends and hands on to the chapter progress flow the scene chose.
-            GameFlowManager.I.Exec();
-            WaitFor("Adventure");
-            Assert.Equal(12, DataManager.I.Cache.Local.AdventureID);
+                Choose(Menu.NewGame);
+                PlayAdventure(Project.Define.GameConfig.PrologueAdvID, "CharacterSelect");
+                // The confirm view's positive button decides the card under the cursor.
+                Handler<Action<int>>(Framework.SceneManager.I.Get<Project.Scene.CharacterSelectScene>().Input, "onDecidedCard")(id);
+                PlayAdventure(chapter.PrologueAdvID, "ChapterProgress");
+                // The chapter's start event needs its world map's countries (scene content), so its end is handed on here.
+                GameFlowManager.I.Exec();
+                PlayAdventure(chapter.ChapterOpeningAdvID, "ActionSelect");
 
-            GameFlowManager.I.Exec();
-            WaitFor("ActionSelect");
-            Assert.Equal(Project.Data.GameCacheData.ContinuePointType.None, DataManager.I.Cache.Game.ContinuePoint);
-            UseCard(0, Project.Data.MasterChapterStrategyCard.CardType.Shop);
-            WaitFor("Shop", () => true);
-
-            // The shop's end hands on to the flow: the next phase draws the next two cards. (Its progress
-            // event needs the map prefab's phase positions, scene content, so only the load is waited for.)
-            GameFlowManager.I.Exec();
-            WaitFor("ActionSelect", () => Framework.SceneManager.I.Get<Project.Scene.ActionSelectScene>().HandCardList.Count > 0);
-            Assert.Equal(2, DataManager.I.Cache.Game.Phase);
-            Assert.Equal(new[] { 6, 1 }, Framework.SceneManager.I.Get<Project.Scene.ActionSelectScene>().HandCardList);
-            Assert.True(DataManager.I.LoadSaveData());
-            Assert.Equal(2, DataManager.I.Cache.Game.Phase);
+                Assert.Equal(id, DataManager.I.Cache.Game.CharacterID);
+                // Chapter 1 of character 1 is the action select tutorial's, with its own deck.
+                Assert.Equal(id == 1 ? new[] { 1, 6 } : new[] { 1, 4 }, Framework.SceneManager.I.Get<Project.Scene.ActionSelectScene>().HandCardList);
+                Assert.True(DataManager.I.LoadSaveData());
+                Assert.Equal(id, DataManager.I.Cache.Game.CharacterID);
+            }
+            finally
+            {
+                SceneManager.sceneLoaded -= SceneContent;
+            }
         }
 
         [Fact]
         public void ContinueResumesTheSavedRunAtItsContinuePoint()
         {
-            this.ChapterTables();
-            this.VoiceTable();
             Boot();
 
             // Without a save, Continue is ignored and the title stays.
@@ -145,64 +146,72 @@ namespace Game.Tests
 
             // A run saved at the start of chapter 1, then left in memory for another character.
             var game = DataManager.I.Cache.Game;
-            game.SetupStartData(1);
+            game.SetupStartData(10);
             game.SetContinuePoint(Project.Data.GameCacheData.ContinuePointType.ChapterStart);
             DataManager.I.SaveAllData();
-            game.SetupStartData(2);
+            game.SetupStartData(1);
 
             Choose(Menu.Continue);
             WaitFor("Adventure");
-            Assert.Equal(1, DataManager.I.Cache.Game.CharacterID);
-            Assert.Equal(12, DataManager.I.Cache.Local.AdventureID);
-            Assert.Equal(new[] { 4, 5, 6, 1, 4, 3 }, DataManager.I.Cache.Game.StrategyDeck.CardIDList);
+            Assert.Equal(10, DataManager.I.Cache.Game.CharacterID);
+            Assert.Equal(11, DataManager.I.Cache.Local.AdventureID);
+            Assert.Equal(new[] { 1, 4, 6, 5, 2, 3 }, DataManager.I.Cache.Game.StrategyDeck.CardIDList);
             GameFlowManager.I.Exec();
             WaitFor("ActionSelect");
-            Assert.Equal(new[] { 4, 5 }, Framework.SceneManager.I.Get<Project.Scene.ActionSelectScene>().HandCardList);
+            Assert.Equal(new[] { 1, 4 }, Framework.SceneManager.I.Get<Project.Scene.ActionSelectScene>().HandCardList);
         }
 
-        /// <summary>A run of character 1 at phase 1 of chapter 1 with the given deck, in action select.</summary>
-        private void StartActionSelect(int deckId)
+        /// <summary>Action select has dealt the phase's hand. (Past phase 1 its progress event needs the map prefab's phase
+        /// positions, scene content, so only the load is waited for.)</summary>
+        private static bool Dealt()
         {
-            this.ChapterTables();
-            this.VoiceTable();
+            return Framework.SceneManager.I.Get<Project.Scene.ActionSelectScene>().HandCardList.Count > 0;
+        }
+
+        /// <summary>A run of character 1 in chapter 1 with its deck (1), at the given phase, in action select.</summary>
+        private static void StartActionSelect(int phase)
+        {
             Boot();
             DataManager.I.Cache.Game.SetupStartData(1);
-            DataManager.I.Cache.Game.StrategyDeck.SetupDeck(DataManager.I.MasterChapterStrategyCardDeck.Get(deckId));
+            DataManager.I.Cache.Game.SetPhase(phase);
+            DataManager.I.Cache.Game.StrategyDeck.SetupDeck(DataManager.I.MasterChapterStrategyCardDeck.Get(1));
             Framework.SceneManager.I.TransitionScene(Framework.BaseScene.SceneID.ActionSelect);
-            WaitFor("ActionSelect");
+            WaitFor("ActionSelect", Dealt);
         }
 
         [Fact]
         public void AnEventCardPlaysItsAdventureAndRewardThenTheNextPhase()
         {
-            this.StartActionSelect(2);
+            StartActionSelect(2);
 
             UseCard(0, Project.Data.MasterChapterStrategyCard.CardType.Event);
             WaitFor("Adventure");
             Assert.Equal(1, DataManager.I.Cache.Game.EventCount);
-            Assert.Equal(14, DataManager.I.Cache.Local.AdventureID);
+            Assert.Equal(41, DataManager.I.Cache.Local.AdventureID);
             GameFlowManager.I.Exec();
             WaitFor("Reward", () => true);
             GameFlowManager.I.Exec();
-            WaitFor("ActionSelect", () => Framework.SceneManager.I.Get<Project.Scene.ActionSelectScene>().HandCardList.Count > 0);
-            Assert.Equal(2, DataManager.I.Cache.Game.Phase);
-            Assert.Equal(new[] { 4, 5 }, Framework.SceneManager.I.Get<Project.Scene.ActionSelectScene>().HandCardList);
+            WaitFor("ActionSelect", Dealt);
+            Assert.Equal(3, DataManager.I.Cache.Game.Phase);
+            Assert.Equal(new[] { 2, 3 }, Framework.SceneManager.I.Get<Project.Scene.ActionSelectScene>().HandCardList);
             Assert.Equal(new[] { 6 }, DataManager.I.Cache.Game.StrategyDeck.UseCardIDList);
+            Assert.True(DataManager.I.LoadSaveData());
+            Assert.Equal(3, DataManager.I.Cache.Game.Phase);
         }
 
         [Fact]
         public void ABossCardDrawsItsBattleAndAWinIsSavedBeforeThePunishment()
         {
-            this.StartActionSelect(2);
+            StartActionSelect(3);
 
             UseCard(1, Project.Data.MasterChapterStrategyCard.CardType.BossBattle);
             WaitFor("Battle", () => true);
-            Assert.Equal(503, DataManager.I.Cache.Local.BattleID);
+            Assert.Equal(3, DataManager.I.Cache.Local.BattleID);
 
             // The battle is won: the flow saves the run to resume after the boss, then turns to the chapter's
             // punishment (the stand-in's battle scene cannot be left: its OnFinish needs the battle's managers).
             GameFlowManager.I.Exec();
-            Assert.Equal(21, DataManager.I.Cache.Local.PunishmentID);
+            Assert.Equal(1, DataManager.I.Cache.Local.PunishmentID);
             Assert.True(DataManager.I.LoadSaveData());
             Assert.Equal(Project.Data.GameCacheData.ContinuePointType.BossBattleAfter, DataManager.I.Cache.Game.ContinuePoint);
             Assert.Equal(1, DataManager.I.Cache.Game.Result.BossBattleWinCount);
@@ -211,9 +220,6 @@ namespace Game.Tests
         [Fact]
         public void TitleExtraOpensOnlyOnceACharacterIsClearedAndExitQuitsOnConfirm()
         {
-            this.VoiceTable();
-            this.TextTable("db_mst_common_text");
-            this.WriteTable("db_mst_dialog", Enumerable.Range(0, 20).Select(_ => new[] { 0, 101, 0, 0, 0, 101, 101, 0, 0 }).ToArray());
             Boot();
 
             Choose(Menu.Extra);
@@ -243,23 +249,20 @@ namespace Game.Tests
         [Fact]
         public void TheLastCharacterClearedSeesTheEpilogueAndCreditsThenTheResult()
         {
-            // After chapter 1 comes the epilogue row (adventure 15).
-            this.ChapterTables();
-            this.WriteTable("db_mst_chapter_table", new[] { 1, 1, 1, 3, 2, 11, 12, 13, 0, 21, 1, 0, 0, 0 }, new[] { 2, 1, 2, 3, 3, 0, 0, 0, 15, 0, 1, 0, 0, 0 });
-            this.VoiceTable();
+            // After chapter 3 comes the epilogue row.
             Boot();
             var system = DataManager.I.Cache.System;
             foreach (var id in Enumerable.Range(2, 9)) system.GetCharacterStatusCacheData(id).SetGameClear(true);
             DataManager.I.Cache.Game.SetupStartData(1);
             DataManager.I.Cache.Game.SetPhase(3);
-            DataManager.I.Cache.Game.AddChapter();
+            foreach (var chapter in Enumerable.Range(1, Project.Define.GameConfig.ChapterMax)) DataManager.I.Cache.Game.AddChapter();
 
             // What the boss flow's last step does after the chapter ending.
             Framework.SceneManager.I.TransitionScene(Framework.BaseScene.SceneID.ChapterProgress);
             WaitFor("ChapterProgress", () => true);
             GameFlowManager.I.Exec();
             WaitFor("Adventure");
-            Assert.Equal(15, DataManager.I.Cache.Local.AdventureID);
+            Assert.Equal(31, DataManager.I.Cache.Local.AdventureID);
             Assert.Equal(1, DataManager.I.Cache.Game.Phase);
 
             // The credits roll once and hand on to the result by themselves.
@@ -273,15 +276,13 @@ namespace Game.Tests
         public void AChapterStartsWithTheTutorialDeckOnlyWhileTheActionSelectTutorialIsUnfinished()
         {
             // The action select tutorial is chapter 1 of character 1, with deck 2.
-            this.ChapterTables();
-            this.WriteTable("db_mst_tutorial", new[] { 1, 1, 1, 2, 0, 0, 0, 0, 0, 0, 0 });
             Boot();
             DataManager.I.Cache.Game.SetupStartData(1);
 
             // What chapter progress hands on to when its event ends: a save at the chapter start, then the opening.
             GameFlowManager.I.ChangeFlow(GameFlowManager.FlowType.ChapterProgress);
             GameFlowManager.I.Exec();
-            Assert.Equal(new[] { 6, 3, 4, 5 }, DataManager.I.Cache.Game.StrategyDeck.CardIDList);
+            Assert.Equal(new[] { 1, 6, 4, 5, 2, 3 }, DataManager.I.Cache.Game.StrategyDeck.CardIDList);
             Assert.True(DataManager.I.LoadSaveData());
             Assert.Equal(Project.Data.GameCacheData.ContinuePointType.ChapterStart, DataManager.I.Cache.Game.ContinuePoint);
 
@@ -289,7 +290,7 @@ namespace Game.Tests
             GameFlowManager.I.ChangeFlow(GameFlowManager.FlowType.ChapterProgress);
             GameFlowManager.I.ChangeGameFlowStep(1);
             GameFlowManager.I.Exec();
-            Assert.Equal(new[] { 4, 5, 6, 1, 4, 3 }, DataManager.I.Cache.Game.StrategyDeck.CardIDList);
+            Assert.Equal(new[] { 1, 4, 6, 5, 2, 3 }, DataManager.I.Cache.Game.StrategyDeck.CardIDList);
         }
     }
 }
