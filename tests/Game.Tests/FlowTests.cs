@@ -109,6 +109,8 @@ namespace Game.Tests
                 Boot();
                 // The menu is used once the title's transition has faded in (with the Config rows it runs on to the title's start).
                 WaitFor("Title", () => !Framework.SceneManager.I.Get<Project.Scene.TransitionScene>().SingleColorTransition.IsActive);
+                // The character select tutorial, which leads to its own character (its arrows and backs are scene content), is done.
+                TutorialManager.I.Finish(TutorialManager.TutorialType.CharacterSelect);
                 var characters = DataManager.I.MasterCharacter.GetAll();
                 int id = (last ? characters.Last() : characters.First()).ID;
                 var chapter = DataManager.I.MasterChapterTable.Get(id, 1);
