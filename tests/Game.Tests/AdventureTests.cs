@@ -51,10 +51,7 @@ namespace Game.Tests
             UnityEngine.Object.Instantiate(Resources.Load<GameObject>("System/SoundManager"));
             UnityEngine.Object.Instantiate(Resources.Load<GameObject>("System/TextManager"));
             DataManager.I.LoadResourceMasterData();
-            DataManager.I.MasterAdventureCharacter.Load();
-            DataManager.I.MasterAdventureSound.Load();
-            DataManager.I.MasterAdventureStill.Load();
-            DataManager.I.MasterAdventureTransition.Load();
+            DataManager.I.LoadMasterData();
 
             var adv = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("AdventureManager")).GetComponent<AdventureManager>();
             var script = adv.gameObject.AddComponent<ScriptManager>();
@@ -135,6 +132,8 @@ namespace Game.Tests
             var (adv, script) = this.StartScript(
                 Row(Command.CharacterPortraitNoWait, character: 1, def2: 50),
                 Row(Command.End));
+            // The characters' voice settings, as the boot applies them.
+            DataManager.I.LoadDefaultSaveData();
 
             script.ExecScript();
 
@@ -163,6 +162,51 @@ namespace Game.Tests
                 Assert.False(adv.MessageView.IsPlayingFade);
                 FrameLoop.Reset();
             }
+        }
+
+        [Fact]
+        public void TheBacklogListsTheMessagesNewestSelectedAndTheCursorMovesToTheOlder()
+        {
+            var (adv, script) = this.StartScript(
+                Row(Command.MessageWindowShow),
+                Row(Command.Message, character: 1, sound: 2, message: "First"),
+                Row(Command.Message, character: 1, sound: 2, message: "Second"),
+                Row(Command.End));
+            // The input device changing tells the scenes.
+            new GameObject().AddComponent<Framework.SceneManager>();
+            new GameObject().AddComponent<InputManager>();
+            adv.MessageView.SetActiveAutoMode(true);
+            Assert.True(FrameLoop.RunUntil(() => { script.ExecScript(); return script.IsEnd; }, 600));
+            adv.MessageView.SetActiveAutoMode(false);
+
+            ((UnityEngine.UI.Button)Field(adv.MessageView, "logButton")).onClick.Invoke();
+            FrameLoop.RunUntil(null, 30);
+            Assert.Equal(2, ((System.Collections.IList)Field(adv.BackLogView, "listItemList")).Count);
+            Assert.Equal("Second", adv.BackLogView.SelectMessageData.Message);
+            Input.PressOnFrame(KeyCode.W, Time.frameCount + 1);
+            FrameLoop.RunUntil(null, 2);
+
+            Assert.Empty(FrameLoop.Exceptions);
+            Assert.Equal("First", adv.BackLogView.SelectMessageData.Message);
+        }
+
+        [Fact]
+        public void AThumbnailMessagePlaysTheVoiceOfItsRowsCharacter()
+        {
+            // Row 11 speaks for character 3, and sound 3 is a voice: cases the shipped rows lack.
+            this.WriteTable("db_mst_adventure_character", new object[] { 11, 3, 103, 0, 0, 0, 0 });
+            this.WriteTable("db_mst_adventure_sound", new[] { 3, 3011 });
+            var (adv, script) = this.StartScript(
+                Row(Command.ThumbnailMessage, character: 11, sound: 3, message: "Hello"),
+                Row(Command.End));
+            // The characters' voice settings, as the boot applies them.
+            DataManager.I.LoadDefaultSaveData();
+
+            script.ExecScript();
+
+            Assert.Empty(FrameLoop.Exceptions);
+            Assert.Equal(3, adv.MessageList[0].CharacterID);
+            Assert.True(SoundManager.I.IsPlayingVoice());
         }
     }
 }
