@@ -7,18 +7,15 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Battle-side rules found broken while hunting gaps, each over master tables written here.
+    /// Battle-side rules found broken while hunting gaps, each over the shipped master tables.
     /// </summary>
     public class BattleSideGapTests : StandInFixture
     {
-        private const int DrawCardSkillId = 5;
+        private const int DrawCardSkillId = 1;
 
         public BattleSideGapTests()
         {
-            this.UseOwnResources(false);
-            // Skill 5 draws (effect type 2) Val1 = 2 cards at level 1.
-            WriteTable("db_mst_skill", new[] { DrawCardSkillId, 0, 0, 2, 0, 0, 0, 0 });
-            WriteTable("db_mst_skill_param", new[] { DrawCardSkillId, 1, 2, 0, 0 });
+            // Skill 1, every character's, draws (effect type 2) two cards.
             new GameObject().AddComponent<DataManager>();
             DataManager.I.MasterSkill.Load();
             DataManager.I.MasterSkillParam.Load();

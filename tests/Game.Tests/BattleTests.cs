@@ -12,12 +12,14 @@ namespace Game.Tests
 {
     /// <summary>
     /// The battle on a scene put together here as the battle scene and the unit prefab hold it,
-    /// over master tables written for the test. Ability ids are the ABILITY_ID values.
+    /// over the shipped master tables: unit 7 carries TrashCard, DamageCut, CoolTime, Shield,
+    /// AttackSpeedUp and HandCardAddPower (Near, critical rate 100%), unit 8 SelfDestruct (Middle),
+    /// units 1 and 2 none (2 is Far).
     /// </summary>
     public class BattleTests : StandInFixture
     {
-        private const int EffectRid = 900, HealSeRid = 901;
-        private const int NearUnit = 1, FarUnit = 2, SelfDestructUnit = 3, AllyUnit = 4;
+        private const int EffectRid = 20004, HealSeRid = 20024;
+        private const int NearUnit = 7, FarUnit = 2, SelfDestructUnit = 8, AllyUnit = 1;
 
         private readonly BattleScene scene;
         private readonly GameObject unitPrefab;
@@ -25,8 +27,7 @@ namespace Game.Tests
 
         public BattleTests()
         {
-            this.UseOwnResources(false);
-            WriteTables();
+            this.UseOwnResources();
 
             new GameObject("SceneManager").AddComponent<Framework.SceneManager>();
             new GameObject().AddComponent<DataManager>();
@@ -47,7 +48,7 @@ namespace Game.Tests
             {
                 table.GetType().GetMethod("Load").Invoke(table, null);
             }
-            AssetLoader.I.LoadAsset(EffectRid);
+            foreach (var rid in new[] { 20001, 20002, 20003, EffectRid, HealSeRid }) AssetLoader.I.LoadAsset(rid);
 
             // The battle scene's root carries the managers; its own Awake fetches them and then
             // stops at the views, which this scene leaves out.
@@ -96,7 +97,7 @@ namespace Game.Tests
 
             // Far against Near is the bad matchup (x0.5), and a 0% critical rate never doubles.
             var back = DamageCalculator.CalcDamage(far, near);
-            Assert.Equal(40, back.DamageVal);
+            Assert.Equal(20, back.DamageVal);
             Assert.False(back.IsCritical);
         }
 
@@ -215,8 +216,6 @@ namespace Game.Tests
         [Fact]
         public void RegenerationSkillHealsWithItsOwnSound()
         {
-            this.WriteResource("Battle/Effect/se_heal.wav", new byte[0]);
-            AssetLoader.I.LoadAsset(HealSeRid);
             Assert.True(FrameLoop.RunUntil(() => !AssetLoader.I.IsLoading, 10));
             var unit = Unit(AllyUnit, TeamType.Player, 0f);
             ((List<BattleUnit>)Field(this.scene.UnitManager, "playerBattleUnitList")).Add(unit);
@@ -224,7 +223,7 @@ namespace Game.Tests
             new OwnUnitRegenerationSkill(3f, 0.1f, EffectRid, HealSeRid).Activate(TeamType.Player, this.scene);
             unit.UpdateUnit();
 
-            Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), source => source.clip != null && source.clip.name == "se_heal");
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), source => source.clip != null && source.clip.name == "se_unit_ability");
         }
 
         [Fact]
@@ -263,59 +262,6 @@ namespace Game.Tests
             var statusView = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("BattleUnitStatusView")).GetComponent<BattleUnitStatusView>();
             unit.Init(team, this.scene, null, 0, new BattleUnitData(id, ++this.uniqueId, 1, false), this.scene.UnitManager, statusView);
             return unit;
-        }
-
-        private void WriteTables()
-        {
-            // Summon 2 TrashCard, move 2 DamageCut, attack 9 CoolTime or 7 SelfDestruct, defense 1 Shield,
-            // disappear 1 AttackSpeedUp, other 2 HandCardAddPower; the others have none.
-            WriteTable("db_mst_unit_ability",
-                new[] { NearUnit, 2, 1, 2, 1, 9, 1, 1, 1, 1, 1, 2, 1 },
-                new[] { FarUnit, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0 },
-                new[] { SelfDestructUnit, 0, 0, 0, 0, 7, 2, 0, 0, 0, 0, 0, 0 },
-                new[] { AllyUnit, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0 });
-            WriteTable("db_mst_summon_ability", new[] { 2, 0, 0, 0, 0, 0 });
-            WriteTable("db_mst_summon_ability_param", new[] { 1, 1 });
-            WriteTable("db_mst_move_ability", new[] { 2, 0, 0, 0, 0 });
-            WriteTable("db_mst_move_ability_param", new[] { 1, 3000, 0, 0 });
-            WriteTable("db_mst_attack_ability", new[] { 7, 0, 0, 0, 0, 0 }, new[] { 9, 0, 0, EffectRid, 0, 0 });
-            WriteTable("db_mst_attack_ability_param", new[] { 1, 2, 50, 0 }, new[] { 2, 2500, 0, 0 });
-            WriteTable("db_mst_defense_ability", new[] { 1, 0, 0, 0, 0, 0 });
-            WriteTable("db_mst_defense_ability_param", new[] { 1, 5000 });
-            WriteTable("db_mst_disappear_ability", new[] { 1, 0, 0, 0, 0 });
-            WriteTable("db_mst_disappear_ability_param", new[] { 1, 500, 100, 150 });
-            WriteTable("db_mst_other_ability", new[] { 2, 0, 0, 0 });
-            WriteTable("db_mst_other_ability_param", new[] { 1, 0 }, new[] { 2, 150 });
-
-            // Range type (1 Near, 2 Middle, 3 Far) in column 8, critical rate x100 in column 15.
-            WriteTable("db_mst_unit",
-                UnitRow(NearUnit, 1, 10000), UnitRow(FarUnit, 3, 0), UnitRow(SelfDestructUnit, 2, 10000), UnitRow(AllyUnit, 1, 0));
-            WriteTable("db_mst_unit_life", new[] { NearUnit, FarUnit, SelfDestructUnit, AllyUnit }.Select(id => new[] { id }.Concat(Enumerable.Repeat(1000, 40)).ToArray()).ToArray());
-            WriteTable("db_mst_unit_power",
-                new[] { NearUnit }.Concat(Enumerable.Repeat(100, 40)).ToArray(),
-                new[] { FarUnit }.Concat(Enumerable.Repeat(80, 40)).ToArray(),
-                new[] { SelfDestructUnit }.Concat(Enumerable.Repeat(200, 40)).ToArray(),
-                new[] { AllyUnit }.Concat(Enumerable.Repeat(50, 40)).ToArray());
-            WriteTable("db_mst_unit_type", new object[] { 1, "BattleUnit", EffectRid, EffectRid, EffectRid });
-            WriteTable("db_mst_unit_resource", new[] { NearUnit, FarUnit, SelfDestructUnit, AllyUnit }
-                .Select(id => new object[] { id, 0, 0, "skin", "wait", "move", "attack", "damage", "death", "overheat", 0, 0, 0, 0 }).ToArray());
-            WriteTable("db_mst_sound_unit_se", new[] { NearUnit, 0, 0, 0, 0 }, new[] { FarUnit, 0, 0, 0, 0 }, new[] { SelfDestructUnit, 0, 0, 0, 0 }, new[] { AllyUnit, 0, 0, 0, 0 });
-            WriteTable("db_mst_sound_se", Enumerable.Range(0, 100).Select(_ => new[] { 0 }).ToArray());
-            // Good matchup x1.5 and bad x0.5 (rows 7 and 8, thousandths).
-            WriteTable("db_mst_battle_config", new[] { 0, 0, 0, 0, 0, 0, 0, 1500, 500 }.Select(v => new[] { v }).ToArray());
-            WriteTable("db_mst_resource_catalog", new object[] { EffectRid, 1, "BattleAnimationEffect", 1, 0 }, new object[] { HealSeRid, 1, "se_heal", 1, 0 });
-            WriteTable("db_mst_resource_local_asset", new object[] { 1, "Battle/Effect/" });
-        }
-
-        private static int[] UnitRow(int id, int rangeType, int criticalRate)
-        {
-            var row = new int[25];
-            row[0] = id;
-            row[6] = 1;
-            row[8] = rangeType;
-            row[15] = criticalRate;
-            row[16] = 1;
-            return row;
         }
     }
 }
