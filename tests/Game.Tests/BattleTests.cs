@@ -19,7 +19,7 @@ namespace Game.Tests
     public class BattleTests : StandInFixture
     {
         private const int EffectRid = 20004, HealSeRid = 20024;
-        private const int NearUnit = 7, FarUnit = 2, SelfDestructUnit = 8, AllyUnit = 1;
+        private const int NearUnit = 7, FarUnit = 2, SelfDestructUnit = 8, AllyUnit = 1, SpeedDownUnit = 10;
 
         private readonly BattleScene scene;
         private readonly GameObject unitPrefab;
@@ -252,6 +252,37 @@ namespace Game.Tests
             Assert.InRange(frames, 30, 31);
             Assert.Equal(BattleUnit.State.Move, unit.CurrentState);
             Assert.True(effect == null);
+            Assert.Empty(FrameLoop.Exceptions);
+        }
+
+        [Fact]
+        public void AttackAbilitySpeedDownSlowsTheTargetByItsRateForItsTime()
+        {
+            // Unit 10 hits with SpeedDown: rate 50 (x0.5) for 300 (3 s); unit 1 walks 1.0 a second.
+            var unit = Unit(SpeedDownUnit, TeamType.Player, 0f);
+            var target = Unit(AllyUnit, TeamType.Enemy, 5f);
+            var line = new GameObject().AddComponent<BattleLine>();
+            Serialize(line, "playerLineObjectList", new List<GameObject> { new GameObject() });
+            Serialize(line, "enemyLineObjectList", new List<GameObject> { new GameObject() });
+            line.GetPlayerUnitSpawnTransform(0).position = new Vector3(-10f, 0f, 0f);
+            line.GetEnemyUnitSpawnTransform(0).position = new Vector3(10f, 0f, 0f);
+            target.Mover.Init(true, line);
+            Assert.IsType<SpeedDownAbility>(unit.AttackAbility);
+            unit.AttackAbility.ActivateAfterAttack(this.scene, unit, new List<IDefender> { target });
+
+            var steps = new List<float>();
+            for (int frame = 0; frame < 200; frame++)
+            {
+                var x = target.transform.position.x;
+                target.UpdateUnit();
+                steps.Add((x - target.transform.position.x) * 60f);
+                FrameLoop.Step();
+            }
+
+            // It walks at half speed from the end of its summon until 3 s after the hit, then at full speed.
+            Assert.Equal(0.5f, steps[100], 3);
+            Assert.Equal(0.5f, steps[178], 3);
+            Assert.Equal(1f, steps[181], 3);
             Assert.Empty(FrameLoop.Exceptions);
         }
 

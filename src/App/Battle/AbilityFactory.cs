@@ -81,7 +81,7 @@ namespace Project.App.Battle
                 case (int)MasterAttackAbilityConst.ABILITY_ID.SpeedDown:
                     float speedDownRateVal = parameter.Val1 / 100f;
                     float speedDownTimeVal = parameter.Val2 / 100f;
-                    return new SpeedDownAbility(speedDownRateVal, speedDownTimeVal, ability.Effect1RID);
+                    return new SpeedDownAbility(speedDownTimeVal, speedDownRateVal, ability.Effect1RID);
                 case (int)MasterAttackAbilityConst.ABILITY_ID.OpponentUnitTeleport:
                     float warpProbVal = (parameter.Val1 / 100f) / 100f;
                     return new OpponentUnitTeleportAbility(warpProbVal, ability.Effect1RID, ability.Effect2RID);
