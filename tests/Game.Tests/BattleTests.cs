@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Project.App.Battle;
@@ -66,21 +67,7 @@ namespace Game.Tests
             root.SetActive(true);
             Assert.NotNull(this.scene.CardManager);
 
-            // The unit prefab: the unit, its mover and its skeleton with the animations the unit data names.
-            this.unitPrefab = Resources.Load<GameObject>("BattleUnit");
-            this.unitPrefab.AddComponent<UnitMover>();
-            var skeletonController = this.unitPrefab.AddComponent<UnitSkeletonController>();
-            var skeleton = new GameObject("Skeleton").AddComponent<SkeletonAnimation>();
-            skeleton.transform.SetParent(this.unitPrefab.transform);
-            foreach (var anime in new[] { "wait", "move", "attack", "damage", "death", "overheat" })
-            {
-                skeleton.skeletonDataAsset.GetSkeletonData(true).Animations.Add(new Spine.Animation(anime, 1f));
-            }
-            Serialize(skeletonController, "skeleton", skeleton);
-            Serialize(skeletonController, "skeletonRenderer", skeleton);
-            Serialize(skeletonController, "center", skeleton.transform);
-            var statusView = Resources.Load<GameObject>("BattleUnitStatusView").GetComponent<BattleUnitStatusView>();
-            Serialize(Field(statusView, "statusEffectIconPrefab"), "iconSpriteList", Enumerable.Range(0, 9).Select(_ => new Sprite()).ToArray());
+            this.unitPrefab = HoldUnitPrefab("BattleUnit");
             FrameLoop.Exceptions.Clear();
         }
 
@@ -286,6 +273,29 @@ namespace Game.Tests
             Assert.Empty(FrameLoop.Exceptions);
         }
 
+        /// <summary>
+        /// What the unit prefab holds: the unit, its mover and its skeleton with the animations the
+        /// unit data names, and its status view's effect icons.
+        /// </summary>
+        internal static GameObject HoldUnitPrefab(string path)
+        {
+            var prefab = Resources.Load<GameObject>(path);
+            prefab.AddComponent<UnitMover>();
+            var skeletonController = prefab.AddComponent<UnitSkeletonController>();
+            var skeleton = new GameObject("Skeleton").AddComponent<SkeletonAnimation>();
+            skeleton.transform.SetParent(prefab.transform);
+            foreach (var anime in new[] { "wait", "move", "attack", "damage", "death", "overheat" })
+            {
+                skeleton.skeletonDataAsset.GetSkeletonData(true).Animations.Add(new Spine.Animation(anime, 1f));
+            }
+            Serialize(skeletonController, "skeleton", skeleton);
+            Serialize(skeletonController, "skeletonRenderer", skeleton);
+            Serialize(skeletonController, "center", skeleton.transform);
+            var statusView = Resources.Load<GameObject>("BattleUnitStatusView").GetComponent<BattleUnitStatusView>();
+            Serialize(Field(statusView, "statusEffectIconPrefab"), "iconSpriteList", Enumerable.Range(0, 9).Select(_ => new Sprite()).ToArray());
+            return prefab;
+        }
+
         private BattleUnit Unit(int id, TeamType team, float x)
         {
             var unit = UnityEngine.Object.Instantiate(this.unitPrefab).GetComponent<BattleUnit>();
@@ -293,6 +303,258 @@ namespace Game.Tests
             var statusView = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("BattleUnitStatusView")).GetComponent<BattleUnitStatusView>();
             unit.Init(team, this.scene, null, 0, new BattleUnitData(id, ++this.uniqueId, 1, false), this.scene.UnitManager, statusView);
             return unit;
+        }
+    }
+}
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// A battle played on the shipped tables: the battle scene's root with its managers, the stage scene's
+    /// field, then the battle state, as the battle scene file and the game's flow would hold them.
+    /// </summary>
+    public class BattleJobTests : StandInFixture
+    {
+        private readonly HashSet<Spine.TrackEntry> keyed = new HashSet<Spine.TrackEntry>();
+        private readonly Spine.Event attackEvent = new Spine.Event();
+
+        public BattleJobTests()
+        {
+            this.UseOwnResources();
+            var data = new Spine.EventData();
+            Serialize(data, "<Name>k__BackingField", "attack");
+            Serialize(this.attackEvent, "<Data>k__BackingField", data);
+        }
+
+        [Fact]
+        public void ANormalBattleIsWonWithTheDeckAndHandsOnToTheReward()
+        {
+            var scene = this.StartBattle(1, GameFlowManager.FlowType.ActionSelect_NormalBattle);
+            var cards = scene.CardManager;
+            var units = (List<BattleUnit>)Field(scene.UnitManager, "playerBattleUnitList");
+            Assert.True(FrameLoop.RunUntil(() => cards.HandUnitList.Count >= 2, 120), Errors);
+            UseCard(scene, cards.HandUnitList[0]);
+            int summoned = units.Count;
+            Assert.InRange(summoned, 1, 2);
+            // Mana 3 less the first card's cost is below every other card's: the card stays in the hand.
+            var refused = cards.HandUnitList[0];
+            var mana = scene.ManaManager.Mana;
+            UseCard(scene, refused);
+            Assert.Contains(refused, cards.HandUnitList);
+            Assert.Equal((mana, summoned), (scene.ManaManager.Mana, units.Count));
+
+            // Every card the mana allows is used; the enemy routine sends its units; they fight until the enemy base falls.
+            var enemies = new HashSet<BattleUnit>();
+            int frames = this.Run(scene, () =>
+            {
+                foreach (var card in cards.HandUnitList.Where(c => c.Cost <= scene.ManaManager.Mana).ToList()) UseCard(scene, card);
+                enemies.UnionWith((List<BattleUnit>)Field(scene.UnitManager, "enemyBattleUnitList"));
+            });
+            Assert.Equal((BattleResultType.Win, 0), (scene.ResultManager.Result, scene.BattleField.EnemyBase.Life));
+            Assert.InRange(scene.BattleField.PlayerBase.Life, 1, 1000);
+            Assert.InRange(frames, 600, 3600);
+            Assert.Contains(enemies, enemy => enemy == null);
+
+            // The win hands on to the battle's flow, which turns to the reward.
+            Assert.True(FrameLoop.RunUntil(() => { this.PlayEngineAssets(scene); return UnityEngine.SceneManagement.SceneManager.GetSceneByName("Reward").isLoaded; }, 600), Errors);
+            // A unit's skeleton materials are engine assets (its clone's material override is empty), so attaching its texture throws.
+            Assert.DoesNotContain(FrameLoop.Exceptions, e => !e.ToString().Contains("AttachUnitTexture"));
+        }
+
+        [Fact]
+        public void AnEliteBattleIsLostWithoutCardsAndHandsOnToTheGameOver()
+        {
+            // Not shipped on this branch (issue 9's table): the dialogs' texts.
+            this.WriteTable("db_mst_dialog", Enumerable.Range(0, 40).Select(_ => new[] { 101, 101, 0, 0, 0, 101, 101, 0, 0 }).ToArray());
+            var scene = this.StartBattle(2, GameFlowManager.FlowType.ActionSelect_EliteBattle);
+            // The Dialog scene's manager is scene content: made here as its prefab, the yes/no dialog's two button texts with it.
+            var manager = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("DialogManager")).GetComponent<DialogManager>();
+            typeof(BaseDialog).GetField("buttonTextList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .SetValue(Field(manager, "balloonDoubleButtonDialog"), new[] { new GameObject().AddComponent<UnityEngine.UI.Text>(), new GameObject().AddComponent<UnityEngine.UI.Text>() });
+
+            int frames = this.Run(scene, () => { });
+            Assert.Equal((BattleResultType.Lose, 0, 1500), (scene.ResultManager.Result, scene.BattleField.PlayerBase.Life, scene.BattleField.EnemyBase.Life));
+            Assert.InRange(frames, 600, 3600);
+
+            // The loss asks for a retry; declined, the run is over and the flow turns to the result.
+            BalloonDoubleButtonDialog dialog = null;
+            Assert.True(FrameLoop.RunUntil(() =>
+            {
+                this.PlayEngineAssets(scene);
+                return (dialog = ((List<BaseDialog>)Field(DialogManager.I, "dialogList")).OfType<BalloonDoubleButtonDialog>().FirstOrDefault()) != null;
+            }, 600), Errors);
+            ((Action)Field(dialog, "onNegative"))();
+            Assert.True(DataManager.I.Cache.Local.IsGameOver);
+            Assert.True(FrameLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetSceneByName("Result").isLoaded, 600), Errors);
+            Assert.DoesNotContain(FrameLoop.Exceptions, e => !e.ToString().Contains("AttachUnitTexture"));
+        }
+
+        private BattleScene StartBattle(int battleId, GameFlowManager.FlowType flow)
+        {
+            // Not shipped on this branch (issues 9 and 11): the system voices (each character's quit voice for those
+            // it has not), the common texts the bonus and delete views read, the chapter the header shows,
+            // character 1's first phase and its bonus lot 1, from which the battle draws.
+            this.WriteTable("db_mst_system_voice", Enumerable.Range(1, 10).Select(c => new[] { c, c * 10 + 1, c * 10 + 2 }.Concat(Enumerable.Repeat(c * 10 + 3, 16)).ToArray()).ToArray());
+            this.WriteTable("db_mst_common_text", Enumerable.Range(0, 40).Select(_ => new[] { 101 }).ToArray());
+            this.WriteTable("db_mst_chapter_table", new[] { 11, 1, 1, 3, 2, 1, 11, 21, 0, 1, 1, 1, 1, 0 });
+            this.WriteTable("db_mst_chapter_phase_table", new[] { 1, 1, 1, 1, 2, 1, 2, 3, 1, 2, 3, 1 });
+            this.WriteTable("db_mst_reward_unit_lot_table", new[] { 1, 1, 1 }, new[] { 1, 2, 1 }, new[] { 1, 3, 1 });
+            // The sound manager prefab's SE mixer has its channels.
+            Serialize(Field(Resources.Load<GameObject>("System/SoundManager").GetComponent<SoundManager>(), "seMixer"), "channelNum", 4);
+            Boot();
+            // The Title's Config scene throws as the README says.
+            FrameLoop.Exceptions.Clear();
+            var cache = DataManager.I.Cache;
+            cache.Game.SetupStartData(1);
+            cache.Local.SetBattleID(battleId);
+            TutorialManager.I.AllFinish();
+            GameFlowManager.I.ChangeFlow(flow);
+            GameFlowManager.I.ChangeGameFlowStep(1);
+            GameFlowManager.I.SetSubFlow(GameFlowManager.FlowType.BattleLose_Retry);
+            GameFlowManager.I.SetThirdFlow(GameFlowManager.FlowType.BattleLose_Finish);
+
+            // The battle scene's root: its class and views as the stand-in fills a scene, and the managers beside it.
+            var prefab = Resources.Load<GameObject>("BattleScene");
+            prefab.SetActive(false);
+            var root = UnityEngine.Object.Instantiate(prefab);
+            foreach (var type in new[] { typeof(ResultManager), typeof(CardManager), typeof(SkillManager), typeof(StateManager), typeof(UnitManager),
+                typeof(ManaManager), typeof(EventManager), typeof(CombatManager), typeof(UIManager), typeof(Project.App.Battle.EffectManager) })
+            {
+                root.AddComponent(type);
+            }
+            var scene = root.GetComponent<BattleScene>();
+            Serialize(root.GetComponent<CardManager>(), "playerCardView", scene.CardView);
+            Serialize(root.GetComponent<UnitManager>(), "playerBattleUnitList", new List<BattleUnit>());
+            Serialize(root.GetComponent<UnitManager>(), "enemyBattleUnitList", new List<BattleUnit>());
+            Serialize(root.GetComponent<UIManager>(), "skillView", scene.SkillView);
+            Hold(root.GetComponent<UIManager>());
+            Hold(root.GetComponent<EventManager>());
+            // The views' references to the scene's managers and camera are those on the root; the hand card's and the
+            // unit status view's are their prefabs.
+            foreach (var (view, name, target) in new (object, string, Component)[]
+            {
+                (scene.CardView, "cardManager", root.GetComponent<CardManager>()), (scene.CardView, "manaManager", root.GetComponent<ManaManager>()),
+                (scene.CardView, "battleCardPrefab", Resources.Load<GameObject>("BattleCard").GetComponent<BattleCard>()),
+                (Field(root.GetComponent<UIManager>(), "battleFieldView"), "unitStatusViewPrefab", Resources.Load<GameObject>("BattleUnitStatusView").GetComponent<BattleUnitStatusView>()),
+                (Field(root.GetComponent<EventManager>(), "battleStartCameraEvent"), "cameraController", (Component)Field(scene, "cameraController")),
+            })
+            {
+                var stray = ((Component)Field(view, name)).gameObject;
+                stray.SetActive(false);
+                UnityEngine.Object.Destroy(stray);
+                Serialize(view, name, target);
+            }
+            // The mana view's charge effect for each mana point.
+            Serialize(scene.ManaView, "chargeEffectList", Enumerable.Range(0, ManaManager.ManaMax)
+                .Select(_ => UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ManaChargeEffect"), scene.ManaView.transform).GetComponent<ManaChargeEffect>()).ToArray());
+            root.SetActive(true);
+
+            // The prefabs the battle instantiates: the unit, the melee weapons with their hit colliders, the effects' Animator.
+            BattleTests.HoldUnitPrefab("Battle/Unit/Prefab/BattleUnit");
+            foreach (var (name, collider) in new[] { ("MeleeSingle", typeof(SingleAttackCollider)), ("MeleeRange", typeof(RangeAttackCollision)) })
+            {
+                var weapon = Resources.Load<GameObject>("Battle/Weapon/" + name);
+                var hit = new GameObject().AddComponent(collider);
+                hit.transform.SetParent(weapon.transform);
+                Serialize(weapon.AddComponent<MeleeWeapon>(), "collider", hit);
+            }
+            ((GameObject)Resources.Load("Battle/Effect/BattleAnimationEffect")).AddComponent<Animator>();
+
+            // The stage scene's field: each base's side and explosion point, the battle line's one lane.
+            Action<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode> onLoaded = (loaded, mode) =>
+            {
+                if (loaded.name != "BattleField") return;
+                var field = UnityEngine.Object.FindObjectOfType<BattleField>();
+                Serialize(field.PlayerBase, "teamType", TeamType.Player);
+                Serialize(field.EnemyBase, "teamType", TeamType.Enemy);
+                foreach (var side in new[] { field.PlayerBase, field.EnemyBase }) Serialize(side, "explosionEffectPosList", new[] { side.transform });
+                foreach (var side in new[] { "player", "enemy" })
+                {
+                    var lane = new GameObject();
+                    lane.transform.SetParent(((GameObject)Field(field.BattleLine, side + "LineRootObject")).transform, false);
+                    Serialize(field.BattleLine, side + "LineObjectList", new List<GameObject> { lane });
+                }
+            };
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded += onLoaded;
+            try
+            {
+                // The scene's load as the scene manager runs it, then its start.
+                bool done = false;
+                Framework.SceneManager.I.StartCoroutine(Load(scene, () => done = true));
+                Assert.True(FrameLoop.RunUntil(() => done, 600), Errors);
+            }
+            finally
+            {
+                UnityEngine.SceneManagement.SceneManager.sceneLoaded -= onLoaded;
+            }
+            scene.Init();
+            scene.OnApply();
+            scene.OnStart();
+            Assert.True(FrameLoop.RunUntil(() => { this.PlayEngineAssets(scene); return scene.StateManager.State == State.Battle; }, 600), Errors);
+            return scene;
+        }
+
+        private static System.Collections.IEnumerator Load(BattleScene scene, Action done)
+        {
+            yield return scene.OnPreLoad();
+            yield return scene.OnLoad();
+            done();
+        }
+
+        /// <summary>
+        /// Each frame, what the battle's engine assets would do: an event whose Animator has been triggered into
+        /// its entry reaches its Finish-tagged state; a played card's use effect ends with its animation event;
+        /// each attack animation a unit's skeleton starts keys its "attack" event.
+        /// </summary>
+        private void PlayEngineAssets(BattleScene scene)
+        {
+            const System.Reflection.BindingFlags Own = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            if (Field(scene.EventManager, "currentEvent") is MonoBehaviour current && current.GetType().GetField("animator", Own)?.GetValue(current) is Animator animator
+                && ((List<KeyValuePair<int, object>>)Field(animator, "parameters")).Any(p => p.Key == Animator.StringToHash("isEntry")))
+            {
+                current.StopAllCoroutines();
+                current.GetType().GetProperty("IsPlaying").SetValue(current, false);
+            }
+            foreach (var effect in UnityEngine.Object.FindObjectsOfType<BattleCardUseEffect>().Where(e => Field(e, "battleCard") != null))
+            {
+                typeof(BattleCardUseEffect).GetMethod("OnFinishEffect", Own).Invoke(effect, null);
+            }
+            foreach (var unit in UnityEngine.Object.FindObjectsOfType<BattleUnit>())
+            {
+                var state = ((SkeletonAnimation)Field(unit.Skeleton, "skeleton")).AnimationState;
+                var entry = state.GetCurrent(0);
+                if (entry == null || entry.Animation.Name != unit.UnitData.AttackAnimeName || !this.keyed.Add(entry)) continue;
+                ((Delegate)typeof(Spine.AnimationState).GetField("Event", Own).GetValue(state))?.DynamicInvoke(entry, this.attackEvent);
+            }
+        }
+
+        /// <summary>Each unset view field gets its prefab under the owner, as the scene file holds it.</summary>
+        private static void Hold(Component owner)
+        {
+            foreach (var field in owner.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Where(f => f.IsDefined(typeof(SerializeField), false) && f.GetValue(owner) == null))
+            {
+                var view = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(field.FieldType.Name), owner.transform);
+                field.SetValue(owner, view.GetComponent(field.FieldType));
+            }
+        }
+
+        private static void UseCard(BattleScene scene, BattleUnitData card)
+        {
+            ((Action<BattleUnitData>)Field(scene.Input, "onUseCard"))(card);
+        }
+
+        private int Run(BattleScene scene, Action eachFrame)
+        {
+            int frames = 0;
+            while (scene.StateManager.State != State.Finish && frames < 20000)
+            {
+                this.PlayEngineAssets(scene);
+                eachFrame();
+                FrameLoop.Step();
+                frames++;
+            }
+            return frames;
         }
     }
 }
