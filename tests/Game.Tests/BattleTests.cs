@@ -364,8 +364,6 @@ namespace Game.Tests
         [Fact]
         public void AnEliteBattleIsLostWithoutCardsAndHandsOnToTheGameOver()
         {
-            // Not shipped on this branch (issue 9's table): the dialogs' texts.
-            this.WriteTable("db_mst_dialog", Enumerable.Range(0, 40).Select(_ => new[] { 101, 101, 0, 0, 0, 101, 101, 0, 0 }).ToArray());
             var scene = this.StartBattle(2, GameFlowManager.FlowType.ActionSelect_EliteBattle);
             // The Dialog scene's manager is scene content: made here as its prefab, the yes/no dialog's two button texts with it.
             var manager = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("DialogManager")).GetComponent<DialogManager>();
@@ -391,13 +389,7 @@ namespace Game.Tests
 
         private BattleScene StartBattle(int battleId, GameFlowManager.FlowType flow)
         {
-            // Not shipped on this branch (issues 9 and 11): the system voices (each character's quit voice for those
-            // it has not), the common texts the bonus and delete views read, the chapter the header shows,
-            // character 1's first phase and its bonus lot 1, from which the battle draws.
-            this.WriteTable("db_mst_system_voice", Enumerable.Range(1, 10).Select(c => new[] { c, c * 10 + 1, c * 10 + 2 }.Concat(Enumerable.Repeat(c * 10 + 3, 16)).ToArray()).ToArray());
-            this.WriteTable("db_mst_common_text", Enumerable.Range(0, 40).Select(_ => new[] { 101 }).ToArray());
-            this.WriteTable("db_mst_chapter_table", new[] { 11, 1, 1, 3, 2, 1, 11, 21, 0, 1, 1, 1, 1, 0 });
-            this.WriteTable("db_mst_chapter_phase_table", new[] { 1, 1, 1, 1, 2, 1, 2, 3, 1, 2, 3, 1 });
+            // Not shipped on this branch (issue 11's table): character 1's bonus lot 1, from which the battle draws.
             this.WriteTable("db_mst_reward_unit_lot_table", new[] { 1, 1, 1 }, new[] { 1, 2, 1 }, new[] { 1, 3, 1 });
             // The sound manager prefab's SE mixer has its channels.
             Serialize(Field(Resources.Load<GameObject>("System/SoundManager").GetComponent<SoundManager>(), "seMixer"), "channelNum", 4);
