@@ -1,4 +1,4 @@
-// Stand-in for Unity's value types and maths (Vector2/2Int/3, Quaternion, Mathf, Random, Rect, AnimationCurve, LayerMask, Physics): real arithmetic, no engine behind it.
+// Stand-in for Unity's value types and maths (Vector2/2Int/3, Quaternion, Mathf, Random, Rect, AnimationCurve, LayerMask) and physics (Collider, RaycastHit, Physics.Raycast: a ray against the active colliders' boxes, nearest first): real arithmetic, no engine behind it.
 using System;
 
 namespace UnityEngine
@@ -202,18 +202,65 @@ namespace UnityEngine
         public static int NameToLayer(string layerName) => layerName == null ? -1 : Array.IndexOf(builtIn, layerName);
     }
 
+    /// <summary>
+    /// A collider is a box: center and size in its object's space, as a prefab's BoxCollider gives
+    /// them (a test sets them like any serialized field; unset, Unity's default box of one unit).
+    /// </summary>
+    public class Collider : Component
+    {
+        [SerializeField] private Vector3 m_Center = Vector3.zero;
+        [SerializeField] private Vector3 m_Size = Vector3.one;
+
+        /// <summary>How far along the ray it enters the box; none if the box is behind, missed, or holds the origin (as in Unity).</summary>
+        internal bool Enter(Vector3 origin, Vector3 direction, out float distance)
+        {
+            // In the object's space the box is axis-aligned, and a point keeps its place along the ray.
+            var from = this.transform.InverseTransformPoint(origin);
+            var dir = this.transform.InverseTransformPoint(origin + direction) - from;
+            var o = new[] { from.x, from.y, from.z };
+            var d = new[] { dir.x, dir.y, dir.z };
+            var min = new[] { m_Center.x - m_Size.x / 2f, m_Center.y - m_Size.y / 2f, m_Center.z - m_Size.z / 2f };
+            var max = new[] { m_Center.x + m_Size.x / 2f, m_Center.y + m_Size.y / 2f, m_Center.z + m_Size.z / 2f };
+            float enter = 0f, exit = float.PositiveInfinity;
+            bool inside = true;
+            for (int i = 0; i < 3; i++)
+            {
+                if (o[i] < min[i] || o[i] > max[i]) inside = false;
+                if (d[i] == 0f)
+                {
+                    if (o[i] < min[i] || o[i] > max[i]) exit = -1f;
+                    continue;
+                }
+                float t1 = (min[i] - o[i]) / d[i], t2 = (max[i] - o[i]) / d[i];
+                enter = MathF.Max(enter, MathF.Min(t1, t2));
+                exit = MathF.Min(exit, MathF.Max(t1, t2));
+            }
+            distance = enter * direction.magnitude;
+            return !inside && enter <= exit;
+        }
+    }
+
     public struct RaycastHit
     {
-        public Transform transform { get; }
+        public Transform transform { get; internal set; }
     }
 
     public static class Physics
     {
-        // There is no physics world in the stand-in, so a ray hits nothing.
+        // The ray against every active collider in the loaded scenes (no layers kept apart); the nearest hit wins.
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
         {
             hitInfo = default;
-            return false;
+            float nearest = float.PositiveInfinity;
+            foreach (Collider collider in Lifecycle.FindObjects(typeof(Collider)))
+            {
+                if (collider.Enter(origin, direction, out float distance) && distance < nearest)
+                {
+                    nearest = distance;
+                    hitInfo.transform = collider.transform;
+                }
+            }
+            return hitInfo.transform != null;
         }
     }
 }

@@ -108,8 +108,6 @@ namespace UnityEngine
         public float alpha { get; set; } = 1f;
     }
 
-    public class Collider : Component { }
-
     public struct UIVertex
     {
         public Vector3 position;
