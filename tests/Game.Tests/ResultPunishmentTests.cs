@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Project.App.Punishment;
 using Project.Common;
 using Project.Data;
@@ -26,17 +27,11 @@ namespace Game.Tests
         [Fact]
         public void AGameOverIsScoredRankedAndSavedWithItsUnlocksThenTheFlowReturnsToTitle()
         {
-            // Character 1: two five-phase chapters. Score bases: 100 base, 500 clear, 10 a phase, 20/40/80 a
-            // normal/elite/boss win, 3 per 10000 money, 5 a card, 200 without continue. Borders S..C 1000/600/300/100.
+            // Character 1: two five-phase chapters (the chapter table is not shipped here yet). The shipped score
+            // bases: 100 base, 500 clear, 10 a phase, 20/40/80 a normal/elite/boss win, 3 per 10000 money, 5 a card,
+            // 200 without continue; borders S..C 1000/600/300/100; ranks end at 100, 300, 600 total experience, rank 4
+            // last; turns 3, 3, 4, 5 by rank; items at ranks 1, 3, 4.
             this.WriteTable("db_mst_chapter_table", R(1, 1, 1, 5, 2, 0, 0, 0, 0, 0, 0, 0, 0, 0), R(2, 1, 2, 5, 3, 0, 0, 0, 0, 0, 0, 0, 0, 0));
-            this.WriteTable("db_mst_result_score", R(1, 100, 500, 10, 20, 40, 80, 3, 5, 200));
-            this.WriteTable("db_mst_result_rank_border", R(1, 1000, 600, 300, 100));
-            // Ranks end at 100, 300, 600 total experience; rank 4 is the last. Turns 3, 3, 4, 5 by rank.
-            this.WriteTable("db_mst_player_rank_exp_table", R(1, 100), R(2, 300), R(3, 600), R(4, 1000));
-            this.WriteTable("db_mst_punishment_turn", R(1, 3), R(2, 3), R(3, 4), R(4, 5));
-            this.WriteTable("db_mst_punishment_item", R(1, 0, 0, 1, 10, 1, "", ""), R(2, 0, 0, 3, 10, 1, "", ""), R(3, 0, 0, 4, 10, 1, "", ""));
-            this.WriteTable("db_mst_result_unlock_content", R(0, "rank"), R(0, "turn"), R(0, "item"), R(0, "extra"));
-            this.WriteTable("db_mst_result_text", Enumerable.Range(0, 11).Select(_ => R(0)).ToArray());
             // The shipped system voices, with each character's quit voice as its game-over voice; character 1's win voice 12, which the result preloads.
             this.WriteTable("db_mst_system_voice", Enumerable.Range(1, 10).Select(c => R(c, c * 10 + 1, c * 10 + 2, 0, 0, 0, 0, 0, 0, c * 10 + 3, 0, 0, 0, 0, 0, 0, 0, c * 10 + 3, 0)).ToArray());
             this.WriteTable("db_mst_battle_voice", R(1, 1, 0, 0, 0, 0, 0, 0, 0, 0, 12, 0));
@@ -93,7 +88,8 @@ namespace Game.Tests
 
             // Phases 5 + 3 reached less the lost one: 7 x 10; wins 2 x 20 + 80; money 7; card 5; 100 base = 302, rank B.
             // Rank 1 with 50 experience + 302 is rank 3: the rank, the turn (3 to 4) and the rank-3 item unlock.
-            Assert.Equal(new[] { "rank", "turn", "item" }, unlocks.Select(u => u.RID).ToArray());
+            Assert.Equal(new[] { "unlock_rank", "unlock_turn", "unlock_item" }, unlocks.Select(u => u.RID).ToArray());
+            Assert.Equal(new[] { "Rank 3 reached", "Turns are now 4", "Hand can now be used" }, unlocks.Select(u => u.Message).ToArray());
 
             Input.PressOnFrame(KeyCode.Return, Time.frameCount + 1);
             Assert.True(FrameLoop.RunUntil(() => SceneManager.GetSceneByName("Title").isLoaded && !SceneManager.GetSceneByName("Result").isLoaded, 900), Errors);
@@ -107,39 +103,88 @@ namespace Game.Tests
             Assert.DoesNotContain(FrameLoop.Exceptions, e => e.ToString().Contains("Result"));
         }
 
-        [Fact]
-        public void PunishmentItemsScoreByPartAndPhaseAndTheGaugeMovesThePhaseUpToItsMax()
+        /// <summary>What the Punishment scene file holds on its root: the state, event and effect managers (here on a child, added inactive so that
+        /// their Awake finds their contents, filled as the stand-in fills a scene's).</summary>
+        private static void SceneManagers(Scene s, LoadSceneMode mode)
         {
-            // Item 1 (base 100) on the head: x1.5 very-liked in phase 1, x0.5 disliked in phase 2, x2 liked in phase 3.
-            this.WriteTable("db_mst_punishment_item", R(1, 0, 0, 1, 100, 1, "", ""));
-            this.WriteTable("punishment_script_test", R(1, (int)PunishmentReactionScriptData.Parts.Head, 1500, 1, 500, 3, 2000, 2));
-            new GameObject().AddComponent<DataManager>();
-            DataManager.I.MasterPunishmentItem.Load();
-            var script = new PunishmentReactionScriptData();
-            script.Load("punishment_script_test");
-            // A gauge of 400 with its second and third phases from 100 and 300, as PunishmentScene makes it.
-            var data = new PunishmentData(3, 400, 100, 300, new List<PunishmentItemData> { new PunishmentItemData(1) });
+            if (s.name != "Punishment") return;
+            var scene = Framework.SceneManager.I.Get<PunishmentScene>();
+            var fill = typeof(GameObject).Assembly.GetType("UnityEngine.ContentFiller").GetMethod("Fill", BindingFlags.Static | BindingFlags.NonPublic);
+            var holder = new GameObject("Managers");
+            holder.SetActive(false);
+            holder.transform.SetParent(scene.transform);
+            foreach (var type in new[] { typeof(StateManager), typeof(Project.App.Punishment.EventManager), typeof(EffectManager) })
+            {
+                var manager = holder.AddComponent(type);
+                fill.Invoke(null, new object[] { manager, 0 });
+                typeof(PunishmentScene).GetProperty(type.Name).SetValue(scene, manager);
+            }
+            holder.SetActive(true);
+        }
 
-            var hit = DamageCalculator.CalcDamage(script, data.GamePhase, 1, PunishmentReactionScriptData.Parts.Head);
-            Assert.Equal((150, PunishmentReactionScriptData.ReactionType.VeryLike), (hit.damage, hit.reactionType));
-            data.AddScore(hit.damage);
-            Assert.Equal(2, data.GamePhase);
+        [Fact]
+        public void AnItemUsedOnTheBodyPartTheRayHitsMovesTheGaugePhaseAndScoreAndATapBesideTheBodyDoesNothing()
+        {
+            Boot();
+            // Punishment 1 replayed from the extra album (its story is the adventure tables' part); rank 1: three turns, item 1 (feather, 200).
+            DataManager.I.Cache.Local.SetExtraPunishment(LocalCacheData.ExtraPlayMode.ExtraAlbum, 0, 1, 2, false, false);
+            TutorialManager.I.Finish(TutorialManager.TutorialType.Punishment);
+            SceneManager.sceneLoaded += SceneManagers;
+            PunishmentScene scene;
+            try
+            {
+                scene = Enter<PunishmentScene>(Framework.BaseScene.SceneID.Punishment);
+            }
+            finally
+            {
+                SceneManager.sceneLoaded -= SceneManagers;
+            }
 
-            hit = DamageCalculator.CalcDamage(script, data.GamePhase, 1, PunishmentReactionScriptData.Parts.Head);
-            Assert.Equal((50, PunishmentReactionScriptData.ReactionType.Dislike), (hit.damage, hit.reactionType));
-            data.AddScore(hit.damage);
-            data.AddScore(hit.damage);
-            Assert.Equal((250, 2), (data.Score, data.GamePhase));
-            data.AddScore(hit.damage);
-            Assert.Equal(3, data.GamePhase);
+            // The still's prefab holds a head collider 3 units up, 2 wide, in front of the body's (8 high, 4 wide).
+            var still = scene.PunishmentStill;
+            foreach (var (part, position, size) in new[] { (PunishmentReactionScriptData.Parts.Head, new Vector3(0f, 3f, 0f), new Vector3(2f, 2f, 1f)), (PunishmentReactionScriptData.Parts.Body, new Vector3(0f, 0f, 1f), new Vector3(4f, 8f, 1f)) })
+            {
+                var collider = new GameObject(part.ToString());
+                collider.transform.SetParent(still.transform, false);
+                collider.transform.localPosition = position;
+                Serialize(collider.AddComponent<PunishmentCollision>(), "parts", part);
+                Serialize(collider.AddComponent<Collider>(), "m_Size", size);
+            }
 
-            // Phase 3 doubles, and the gauge stops at its max.
-            data.AddScore(DamageCalculator.CalcDamage(script, data.GamePhase, 1, PunishmentReactionScriptData.Parts.Head).damage);
-            Assert.Equal(400, data.Score);
+            // The status view's gauge holds a sprite per phase and one for full.
+            var gauge = Field(scene.StatusView, "gauge");
+            var sprites = Enumerable.Range(0, 4).Select(_ => new Sprite()).ToArray();
+            Serialize(gauge, "gaugeSpriteList", sprites);
+            var fill = Field(gauge, "gaugeImage");
+            var preview = Field(gauge, "addGaugeImage");
 
-            // A part the script has no row for, or no part hit, scores nothing.
-            Assert.Equal(0, DamageCalculator.CalcDamage(script, 3, 1, PunishmentReactionScriptData.Parts.Leg).damage);
-            Assert.Equal(0, DamageCalculator.CalcDamage(script, 3, 1, PunishmentReactionScriptData.Parts.None).damage);
+            // The transition stops at the Config scene's OnApply; the punishment's own apply follows. Its start event waits
+            // for an Animator state tagged Finish, which the stand-in has not, so the hand opens as that event's end opens it.
+            scene.OnApply();
+            scene.StateManager.ChangeState(StateManager.State.PunishmentCardSelect);
+            Assert.True(FrameLoop.RunUntil(() => scene.Input.InputState == PunishmentInputController.State.CardSelect, 300), Errors);
+            Input.PressOnFrame(KeyCode.Return, Time.frameCount + 1);
+            Assert.True(FrameLoop.RunUntil(() => scene.Input.InputState == PunishmentInputController.State.CardUse, 300), Errors);
+            var data = (PunishmentData)Field(scene, "punishmentData");
+
+            // Aimed beside the body (screen 500, 0: 5 units right) the preview adds nothing, and a tap there is dropped: no turn, no score, still aiming.
+            scene.CardUseView.SetCursorWorldPos(new Vector3(500f, 0f, 0f));
+            Assert.Equal(0f, Field(preview, "m_FillAmount"));
+            Input.PressOnFrame(KeyCode.Return, Time.frameCount + 1);
+            FrameLoop.RunUntil(null, 10);
+            Assert.Equal((3, 0, 1), (data.RemainTurn, data.Score, data.GamePhase));
+            Assert.Equal(StateManager.State.PunishmentUseItem, scene.StateManager.CurrentState);
+
+            // On the head (the nearer of the two the ray passes) the feather (200) is very liked in phase 1, x1.5: the preview shows the first phase (to 200) full,
+            // and the use takes a turn and scores 300, in phase 2 (200 to 600) a quarter up.
+            scene.CardUseView.SetCursorWorldPos(new Vector3(0f, 300f, 0f));
+            Assert.Equal(1f, Field(preview, "m_FillAmount"));
+            Input.PressOnFrame(KeyCode.Return, Time.frameCount + 1);
+            Assert.True(FrameLoop.RunUntil(() => scene.StateManager.CurrentState == StateManager.State.PunishmentEvent, 300), Errors);
+            FrameLoop.RunUntil(null, 60);
+            Assert.Equal((2, 300, 2), (data.RemainTurn, data.Score, data.GamePhase));
+            Assert.Equal((0.25f, sprites[1]), (Field(fill, "m_FillAmount"), ((UnityEngine.UI.Image)fill).sprite));
+            // The feather's event then waits for an Animator state tagged Finish, so the turn's end (the still's phase, the hand again) is not reached.
         }
 
         [Fact]

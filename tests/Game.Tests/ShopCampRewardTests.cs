@@ -49,21 +49,6 @@ namespace Game.Tests
             foreach (var id in units) game.AddUnit(id, 1);
         }
 
-        /// <summary>
-        /// Runs the game's own transition to the scene. It stops at ConfigScene.OnApply (the Config
-        /// scene's list items are scene content, see README), after every scene's OnPreLoad and
-        /// OnSetup but before OnStart, so the test turns input on as OnStart would.
-        /// </summary>
-        private static T Enter<T>(Framework.BaseScene.SceneID id) where T : Framework.BaseScene
-        {
-            FrameLoop.Exceptions.Clear();
-            Framework.SceneManager.I.TransitionScene(id);
-            Assert.True(FrameLoop.RunUntil(() => FrameLoop.Exceptions.Any(), 600));
-            Assert.All(FrameLoop.Exceptions, e => Assert.Contains("ConfigScene.OnApply", e.StackTrace));
-            FrameLoop.Exceptions.Clear();
-            return Framework.SceneManager.I.Get<T>();
-        }
-
         [Fact]
         public void ShopStocksUnlockedUnitsWithOneHalfPriceCardAndRefusesWhatMoneyCannotPay()
         {

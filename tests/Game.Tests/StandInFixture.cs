@@ -93,6 +93,21 @@ namespace Game.Tests
             target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
         }
 
+        /// <summary>
+        /// Runs the game's own transition to the scene. It stops at ConfigScene.OnApply (the Config
+        /// scene's list items are scene content, see README), after every scene's OnPreLoad and
+        /// OnSetup but before OnStart, so the test turns input on as OnStart would.
+        /// </summary>
+        protected static T Enter<T>(Framework.BaseScene.SceneID id) where T : Framework.BaseScene
+        {
+            FrameLoop.Exceptions.Clear();
+            Framework.SceneManager.I.TransitionScene(id);
+            Assert.True(FrameLoop.RunUntil(() => FrameLoop.Exceptions.Any(), 600));
+            Assert.All(FrameLoop.Exceptions, e => Assert.Contains("ConfigScene.OnApply", e.StackTrace));
+            FrameLoop.Exceptions.Clear();
+            return Framework.SceneManager.I.Get<T>();
+        }
+
         /// <summary>The start as the player runs it, up to the Title; its preload puts the save back into the cache within a second.</summary>
         protected static void Boot()
         {
