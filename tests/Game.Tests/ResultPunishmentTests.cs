@@ -27,21 +27,18 @@ namespace Game.Tests
         [Fact]
         public void AGameOverIsScoredRankedAndSavedWithItsUnlocksThenTheFlowReturnsToTitle()
         {
-            // Character 1: two five-phase chapters (the chapter table is not shipped here yet). The shipped score
-            // bases: 100 base, 500 clear, 10 a phase, 20/40/80 a normal/elite/boss win, 3 per 10000 money, 5 a card,
-            // 200 without continue; borders S..C 1000/600/300/100; ranks end at 100, 300, 600 total experience, rank 4
-            // last; turns 3, 3, 4, 5 by rank; items at ranks 1, 3, 4.
-            this.WriteTable("db_mst_chapter_table", R(1, 1, 1, 5, 2, 0, 0, 0, 0, 0, 0, 0, 0, 0), R(2, 1, 2, 5, 3, 0, 0, 0, 0, 0, 0, 0, 0, 0));
-            // The shipped system voices, with each character's quit voice as its game-over voice; character 1's win voice 12, which the result preloads.
-            this.WriteTable("db_mst_system_voice", Enumerable.Range(1, 10).Select(c => R(c, c * 10 + 1, c * 10 + 2, 0, 0, 0, 0, 0, 0, c * 10 + 3, 0, 0, 0, 0, 0, 0, 0, c * 10 + 3, 0)).ToArray());
+            // Character 1: three three-phase chapters. Score bases: 100 base, 500 clear, 10 a phase, 20/40/80 a normal/elite/boss
+            // win, 3 per 10000 money, 5 a card, 200 without continue; borders S..C 1000/600/300/100; ranks end at 100, 300, 600
+            // total experience, rank 4 last; turns 3, 3, 4, 5 by rank; items at ranks 1, 3, 4.
+            // Character 1's win voice 12, which the result preloads (the battle voice table is not shipped here).
             this.WriteTable("db_mst_battle_voice", R(1, 1, 0, 0, 0, 0, 0, 0, 0, 0, 12, 0));
             Boot();
 
-            // A run of character 1 lost in chapter 2 phase 3: two normal wins and a boss win, 25000 money, one card.
+            // A run of character 1 lost in chapter 3 phase 2: two normal wins and a boss win, 25000 money, one card.
             var cache = DataManager.I.Cache;
             cache.Game.SetCharacterID(1);
-            cache.Game.SetChapter(2);
-            cache.Game.SetPhase(3);
+            cache.Game.SetChapter(3);
+            cache.Game.SetPhase(2);
             cache.Game.Result.AddNormalBattleWinCount();
             cache.Game.Result.AddNormalBattleWinCount();
             cache.Game.Result.AddBossBattleWinCount();
@@ -86,7 +83,7 @@ namespace Game.Tests
             var input = (Project.App.Result.ResultInputController)Field(scene, "input");
             Assert.True(FrameLoop.RunUntil(() => (int)Field(input, "state") == (int)Project.App.Result.ResultInputController.State.UnlockContent, 900), Errors);
 
-            // Phases 5 + 3 reached less the lost one: 7 x 10; wins 2 x 20 + 80; money 7; card 5; 100 base = 302, rank B.
+            // Phases 3 + 3 + 2 reached less the lost one: 7 x 10; wins 2 x 20 + 80; money 7; card 5; 100 base = 302, rank B.
             // Rank 1 with 50 experience + 302 is rank 3: the rank, the turn (3 to 4) and the rank-3 item unlock.
             Assert.Equal(new[] { "unlock_rank", "unlock_turn", "unlock_item" }, unlocks.Select(u => u.RID).ToArray());
             Assert.Equal(new[] { "Rank 3 reached", "Turns are now 4", "Hand can now be used" }, unlocks.Select(u => u.Message).ToArray());
@@ -185,6 +182,38 @@ namespace Game.Tests
             Assert.Equal((2, 300, 2), (data.RemainTurn, data.Score, data.GamePhase));
             Assert.Equal((0.25f, sprites[1]), (Field(fill, "m_FillAmount"), ((UnityEngine.UI.Image)fill).sprite));
             // The feather's event then waits for an Animator state tagged Finish, so the turn's end (the still's phase, the hand again) is not reached.
+        }
+
+        [Fact]
+        public void PunishmentOnesScriptRatesItemsByPartAndPhaseAndTheGaugeStopsAtItsMax()
+        {
+            new GameObject().AddComponent<DataManager>();
+            DataManager.I.MasterPunishmentItem.Load();
+            DataManager.I.MasterPunishmentTable.Load();
+            var table = DataManager.I.MasterPunishmentTable.Get(1);
+            var script = new PunishmentReactionScriptData();
+            script.Load(table.ScriptRID);
+            var data = new PunishmentData(3, table.GaugeMax, table.Gauge2ndBorder, table.Gauge3rdBorder, new List<PunishmentItemData> { new PunishmentItemData(1) });
+            Func<PunishmentReactionScriptData.Parts, (int, PunishmentReactionScriptData.ReactionType)> use = part =>
+            {
+                var hit = DamageCalculator.CalcDamage(script, data.GamePhase, 1, part);
+                data.AddScore(hit.damage);
+                return (hit.damage, hit.reactionType);
+            };
+
+            // Item 1 (200) on the head: x1.5 very liked in phase 1, x1 liked in phase 2, x0.5 disliked in phase 3; the body is x1.5 in phase 2.
+            Assert.Equal((300, PunishmentReactionScriptData.ReactionType.VeryLike), use(PunishmentReactionScriptData.Parts.Head));
+            Assert.Equal((200, PunishmentReactionScriptData.ReactionType.Like), use(PunishmentReactionScriptData.Parts.Head));
+            Assert.Equal((500, 2), (data.Score, data.GamePhase));
+            Assert.Equal((300, PunishmentReactionScriptData.ReactionType.VeryLike), use(PunishmentReactionScriptData.Parts.Body));
+            Assert.Equal((800, 3), (data.Score, data.GamePhase));
+            Assert.Equal((100, PunishmentReactionScriptData.ReactionType.Dislike), use(PunishmentReactionScriptData.Parts.Head));
+
+            // The leg's x1.5 in phase 3 would pass 1000: the gauge stops there. A part without a row, or none, scores nothing.
+            use(PunishmentReactionScriptData.Parts.Leg);
+            Assert.Equal(1000, data.Score);
+            Assert.Equal(0, DamageCalculator.CalcDamage(script, 3, 1, PunishmentReactionScriptData.Parts.Arm).damage);
+            Assert.Equal(0, DamageCalculator.CalcDamage(script, 3, 1, PunishmentReactionScriptData.Parts.None).damage);
         }
 
         [Fact]

@@ -60,10 +60,10 @@ namespace Game.Tests
             buy(card);
             Assert.Equal((0, 3, false), (game.Money, game.BattleDeck.UnitList.Count, card.IsSoldOut));
 
-            // With 500 the selected card is bought: paid, added to the deck, sold out.
-            game.AddMoney(500);
+            // With 800 the selected card is bought: paid, added to the deck, sold out.
+            game.AddMoney(800);
             Confirm(scene, "BuyCard", card, null);
-            var money = 500 - card.Price;
+            var money = 800 - card.Price;
             Assert.Equal((money, 4, true), (game.Money, game.BattleDeck.UnitList.Count, card.IsSoldOut));
             Assert.Equal(card.UnitData.ID, game.BattleDeck.UnitList[3].ID);
 
