@@ -389,8 +389,6 @@ namespace Game.Tests
 
         private BattleScene StartBattle(int battleId, GameFlowManager.FlowType flow)
         {
-            // Not shipped on this branch (issue 11's table): character 1's bonus lot 1, from which the battle draws.
-            this.WriteTable("db_mst_reward_unit_lot_table", new[] { 1, 1, 1 }, new[] { 1, 2, 1 }, new[] { 1, 3, 1 });
             // The sound manager prefab's SE mixer has its channels.
             Serialize(Field(Resources.Load<GameObject>("System/SoundManager").GetComponent<SoundManager>(), "seMixer"), "channelNum", 4);
             Boot();
