@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Project.App.Battle;
@@ -12,12 +13,14 @@ namespace Game.Tests
 {
     /// <summary>
     /// The battle on a scene put together here as the battle scene and the unit prefab hold it,
-    /// over master tables written for the test. Ability ids are the ABILITY_ID values.
+    /// over the shipped master tables: unit 7 carries TrashCard, DamageCut, CoolTime, Shield,
+    /// AttackSpeedUp and HandCardAddPower (Near, critical rate 100%), unit 8 SelfDestruct (Middle),
+    /// units 1 and 2 none (2 is Far).
     /// </summary>
     public class BattleTests : StandInFixture
     {
-        private const int EffectRid = 900, HealSeRid = 901;
-        private const int NearUnit = 1, FarUnit = 2, SelfDestructUnit = 3, AllyUnit = 4;
+        private const int EffectRid = 20004, HealSeRid = 20024;
+        private const int NearUnit = 7, FarUnit = 2, SelfDestructUnit = 8, AllyUnit = 1, SpeedDownUnit = 10;
 
         private readonly BattleScene scene;
         private readonly GameObject unitPrefab;
@@ -25,8 +28,7 @@ namespace Game.Tests
 
         public BattleTests()
         {
-            this.UseOwnResources(false);
-            WriteTables();
+            this.UseOwnResources();
 
             new GameObject("SceneManager").AddComponent<Framework.SceneManager>();
             new GameObject().AddComponent<DataManager>();
@@ -47,7 +49,7 @@ namespace Game.Tests
             {
                 table.GetType().GetMethod("Load").Invoke(table, null);
             }
-            AssetLoader.I.LoadAsset(EffectRid);
+            foreach (var rid in new[] { 20001, 20002, 20003, EffectRid, HealSeRid }) AssetLoader.I.LoadAsset(rid);
 
             // The battle scene's root carries the managers; its own Awake fetches them and then
             // stops at the views, which this scene leaves out.
@@ -65,21 +67,7 @@ namespace Game.Tests
             root.SetActive(true);
             Assert.NotNull(this.scene.CardManager);
 
-            // The unit prefab: the unit, its mover and its skeleton with the animations the unit data names.
-            this.unitPrefab = Resources.Load<GameObject>("BattleUnit");
-            this.unitPrefab.AddComponent<UnitMover>();
-            var skeletonController = this.unitPrefab.AddComponent<UnitSkeletonController>();
-            var skeleton = new GameObject("Skeleton").AddComponent<SkeletonAnimation>();
-            skeleton.transform.SetParent(this.unitPrefab.transform);
-            foreach (var anime in new[] { "wait", "move", "attack", "damage", "death", "overheat" })
-            {
-                skeleton.skeletonDataAsset.GetSkeletonData(true).Animations.Add(new Spine.Animation(anime, 1f));
-            }
-            Serialize(skeletonController, "skeleton", skeleton);
-            Serialize(skeletonController, "skeletonRenderer", skeleton);
-            Serialize(skeletonController, "center", skeleton.transform);
-            var statusView = Resources.Load<GameObject>("BattleUnitStatusView").GetComponent<BattleUnitStatusView>();
-            Serialize(Field(statusView, "statusEffectIconPrefab"), "iconSpriteList", Enumerable.Range(0, 9).Select(_ => new Sprite()).ToArray());
+            this.unitPrefab = HoldUnitPrefab("BattleUnit");
             FrameLoop.Exceptions.Clear();
         }
 
@@ -96,7 +84,7 @@ namespace Game.Tests
 
             // Far against Near is the bad matchup (x0.5), and a 0% critical rate never doubles.
             var back = DamageCalculator.CalcDamage(far, near);
-            Assert.Equal(40, back.DamageVal);
+            Assert.Equal(20, back.DamageVal);
             Assert.False(back.IsCritical);
         }
 
@@ -215,8 +203,6 @@ namespace Game.Tests
         [Fact]
         public void RegenerationSkillHealsWithItsOwnSound()
         {
-            this.WriteResource("Battle/Effect/se_heal.wav", new byte[0]);
-            AssetLoader.I.LoadAsset(HealSeRid);
             Assert.True(FrameLoop.RunUntil(() => !AssetLoader.I.IsLoading, 10));
             var unit = Unit(AllyUnit, TeamType.Player, 0f);
             ((List<BattleUnit>)Field(this.scene.UnitManager, "playerBattleUnitList")).Add(unit);
@@ -224,7 +210,7 @@ namespace Game.Tests
             new OwnUnitRegenerationSkill(3f, 0.1f, EffectRid, HealSeRid).Activate(TeamType.Player, this.scene);
             unit.UpdateUnit();
 
-            Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), source => source.clip != null && source.clip.name == "se_heal");
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), source => source.clip != null && source.clip.name == "se_unit_ability");
         }
 
         [Fact]
@@ -256,6 +242,60 @@ namespace Game.Tests
             Assert.Empty(FrameLoop.Exceptions);
         }
 
+        [Fact]
+        public void AttackAbilitySpeedDownSlowsTheTargetByItsRateForItsTime()
+        {
+            // Unit 10 hits with SpeedDown: rate 50 (x0.5) for 300 (3 s); unit 1 walks 1.0 a second.
+            var unit = Unit(SpeedDownUnit, TeamType.Player, 0f);
+            var target = Unit(AllyUnit, TeamType.Enemy, 5f);
+            var line = new GameObject().AddComponent<BattleLine>();
+            Serialize(line, "playerLineObjectList", new List<GameObject> { new GameObject() });
+            Serialize(line, "enemyLineObjectList", new List<GameObject> { new GameObject() });
+            line.GetPlayerUnitSpawnTransform(0).position = new Vector3(-10f, 0f, 0f);
+            line.GetEnemyUnitSpawnTransform(0).position = new Vector3(10f, 0f, 0f);
+            target.Mover.Init(true, line);
+            Assert.IsType<SpeedDownAbility>(unit.AttackAbility);
+            unit.AttackAbility.ActivateAfterAttack(this.scene, unit, new List<IDefender> { target });
+
+            var steps = new List<float>();
+            for (int frame = 0; frame < 200; frame++)
+            {
+                var x = target.transform.position.x;
+                target.UpdateUnit();
+                steps.Add((x - target.transform.position.x) * 60f);
+                FrameLoop.Step();
+            }
+
+            // It walks at half speed from the end of its summon until 3 s after the hit, then at full speed.
+            Assert.Equal(0.5f, steps[100], 3);
+            Assert.Equal(0.5f, steps[178], 3);
+            Assert.Equal(1f, steps[181], 3);
+            Assert.Empty(FrameLoop.Exceptions);
+        }
+
+        /// <summary>
+        /// What the unit prefab holds: the unit, its mover and its skeleton with the animations the
+        /// unit data names, and its status view's effect icons.
+        /// </summary>
+        internal static GameObject HoldUnitPrefab(string path)
+        {
+            var prefab = Resources.Load<GameObject>(path);
+            prefab.AddComponent<UnitMover>();
+            var skeletonController = prefab.AddComponent<UnitSkeletonController>();
+            var skeleton = new GameObject("Skeleton").AddComponent<SkeletonAnimation>();
+            skeleton.transform.SetParent(prefab.transform);
+            foreach (var anime in new[] { "wait", "move", "attack", "damage", "death", "overheat" })
+            {
+                skeleton.skeletonDataAsset.GetSkeletonData(true).Animations.Add(new Spine.Animation(anime, 1f));
+            }
+            Serialize(skeletonController, "skeleton", skeleton);
+            Serialize(skeletonController, "skeletonRenderer", skeleton);
+            Serialize(skeletonController, "center", skeleton.transform);
+            var statusView = Resources.Load<GameObject>("BattleUnitStatusView").GetComponent<BattleUnitStatusView>();
+            Serialize(Field(statusView, "statusEffectIconPrefab"), "iconSpriteList", Enumerable.Range(0, 9).Select(_ => new Sprite()).ToArray());
+            return prefab;
+        }
+
         private BattleUnit Unit(int id, TeamType team, float x)
         {
             var unit = UnityEngine.Object.Instantiate(this.unitPrefab).GetComponent<BattleUnit>();
@@ -264,58 +304,247 @@ namespace Game.Tests
             unit.Init(team, this.scene, null, 0, new BattleUnitData(id, ++this.uniqueId, 1, false), this.scene.UnitManager, statusView);
             return unit;
         }
+    }
+}
 
-        private void WriteTables()
+namespace Game.Tests
+{
+    /// <summary>
+    /// A battle played on the shipped tables: the battle scene's root with its managers, the stage scene's
+    /// field, then the battle state, as the battle scene file and the game's flow would hold them.
+    /// </summary>
+    public class BattleJobTests : StandInFixture
+    {
+        private readonly HashSet<Spine.TrackEntry> keyed = new HashSet<Spine.TrackEntry>();
+        private readonly Spine.Event attackEvent = new Spine.Event();
+
+        public BattleJobTests()
         {
-            // Summon 2 TrashCard, move 2 DamageCut, attack 9 CoolTime or 7 SelfDestruct, defense 1 Shield,
-            // disappear 1 AttackSpeedUp, other 2 HandCardAddPower; the others have none.
-            WriteTable("db_mst_unit_ability",
-                new[] { NearUnit, 2, 1, 2, 1, 9, 1, 1, 1, 1, 1, 2, 1 },
-                new[] { FarUnit, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0 },
-                new[] { SelfDestructUnit, 0, 0, 0, 0, 7, 2, 0, 0, 0, 0, 0, 0 },
-                new[] { AllyUnit, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0 });
-            WriteTable("db_mst_summon_ability", new[] { 2, 0, 0, 0, 0, 0 });
-            WriteTable("db_mst_summon_ability_param", new[] { 1, 1 });
-            WriteTable("db_mst_move_ability", new[] { 2, 0, 0, 0, 0 });
-            WriteTable("db_mst_move_ability_param", new[] { 1, 3000, 0, 0 });
-            WriteTable("db_mst_attack_ability", new[] { 7, 0, 0, 0, 0, 0 }, new[] { 9, 0, 0, EffectRid, 0, 0 });
-            WriteTable("db_mst_attack_ability_param", new[] { 1, 2, 50, 0 }, new[] { 2, 2500, 0, 0 });
-            WriteTable("db_mst_defense_ability", new[] { 1, 0, 0, 0, 0, 0 });
-            WriteTable("db_mst_defense_ability_param", new[] { 1, 5000 });
-            WriteTable("db_mst_disappear_ability", new[] { 1, 0, 0, 0, 0 });
-            WriteTable("db_mst_disappear_ability_param", new[] { 1, 500, 100, 150 });
-            WriteTable("db_mst_other_ability", new[] { 2, 0, 0, 0 });
-            WriteTable("db_mst_other_ability_param", new[] { 1, 0 }, new[] { 2, 150 });
-
-            // Range type (1 Near, 2 Middle, 3 Far) in column 8, critical rate x100 in column 15.
-            WriteTable("db_mst_unit",
-                UnitRow(NearUnit, 1, 10000), UnitRow(FarUnit, 3, 0), UnitRow(SelfDestructUnit, 2, 10000), UnitRow(AllyUnit, 1, 0));
-            WriteTable("db_mst_unit_life", new[] { NearUnit, FarUnit, SelfDestructUnit, AllyUnit }.Select(id => new[] { id }.Concat(Enumerable.Repeat(1000, 40)).ToArray()).ToArray());
-            WriteTable("db_mst_unit_power",
-                new[] { NearUnit }.Concat(Enumerable.Repeat(100, 40)).ToArray(),
-                new[] { FarUnit }.Concat(Enumerable.Repeat(80, 40)).ToArray(),
-                new[] { SelfDestructUnit }.Concat(Enumerable.Repeat(200, 40)).ToArray(),
-                new[] { AllyUnit }.Concat(Enumerable.Repeat(50, 40)).ToArray());
-            WriteTable("db_mst_unit_type", new object[] { 1, "BattleUnit", EffectRid, EffectRid, EffectRid });
-            WriteTable("db_mst_unit_resource", new[] { NearUnit, FarUnit, SelfDestructUnit, AllyUnit }
-                .Select(id => new object[] { id, 0, 0, "skin", "wait", "move", "attack", "damage", "death", "overheat", 0, 0, 0, 0 }).ToArray());
-            WriteTable("db_mst_sound_unit_se", new[] { NearUnit, 0, 0, 0, 0 }, new[] { FarUnit, 0, 0, 0, 0 }, new[] { SelfDestructUnit, 0, 0, 0, 0 }, new[] { AllyUnit, 0, 0, 0, 0 });
-            WriteTable("db_mst_sound_se", Enumerable.Range(0, 100).Select(_ => new[] { 0 }).ToArray());
-            // Good matchup x1.5 and bad x0.5 (rows 7 and 8, thousandths).
-            WriteTable("db_mst_battle_config", new[] { 0, 0, 0, 0, 0, 0, 0, 1500, 500 }.Select(v => new[] { v }).ToArray());
-            WriteTable("db_mst_resource_catalog", new object[] { EffectRid, 1, "BattleAnimationEffect", 1, 0 }, new object[] { HealSeRid, 1, "se_heal", 1, 0 });
-            WriteTable("db_mst_resource_local_asset", new object[] { 1, "Battle/Effect/" });
+            this.UseOwnResources();
+            var data = new Spine.EventData();
+            Serialize(data, "<Name>k__BackingField", "attack");
+            Serialize(this.attackEvent, "<Data>k__BackingField", data);
         }
 
-        private static int[] UnitRow(int id, int rangeType, int criticalRate)
+        [Fact]
+        public void ANormalBattleIsWonWithTheDeckAndHandsOnToTheReward()
         {
-            var row = new int[25];
-            row[0] = id;
-            row[6] = 1;
-            row[8] = rangeType;
-            row[15] = criticalRate;
-            row[16] = 1;
-            return row;
+            var scene = this.StartBattle(1, GameFlowManager.FlowType.ActionSelect_NormalBattle);
+            var cards = scene.CardManager;
+            var units = (List<BattleUnit>)Field(scene.UnitManager, "playerBattleUnitList");
+            Assert.True(FrameLoop.RunUntil(() => cards.HandUnitList.Count >= 2, 120), Errors);
+            UseCard(scene, cards.HandUnitList[0]);
+            int summoned = units.Count;
+            Assert.InRange(summoned, 1, 2);
+            // Mana 3 less the first card's cost is below every other card's: the card stays in the hand.
+            var refused = cards.HandUnitList[0];
+            var mana = scene.ManaManager.Mana;
+            UseCard(scene, refused);
+            Assert.Contains(refused, cards.HandUnitList);
+            Assert.Equal((mana, summoned), (scene.ManaManager.Mana, units.Count));
+
+            // Every card the mana allows is used; the enemy routine sends its units; they fight until the enemy base falls.
+            var enemies = new HashSet<BattleUnit>();
+            int frames = this.Run(scene, () =>
+            {
+                foreach (var card in cards.HandUnitList.Where(c => c.Cost <= scene.ManaManager.Mana).ToList()) UseCard(scene, card);
+                enemies.UnionWith((List<BattleUnit>)Field(scene.UnitManager, "enemyBattleUnitList"));
+            });
+            Assert.Equal((BattleResultType.Win, 0), (scene.ResultManager.Result, scene.BattleField.EnemyBase.Life));
+            Assert.InRange(scene.BattleField.PlayerBase.Life, 1, 1000);
+            Assert.InRange(frames, 600, 3600);
+            Assert.Contains(enemies, enemy => enemy == null);
+
+            // The win hands on to the battle's flow, which turns to the reward.
+            Assert.True(FrameLoop.RunUntil(() => { this.PlayEngineAssets(scene); return UnityEngine.SceneManagement.SceneManager.GetSceneByName("Reward").isLoaded; }, 600), Errors);
+            // A unit's skeleton materials are engine assets (its clone's material override is empty), so attaching its texture throws.
+            Assert.DoesNotContain(FrameLoop.Exceptions, e => !e.ToString().Contains("AttachUnitTexture"));
+        }
+
+        [Fact]
+        public void AnEliteBattleIsLostWithoutCardsAndHandsOnToTheGameOver()
+        {
+            var scene = this.StartBattle(2, GameFlowManager.FlowType.ActionSelect_EliteBattle);
+            // The Dialog scene's manager is scene content: made here as its prefab, the yes/no dialog's two button texts with it.
+            var manager = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("DialogManager")).GetComponent<DialogManager>();
+            typeof(BaseDialog).GetField("buttonTextList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .SetValue(Field(manager, "balloonDoubleButtonDialog"), new[] { new GameObject().AddComponent<UnityEngine.UI.Text>(), new GameObject().AddComponent<UnityEngine.UI.Text>() });
+
+            int frames = this.Run(scene, () => { });
+            Assert.Equal((BattleResultType.Lose, 0, 1500), (scene.ResultManager.Result, scene.BattleField.PlayerBase.Life, scene.BattleField.EnemyBase.Life));
+            Assert.InRange(frames, 600, 3600);
+
+            // The loss asks for a retry; declined, the run is over and the flow turns to the result.
+            BalloonDoubleButtonDialog dialog = null;
+            Assert.True(FrameLoop.RunUntil(() =>
+            {
+                this.PlayEngineAssets(scene);
+                return (dialog = ((List<BaseDialog>)Field(DialogManager.I, "dialogList")).OfType<BalloonDoubleButtonDialog>().FirstOrDefault()) != null;
+            }, 600), Errors);
+            ((Action)Field(dialog, "onNegative"))();
+            Assert.True(DataManager.I.Cache.Local.IsGameOver);
+            Assert.True(FrameLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetSceneByName("Result").isLoaded, 600), Errors);
+            Assert.DoesNotContain(FrameLoop.Exceptions, e => !e.ToString().Contains("AttachUnitTexture"));
+        }
+
+        private BattleScene StartBattle(int battleId, GameFlowManager.FlowType flow)
+        {
+            // The sound manager prefab's SE mixer has its channels.
+            Serialize(Field(Resources.Load<GameObject>("System/SoundManager").GetComponent<SoundManager>(), "seMixer"), "channelNum", 4);
+            Boot();
+            // The Title's Config scene throws as the README says.
+            FrameLoop.Exceptions.Clear();
+            var cache = DataManager.I.Cache;
+            cache.Game.SetupStartData(1);
+            cache.Local.SetBattleID(battleId);
+            TutorialManager.I.AllFinish();
+            GameFlowManager.I.ChangeFlow(flow);
+            GameFlowManager.I.ChangeGameFlowStep(1);
+            GameFlowManager.I.SetSubFlow(GameFlowManager.FlowType.BattleLose_Retry);
+            GameFlowManager.I.SetThirdFlow(GameFlowManager.FlowType.BattleLose_Finish);
+
+            // The battle scene's root: its class and views as the stand-in fills a scene, and the managers beside it.
+            var prefab = Resources.Load<GameObject>("BattleScene");
+            prefab.SetActive(false);
+            var root = UnityEngine.Object.Instantiate(prefab);
+            foreach (var type in new[] { typeof(ResultManager), typeof(CardManager), typeof(SkillManager), typeof(StateManager), typeof(UnitManager),
+                typeof(ManaManager), typeof(EventManager), typeof(CombatManager), typeof(UIManager), typeof(Project.App.Battle.EffectManager) })
+            {
+                root.AddComponent(type);
+            }
+            var scene = root.GetComponent<BattleScene>();
+            Serialize(root.GetComponent<CardManager>(), "playerCardView", scene.CardView);
+            Serialize(root.GetComponent<UnitManager>(), "playerBattleUnitList", new List<BattleUnit>());
+            Serialize(root.GetComponent<UnitManager>(), "enemyBattleUnitList", new List<BattleUnit>());
+            Serialize(root.GetComponent<UIManager>(), "skillView", scene.SkillView);
+            Hold(root.GetComponent<UIManager>());
+            Hold(root.GetComponent<EventManager>());
+            // The views' references to the scene's managers and camera are those on the root; the hand card's and the
+            // unit status view's are their prefabs.
+            foreach (var (view, name, target) in new (object, string, Component)[]
+            {
+                (scene.CardView, "cardManager", root.GetComponent<CardManager>()), (scene.CardView, "manaManager", root.GetComponent<ManaManager>()),
+                (scene.CardView, "battleCardPrefab", Resources.Load<GameObject>("BattleCard").GetComponent<BattleCard>()),
+                (Field(root.GetComponent<UIManager>(), "battleFieldView"), "unitStatusViewPrefab", Resources.Load<GameObject>("BattleUnitStatusView").GetComponent<BattleUnitStatusView>()),
+                (Field(root.GetComponent<EventManager>(), "battleStartCameraEvent"), "cameraController", (Component)Field(scene, "cameraController")),
+            })
+            {
+                var stray = ((Component)Field(view, name)).gameObject;
+                stray.SetActive(false);
+                UnityEngine.Object.Destroy(stray);
+                Serialize(view, name, target);
+            }
+            // The mana view's charge effect for each mana point.
+            Serialize(scene.ManaView, "chargeEffectList", Enumerable.Range(0, ManaManager.ManaMax)
+                .Select(_ => UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ManaChargeEffect"), scene.ManaView.transform).GetComponent<ManaChargeEffect>()).ToArray());
+            root.SetActive(true);
+
+            // The prefabs the battle instantiates: the unit, the melee weapons with their hit colliders, the effects' Animator.
+            BattleTests.HoldUnitPrefab("Battle/Unit/Prefab/BattleUnit");
+            foreach (var (name, collider) in new[] { ("MeleeSingle", typeof(SingleAttackCollider)), ("MeleeRange", typeof(RangeAttackCollision)) })
+            {
+                var weapon = Resources.Load<GameObject>("Battle/Weapon/" + name);
+                var hit = new GameObject().AddComponent(collider);
+                hit.transform.SetParent(weapon.transform);
+                Serialize(weapon.AddComponent<MeleeWeapon>(), "collider", hit);
+            }
+            ((GameObject)Resources.Load("Battle/Effect/BattleAnimationEffect")).AddComponent<Animator>();
+
+            // The stage scene's field: each base's side and explosion point, the battle line's one lane.
+            Action<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode> onLoaded = (loaded, mode) =>
+            {
+                if (loaded.name != "BattleField") return;
+                var field = UnityEngine.Object.FindObjectOfType<BattleField>();
+                Serialize(field.PlayerBase, "teamType", TeamType.Player);
+                Serialize(field.EnemyBase, "teamType", TeamType.Enemy);
+                foreach (var side in new[] { field.PlayerBase, field.EnemyBase }) Serialize(side, "explosionEffectPosList", new[] { side.transform });
+                foreach (var side in new[] { "player", "enemy" })
+                {
+                    var lane = new GameObject();
+                    lane.transform.SetParent(((GameObject)Field(field.BattleLine, side + "LineRootObject")).transform, false);
+                    Serialize(field.BattleLine, side + "LineObjectList", new List<GameObject> { lane });
+                }
+            };
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded += onLoaded;
+            try
+            {
+                // The scene's load as the scene manager runs it, then its start.
+                bool done = false;
+                Framework.SceneManager.I.StartCoroutine(Load(scene, () => done = true));
+                Assert.True(FrameLoop.RunUntil(() => done, 600), Errors);
+            }
+            finally
+            {
+                UnityEngine.SceneManagement.SceneManager.sceneLoaded -= onLoaded;
+            }
+            scene.Init();
+            scene.OnApply();
+            scene.OnStart();
+            Assert.True(FrameLoop.RunUntil(() => { this.PlayEngineAssets(scene); return scene.StateManager.State == State.Battle; }, 600), Errors);
+            return scene;
+        }
+
+        private static System.Collections.IEnumerator Load(BattleScene scene, Action done)
+        {
+            yield return scene.OnPreLoad();
+            yield return scene.OnLoad();
+            done();
+        }
+
+        /// <summary>
+        /// Each frame, what the battle's engine assets would do: an event whose Animator has been triggered into
+        /// its entry reaches its Finish-tagged state; a played card's use effect ends with its animation event;
+        /// each attack animation a unit's skeleton starts keys its "attack" event.
+        /// </summary>
+        private void PlayEngineAssets(BattleScene scene)
+        {
+            const System.Reflection.BindingFlags Own = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            if (Field(scene.EventManager, "currentEvent") is MonoBehaviour current && current.GetType().GetField("animator", Own)?.GetValue(current) is Animator animator
+                && ((List<KeyValuePair<int, object>>)Field(animator, "parameters")).Any(p => p.Key == Animator.StringToHash("isEntry")))
+            {
+                current.StopAllCoroutines();
+                current.GetType().GetProperty("IsPlaying").SetValue(current, false);
+            }
+            foreach (var effect in UnityEngine.Object.FindObjectsOfType<BattleCardUseEffect>().Where(e => Field(e, "battleCard") != null))
+            {
+                typeof(BattleCardUseEffect).GetMethod("OnFinishEffect", Own).Invoke(effect, null);
+            }
+            foreach (var unit in UnityEngine.Object.FindObjectsOfType<BattleUnit>())
+            {
+                var state = ((SkeletonAnimation)Field(unit.Skeleton, "skeleton")).AnimationState;
+                var entry = state.GetCurrent(0);
+                if (entry == null || entry.Animation.Name != unit.UnitData.AttackAnimeName || !this.keyed.Add(entry)) continue;
+                ((Delegate)typeof(Spine.AnimationState).GetField("Event", Own).GetValue(state))?.DynamicInvoke(entry, this.attackEvent);
+            }
+        }
+
+        /// <summary>Each unset view field gets its prefab under the owner, as the scene file holds it.</summary>
+        private static void Hold(Component owner)
+        {
+            foreach (var field in owner.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Where(f => f.IsDefined(typeof(SerializeField), false) && f.GetValue(owner) == null))
+            {
+                var view = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(field.FieldType.Name), owner.transform);
+                field.SetValue(owner, view.GetComponent(field.FieldType));
+            }
+        }
+
+        private static void UseCard(BattleScene scene, BattleUnitData card)
+        {
+            ((Action<BattleUnitData>)Field(scene.Input, "onUseCard"))(card);
+        }
+
+        private int Run(BattleScene scene, Action eachFrame)
+        {
+            int frames = 0;
+            while (scene.StateManager.State != State.Finish && frames < 20000)
+            {
+                this.PlayEngineAssets(scene);
+                eachFrame();
+                FrameLoop.Step();
+                frames++;
+            }
+            return frames;
         }
     }
 }
