@@ -5,6 +5,7 @@ using Framework;
 
 using Project.Data;
 using Project.Define;
+using Steamworks;
 
 namespace Project.Common
 {
@@ -317,6 +318,7 @@ namespace Project.Common
 
         public void ResetAllAchievement()
         {
+            SteamUserStats.ResetAllStats(true);
         }
 
         #endregion
@@ -329,6 +331,8 @@ namespace Project.Common
         //----------------------------------------
         void Achievement(MasterAchievement.Data data)
         {
+            SteamUserStats.SetAchievement(data.SteamAPI);
+            SteamUserStats.StoreStats();
         }
 
         #endregion

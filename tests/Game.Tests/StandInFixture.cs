@@ -30,10 +30,12 @@ namespace Game.Tests
             this.ResourcesPath = Path.Combine(this.PersistentDataPath, "Resources");
             Directory.CreateDirectory(this.PersistentDataPath);
             Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", this.PersistentDataPath);
+            SceneManager.sceneLoaded += ConfigContent;
         }
 
         public virtual void Dispose()
         {
+            SceneManager.sceneLoaded -= ConfigContent;
             FrameLoop.Reset();
             Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", null);
             Environment.SetEnvironmentVariable("GAME_RESOURCES_PATH", this.resourcesPath);
@@ -100,6 +102,22 @@ namespace Game.Tests
             bool reached = FrameLoop.RunUntil(() => SceneManager.GetSceneByName("Title").isLoaded && !SceneManager.GetSceneByName("Splash").isLoaded, 1200);
             Assert.True(reached, Errors + " scenes: " + string.Join(",", Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name)) + " frame " + Time.frameCount);
             FrameLoop.RunUntil(null, 60);
+        }
+
+        /// <summary>
+        /// What the Config scene file and the guide page prefab hold, given to each Config scene loaded before its setup:
+        /// the help list item carries its button, the guide page a text for its line.
+        /// </summary>
+        private static void ConfigContent(Scene scene, LoadSceneMode mode)
+        {
+            if (scene.name != "Config") return;
+            var help = Framework.SceneManager.I.Get<Project.Scene.ConfigScene>().MainView.HelpView;
+            ((Component)Field(help, "listItemPrefab")).gameObject.AddComponent<Project.UI.SelectableButton>();
+            var page = ((GameObject)Resources.Load("Config/ConfigGuidePageView")).GetComponent<Project.UI.ConfigGuidePageView>();
+            if (page.transform.childCount > 0) return;
+            var line = new GameObject("Line").AddComponent<UnityEngine.UI.Text>();
+            line.transform.SetParent(page.transform);
+            Serialize(page, "guideTextList", new[] { line });
         }
     }
 }

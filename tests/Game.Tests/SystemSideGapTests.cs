@@ -37,6 +37,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AStoryReadThatCompletesItsAchievementGroupUnlocksItsSteamNameAndAResetClearsIt()
+        {
+            Boot();
+            AchievementManager.I.ResetAllAchievement();
+            var extra = DataManager.I.Cache.System.Extra;
+
+            // Achievement 1's group is the prologue (1) and the epilogue (31); an adventure's end reads its story so.
+            extra.ReadAdv(1);
+            Assert.Empty(Steamworks.SteamUserStats.Achieved);
+            extra.ReadAdv(31);
+            Assert.Equal(new[] { "READ_PROLOGUE_AND_EPILOGUE" }, Steamworks.SteamUserStats.Achieved);
+
+            AchievementManager.I.ResetAllAchievement();
+            Assert.Empty(Steamworks.SteamUserStats.Achieved);
+        }
+
+        [Fact]
         public void TheChapterProgressCheckPortalGetsItsSceneBackAfterTheEvent()
         {
             // Chapter 1 of character 1 against character 2.
