@@ -120,7 +120,37 @@ namespace Game.Tests
             Assert.Equal((textSpeed + 1, !skip, master + 1, true),
                 (cache.System.TextSpeed, cache.System.AlreadyReadSkip, cache.Sound.MasterVolume, cache.Sound.GetCharaVoiceCacheData(1).IsMuteAdventureVoice));
         }
-    
+
+        [Fact]
+        public void ConfigGuideAndHelpTurnAPage()
+        {
+            Boot();
+            var scene = Framework.SceneManager.I.Get<ConfigScene>();
+            var input = (Project.App.Config.ConfigInputController)Field(scene, "input");
+            Func<object, string, string> text = (view, field) => ((UnityEngine.UI.Text)Field(view, field)).text;
+            Func<int, string> master = id => DataManager.I.MasterText.Get(id);
+            scene.OpenConfig();
+            Assert.True(FrameLoop.RunUntil(() => Field(input, "state").ToString() == "System", 300), Errors);
+
+            // RB twice: the guide, on its first item (keyboard, one line); right turns to the second (gamepad) and shows its page.
+            Press(KeyCode.X); Press(KeyCode.X);
+            Assert.True(FrameLoop.RunUntil(() => Field(input, "state").ToString() == "Guide", 120), Errors);
+            var guide = scene.MainView.GuideView;
+            var pages = (List<ConfigGuidePageView>)Field(guide, "pageList");
+            Assert.Equal((master(4301), true, false), (text(guide, "titleText"), pages[0].gameObject.activeSelf, pages[1].gameObject.activeSelf));
+            Press(KeyCode.D);
+            Assert.Equal((master(4302), false, true, master(4312)),
+                (text(guide, "titleText"), pages[0].gameObject.activeSelf, pages[1].gameObject.activeSelf, ((UnityEngine.UI.Text[])Field(pages[1], "guideTextList"))[0].text));
+
+            // RB: the help, on its first topic (battle, two pages with a picture each); right turns to the second page.
+            Press(KeyCode.X);
+            Assert.True(FrameLoop.RunUntil(() => Field(input, "state").ToString() == "Help", 120), Errors);
+            var help = scene.MainView.HelpView;
+            Assert.Equal(("1 / 2", master(4211)), (text(help, "pageText"), text(help, "messageText")));
+            Press(KeyCode.D);
+            Assert.Equal(("2 / 2", master(4212)), (text(help, "pageText"), text(help, "messageText")));
+        }
+
         [Fact]
         public void ExtraSoundPlaysAPlayedTrackAndPausesItOnASecondPress()
         {
