@@ -154,9 +154,7 @@ namespace Game.Tests
         [Fact]
         public void ExtraSoundPlaysAPlayedTrackAndPausesItOnASecondPress()
         {
-            // Track 1 is BGM 1 (RID 1001), track 2 a BGM never played.
-            this.WriteTable("db_mst_extra_sound", new[] { 1, 101, 1 }, new[] { 2, 102, 2 });
-            this.WriteTable("db_mst_common_text", Enumerable.Range(0, 20).Select(_ => new[] { 101 }).ToArray());
+            // Track 1 is the title BGM (RID 1001), track 2 the extra menu's, never played.
             Boot();
             DataManager.I.Cache.System.Extra.PlayedBgmFromRid(1001);
             var scene = Enter<ExtraSoundScene>(Framework.BaseScene.SceneID.ExtraSound);

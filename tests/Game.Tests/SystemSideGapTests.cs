@@ -17,9 +17,6 @@ namespace Game.Tests
         [Fact]
         public void ExtraVoicePlaysTheVoiceItsRowNames()
         {
-            // Extra voice row 5 of character 1 names voice 13 (RID 3013, character 1's quit voice).
-            this.WriteTable("db_mst_extra_voice", new[] { 5, 1, 13, 101 });
-            this.WriteTable("db_mst_common_text", Enumerable.Range(0, 20).Select(_ => new[] { 101 }).ToArray());
             Boot();
             DataManager.I.Cache.System.GetCharacterStatusCacheData(1).SetGameClear(true);
 
@@ -31,9 +28,9 @@ namespace Game.Tests
             FrameLoop.Step();
             SoundManager.I.StopAllVoice();
 
-            // Enter on the first (and only) line of the cleared character.
+            // Enter on the first line of the cleared character: extra voice row 1 names voice 11 (RID 3011, character 1's brand call).
             Input.PressOnFrame(KeyCode.Return, Time.frameCount + 1);
-            Assert.True(FrameLoop.RunUntil(() => SoundManager.I.IsPlayingVoice(), 60), string.Join("\n", FrameLoop.Exceptions));
+            Assert.True(FrameLoop.RunUntil(() => Object.FindObjectsOfType<AudioSource>().Any(s => s.isPlaying && s.clip.name == "voice_c01_brand_call"), 60), Errors);
         }
 
         [Fact]
@@ -56,11 +53,9 @@ namespace Game.Tests
         [Fact]
         public void TheChapterProgressCheckPortalGetsItsSceneBackAfterTheEvent()
         {
-            // Chapter 1 of character 1 against character 2.
-            this.WriteTable("db_mst_chapter_table", new[] { 1, 1, 1, 3, 2, 0, 0, 0, 0, 0, 0, 0, 0, 0 });
             Boot();
 
-            // What the portal's start button does, on the data the portal marked as test data.
+            // What the portal's start button does, on the data the portal marked as test data: chapter 1 of character 1.
             DataManager.I.Cache.Local.SetTest(true);
             DataManager.I.Cache.Game.SetCharacterID(1);
             DataManager.I.Cache.Game.SetChapter(1);
