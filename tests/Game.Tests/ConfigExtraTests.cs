@@ -40,7 +40,7 @@ namespace Game.Tests
             return Enumerable.Range(0, count).Select(_ => Child<ConfigListItem>(view)).ToArray();
         }
 
-        /// <summary>Boots to the Title; the Config scene it loads gets its page rows before its setup.</summary>
+        /// <summary>Boots to the Title, faded in and started; the Config scene it loads gets its page rows before its setup.</summary>
         private static new void Boot()
         {
             FrameLoop.RunInitializers(typeof(Framework.ProjectInitializer).Assembly);
@@ -57,6 +57,7 @@ namespace Game.Tests
             Serialize(voice, "itemList", new[] { Child<ConfigListItem>(voice), Child<ConfigListItem>(voice) });
             Assert.True(FrameLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetSceneByName("Title").isLoaded && !UnityEngine.SceneManagement.SceneManager.GetSceneByName("Splash").isLoaded, 1200),
                 string.Join("\n", FrameLoop.Exceptions));
+            Assert.True(FrameLoop.RunUntil(() => !Framework.SceneManager.I.Get<TransitionScene>().SingleColorTransition.IsActive, 600), Errors);
             FrameLoop.RunUntil(null, 60);
         }
 
@@ -64,12 +65,32 @@ namespace Game.Tests
         private static T Enter<T>(Framework.BaseScene.SceneID id) where T : Framework.BaseScene
         {
             Framework.SceneManager.I.TransitionScene(id);
-            var scene = (T)null;
-            Assert.True(FrameLoop.RunUntil(() => (scene = Framework.SceneManager.I.Get<T>()) != null
-                && !UnityEngine.SceneManagement.SceneManager.GetSceneByName("Title").isLoaded && !Framework.SceneManager.I.Get<TransitionScene>().SingleColorTransition.IsActive, 600),
-                string.Join("\n", FrameLoop.Exceptions));
-            FrameLoop.Step();
+            return (T)Taking(id);
+        }
+
+        /// <summary>Runs until the scene is loaded, faded in and its input controller out of its None state.</summary>
+        private static Framework.BaseScene Taking(Framework.BaseScene.SceneID id)
+        {
+            var scene = (Framework.BaseScene)null;
+            Assert.True(FrameLoop.RunUntil(() => (scene = Framework.SceneManager.I.Get(id)) != null && State(scene) != "None"
+                && !Framework.SceneManager.I.Get<TransitionScene>().SingleColorTransition.IsActive, 600), id + "\n" + Errors);
             return scene;
+        }
+
+        private static string State(Framework.BaseScene scene)
+        {
+            return Field(Field(scene, "input"), "state").ToString();
+        }
+
+        private static string Text(object view, string field)
+        {
+            return ((UnityEngine.UI.Text)Field(view, field)).text;
+        }
+
+        /// <summary>The item buttons a page shows.</summary>
+        private static int Shown(Component view)
+        {
+            return ((System.Collections.IEnumerable)Field(view, "buttonList")).Cast<Component>().Count(b => b.gameObject.activeSelf);
         }
 
         private static void Press(KeyCode key)
@@ -127,7 +148,6 @@ namespace Game.Tests
             Boot();
             var scene = Framework.SceneManager.I.Get<ConfigScene>();
             var input = (Project.App.Config.ConfigInputController)Field(scene, "input");
-            Func<object, string, string> text = (view, field) => ((UnityEngine.UI.Text)Field(view, field)).text;
             Func<int, string> master = id => DataManager.I.MasterText.Get(id);
             scene.OpenConfig();
             Assert.True(FrameLoop.RunUntil(() => Field(input, "state").ToString() == "System", 300), Errors);
@@ -137,18 +157,132 @@ namespace Game.Tests
             Assert.True(FrameLoop.RunUntil(() => Field(input, "state").ToString() == "Guide", 120), Errors);
             var guide = scene.MainView.GuideView;
             var pages = (List<ConfigGuidePageView>)Field(guide, "pageList");
-            Assert.Equal((master(4301), true, false), (text(guide, "titleText"), pages[0].gameObject.activeSelf, pages[1].gameObject.activeSelf));
+            Assert.Equal((master(4301), true, false), (Text(guide, "titleText"), pages[0].gameObject.activeSelf, pages[1].gameObject.activeSelf));
             Press(KeyCode.D);
             Assert.Equal((master(4302), false, true, master(4312)),
-                (text(guide, "titleText"), pages[0].gameObject.activeSelf, pages[1].gameObject.activeSelf, ((UnityEngine.UI.Text[])Field(pages[1], "guideTextList"))[0].text));
+                (Text(guide, "titleText"), pages[0].gameObject.activeSelf, pages[1].gameObject.activeSelf, ((UnityEngine.UI.Text[])Field(pages[1], "guideTextList"))[0].text));
 
             // RB: the help, on its first topic (battle, two pages with a picture each); right turns to the second page.
             Press(KeyCode.X);
             Assert.True(FrameLoop.RunUntil(() => Field(input, "state").ToString() == "Help", 120), Errors);
             var help = scene.MainView.HelpView;
-            Assert.Equal(("1 / 2", master(4211)), (text(help, "pageText"), text(help, "messageText")));
+            Assert.Equal(("1 / 2", master(4211)), (Text(help, "pageText"), Text(help, "messageText")));
             Press(KeyCode.D);
-            Assert.Equal(("2 / 2", master(4212)), (text(help, "pageText"), text(help, "messageText")));
+            Assert.Equal(("2 / 2", master(4212)), (Text(help, "pageText"), Text(help, "messageText")));
+        }
+
+        [Fact]
+        public void TheExtraMenuOpensEachPageOnItsRowsAndBackReturnsToIt()
+        {
+            Boot();
+            var extra = Enter<ExtraScene>(Framework.BaseScene.SceneID.Extra);
+            Assert.Equal(DataManager.I.MasterText.Get(4001), Text(extra.ExtraView, "extraTitleText"));
+
+            // Each entry as its menu button hands it on, its page taking input on character 1 (or every unit and track).
+            var pages = new (ExtraView.Menu, Framework.BaseScene.SceneID, Func<object, object>)[]
+            {
+                (ExtraView.Menu.Profile, Framework.BaseScene.SceneID.ExtraProfile, s => Text(Field(Field(s, "profileView"), "profileView"), "cvNameText")),
+                (ExtraView.Menu.Story, Framework.BaseScene.SceneID.ExtraStory, s => Shown(((ExtraStoryScene)s).StoryView)),
+                (ExtraView.Menu.Album, Framework.BaseScene.SceneID.ExtraAlbum, s => Shown(((ExtraAlbumScene)s).AlbumView)),
+                (ExtraView.Menu.Voice, Framework.BaseScene.SceneID.ExtraVoice, s => Shown(((ExtraVoiceScene)s).VoiceView)),
+                (ExtraView.Menu.UnitCard, Framework.BaseScene.SceneID.ExtraUnitCard, s => ((NewUnitListView)Field(((ExtraUnitCardScene)s).CardView, "unitListView")).CardList.Count),
+                (ExtraView.Menu.Sound, Framework.BaseScene.SceneID.ExtraSound, s => Shown(((ExtraSoundScene)s).SoundView)),
+            };
+            var seen = new List<object>();
+            foreach (var (menu, id, rows) in pages)
+            {
+                ((Action<ExtraView.Menu>)Field(extra.ExtraView, "onSelectedMenu"))(menu);
+                var page = Taking(id);
+                seen.Add(rows(page));
+                Press(KeyCode.Backspace);
+                extra = (ExtraScene)Taking(Framework.BaseScene.SceneID.Extra);
+            }
+            Assert.Equal(new object[] { DataManager.I.MasterText.Get(4110), 3, 1, 3, 12, 2 }, seen);
+        }
+
+        [Fact]
+        public void ExtraAlbumShowsAClearedCharactersCastleOnItsTwoPagesThenCloses()
+        {
+            Boot();
+            DataManager.I.Cache.System.GetCharacterStatusCacheData(1).SetGameClear(true);
+            var scene = Enter<ExtraAlbumScene>(Framework.BaseScene.SceneID.ExtraAlbum);
+            // The castle set's two page images, as the scene file holds them.
+            var pages = new[] { new GameObject().AddComponent<UnityEngine.UI.Image>(), new GameObject().AddComponent<UnityEngine.UI.Image>() };
+            foreach (var page in pages) page.transform.SetParent(scene.StillView.transform);
+            Serialize(Field(scene.StillView, "CastleUnitStillSet"), "stillImageList", pages);
+            Func<(string, bool, bool)> shown = () => (pages.Single(p => p.gameObject.activeSelf).sprite.name, pages[0].gameObject.activeSelf, scene.StillView.gameObject.activeSelf);
+
+            // Character 1's only album is its castle: Enter opens it on the castle, again on the broken castle, again closes.
+            Press(KeyCode.Return);
+            Assert.True(FrameLoop.RunUntil(() => State(scene) == "StillView", 120), Errors);
+            Assert.Equal(("album_castle_normal", true, true), shown());
+            Press(KeyCode.Return);
+            Assert.Equal(("album_castle_break", false, true), shown());
+            Press(KeyCode.Return);
+            Assert.True(FrameLoop.RunUntil(() => State(scene) == "StillSelect", 120), Errors);
+            Assert.False(scene.StillView.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void ExtraStoryPlaysAReadStoryAndComesBackToIt()
+        {
+            Boot();
+            var scene = Enter<ExtraStoryScene>(Framework.BaseScene.SceneID.ExtraStory);
+
+            // Character 1's first story is chapter 1's opening (adventure 11): unread, Enter plays nothing.
+            Press(KeyCode.Return);
+            FrameLoop.RunUntil(null, 30);
+            Assert.Equal("ExtraStory", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+
+            // Read (as an adventure's end reads it), Enter plays it; its end comes back to the story page on it.
+            DataManager.I.Cache.System.Extra.ReadAdv(11);
+            Press(KeyCode.Return);
+            Assert.True(FrameLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Adventure", 600), Errors);
+            Assert.Equal(11, DataManager.I.Cache.Local.AdventureID);
+            GameFlowManager.I.Exec();
+            scene = (ExtraStoryScene)Taking(Framework.BaseScene.SceneID.ExtraStory);
+            Assert.Equal(11, scene.StoryView.SelectButtonID);
+        }
+
+        [Fact]
+        public void ExtraUnitCardOpensAnUnlockedUnitsDetailAndTurnsToTheNext()
+        {
+            Boot();
+            // The unit prefab's skeleton with its wait animation, as that prefab holds it (the stand-in's carries the unit alone).
+            var unit = Resources.Load<GameObject>("Battle/Unit/Prefab/BattleUnit");
+            var skeleton = new GameObject("Skeleton").AddComponent<Spine.Unity.SkeletonAnimation>();
+            skeleton.transform.SetParent(unit.transform);
+            skeleton.skeletonDataAsset.GetSkeletonData(true).Animations.Add(new Spine.Animation("wait", 1f));
+            var controller = unit.AddComponent<Project.App.Battle.UnitSkeletonController>();
+            Serialize(controller, "skeleton", skeleton);
+            Serialize(controller, "skeletonRenderer", skeleton);
+            var scene = Enter<ExtraUnitCardScene>(Framework.BaseScene.SceneID.ExtraUnitCard);
+            var name = (UnityEngine.UI.Text)Field(Field(scene.DetailView, "detailView"), "nameText");
+
+            // The first card, unit 1, is unlocked from the start: Enter opens its detail; right turns to the next unlocked unit.
+            Press(KeyCode.Return);
+            Assert.True(FrameLoop.RunUntil(() => State(scene) == "UnitDetail", 120), Errors);
+            Assert.Equal((1, DataManager.I.MasterText.Get(DataManager.I.MasterUnit.Get(1).NameTextID)), (scene.CardView.SelectUnitData.ID, name.text));
+            Press(KeyCode.D);
+            Assert.True(FrameLoop.RunUntil(() => State(scene) == "UnitDetail", 120), Errors);
+            Assert.Equal((2, DataManager.I.MasterText.Get(DataManager.I.MasterUnit.Get(2).NameTextID)), (scene.CardView.SelectUnitData.ID, name.text));
+        }
+
+        [Fact]
+        public void ExtraProfileShowsACharactersProfileUpToItsLevelAndTurnsToTheNext()
+        {
+            Boot();
+            var scene = Enter<ExtraProfileScene>(Framework.BaseScene.SceneID.ExtraProfile);
+            var view = (ExtraProfileView)Field(scene, "profileView");
+            var profile = Field(view, "profileView");
+            Func<string, string> info = row => Text(Field(profile, row), "profileText") + "|" + Text(Field(profile, row), "lockText");
+
+            // Character 1 at level 1: its height shows, its three sizes wait for level 2.
+            Assert.Equal((DataManager.I.MasterText.Get(101), DataManager.I.MasterText.Get(4101) + "|", "|" + string.Format(DataManager.I.MasterText.Get(4002), 2)),
+                (Text(view, "nameText"), info("height"), info("bwh")));
+            // Character 2 chosen in the header (its button hands on its one-based place): its profile.
+            ((Action<int>)Field(scene.HeaderView, "onChangedCursor"))(2);
+            Assert.True(FrameLoop.RunUntil(() => Text(view, "nameText") == DataManager.I.MasterText.Get(102), 120), Errors);
         }
 
         [Fact]
