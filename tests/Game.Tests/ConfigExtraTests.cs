@@ -17,71 +17,6 @@ namespace Game.Tests
             this.UseOwnResources();
         }
 
-        private static T Child<T>(Component parent) where T : Component
-        {
-            var item = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(typeof(T).Name), parent.transform).GetComponent<T>();
-            return item;
-        }
-
-        /// <summary>
-        /// A page's rows as the Config scene file holds them: a button (ids from 1) and a list item
-        /// per row; the stand-in leaves both lists empty.
-        /// </summary>
-        private static ConfigListItem[] Rows(Component view, object buttonGroup, int count, params SelectableButton[] given)
-        {
-            var buttons = (List<SelectableButton>)Field(buttonGroup, "buttonList");
-            for (int i = 0; i < count; i++)
-            {
-                var button = i < count - given.Length ? new GameObject("Button").AddComponent<SelectableButton>() : given[i - (count - given.Length)];
-                button.transform.SetParent(view.transform);
-                button.id = i + 1;
-                buttons.Add(button);
-            }
-            return Enumerable.Range(0, count).Select(_ => Child<ConfigListItem>(view)).ToArray();
-        }
-
-        /// <summary>Boots to the Title, faded in and started; the Config scene it loads gets its page rows before its setup.</summary>
-        private static new void Boot()
-        {
-            FrameLoop.RunInitializers(typeof(Framework.ProjectInitializer).Assembly);
-            var config = (ConfigScene)null;
-            Assert.True(FrameLoop.RunUntil(() => (config = Framework.SceneManager.I?.Get<ConfigScene>()) != null, 1200), string.Join("\n", FrameLoop.Exceptions));
-            var main = config.MainView;
-            var system = main.SystemView;
-            Serialize(system, "itemList", Rows(system, Field(system, "buttonGroup"), 7, (SelectableButton)Field(system, "laungaugeButton"), (SelectableButton)Field(system, "windowModeButton")));
-            var sound = main.SoundView;
-            Serialize(sound, "itemList", Rows(sound, Field(sound, "buttonGroup"), 4).ToList());
-            var voice = (ConfigCharaVoiceListItem)Field(sound, "charaVoicePrefab");
-            Serialize(voice, "buttonList", new[] { new GameObject("Adv").AddComponent<SelectableButton>(), new GameObject("Sys").AddComponent<SelectableButton>() });
-            foreach (var b in voice.ButtonList) b.transform.SetParent(voice.transform);
-            Serialize(voice, "itemList", new[] { Child<ConfigListItem>(voice), Child<ConfigListItem>(voice) });
-            Assert.True(FrameLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetSceneByName("Title").isLoaded && !UnityEngine.SceneManagement.SceneManager.GetSceneByName("Splash").isLoaded, 1200),
-                string.Join("\n", FrameLoop.Exceptions));
-            Assert.True(FrameLoop.RunUntil(() => !Framework.SceneManager.I.Get<TransitionScene>().SingleColorTransition.IsActive, 600), Errors);
-            FrameLoop.RunUntil(null, 60);
-        }
-
-        /// <summary>Goes to the scene as the Extra menu does and waits until it takes input.</summary>
-        private static T Enter<T>(Framework.BaseScene.SceneID id) where T : Framework.BaseScene
-        {
-            Framework.SceneManager.I.TransitionScene(id);
-            return (T)Taking(id);
-        }
-
-        /// <summary>Runs until the scene is loaded, faded in and its input controller out of its None state.</summary>
-        private static Framework.BaseScene Taking(Framework.BaseScene.SceneID id)
-        {
-            var scene = (Framework.BaseScene)null;
-            Assert.True(FrameLoop.RunUntil(() => (scene = Framework.SceneManager.I.Get(id)) != null && State(scene) != "None"
-                && !Framework.SceneManager.I.Get<TransitionScene>().SingleColorTransition.IsActive, 600), id + "\n" + Errors);
-            return scene;
-        }
-
-        private static string State(Framework.BaseScene scene)
-        {
-            return Field(Field(scene, "input"), "state").ToString();
-        }
-
         private static string Text(object view, string field)
         {
             return ((UnityEngine.UI.Text)Field(view, field)).text;
@@ -102,7 +37,7 @@ namespace Game.Tests
         [Fact]
         public void ConfigChangesSystemSoundAndVoiceSettingsAndSavesThemOnBack()
         {
-            Boot();
+            Boot(true);
             var scene = Framework.SceneManager.I.Get<ConfigScene>();
             var input = (Project.App.Config.ConfigInputController)Field(scene, "input");
             var cache = DataManager.I.Cache.Config;
@@ -145,7 +80,7 @@ namespace Game.Tests
         [Fact]
         public void ConfigGuideAndHelpTurnAPage()
         {
-            Boot();
+            Boot(true);
             var scene = Framework.SceneManager.I.Get<ConfigScene>();
             var input = (Project.App.Config.ConfigInputController)Field(scene, "input");
             Func<int, string> master = id => DataManager.I.MasterText.Get(id);
@@ -174,7 +109,7 @@ namespace Game.Tests
         [Fact]
         public void TheExtraMenuOpensEachPageOnItsRowsAndBackReturnsToIt()
         {
-            Boot();
+            Boot(true);
             var extra = Enter<ExtraScene>(Framework.BaseScene.SceneID.Extra);
             Assert.Equal(DataManager.I.MasterText.Get(4001), Text(extra.ExtraView, "extraTitleText"));
 
@@ -203,7 +138,7 @@ namespace Game.Tests
         [Fact]
         public void ExtraAlbumShowsAClearedCharactersCastleOnItsTwoPagesThenCloses()
         {
-            Boot();
+            Boot(true);
             DataManager.I.Cache.System.GetCharacterStatusCacheData(1).SetGameClear(true);
             var scene = Enter<ExtraAlbumScene>(Framework.BaseScene.SceneID.ExtraAlbum);
             // The castle set's two page images, as the scene file holds them.
@@ -214,19 +149,19 @@ namespace Game.Tests
 
             // Character 1's only album is its castle: Enter opens it on the castle, again on the broken castle, again closes.
             Press(KeyCode.Return);
-            Assert.True(FrameLoop.RunUntil(() => State(scene) == "StillView", 120), Errors);
+            Assert.True(FrameLoop.RunUntil(() => InputState(scene) == "StillView", 120), Errors);
             Assert.Equal(("album_castle_normal", true, true), shown());
             Press(KeyCode.Return);
             Assert.Equal(("album_castle_break", false, true), shown());
             Press(KeyCode.Return);
-            Assert.True(FrameLoop.RunUntil(() => State(scene) == "StillSelect", 120), Errors);
+            Assert.True(FrameLoop.RunUntil(() => InputState(scene) == "StillSelect", 120), Errors);
             Assert.False(scene.StillView.gameObject.activeSelf);
         }
 
         [Fact]
         public void ExtraStoryPlaysAReadStoryAndComesBackToIt()
         {
-            Boot();
+            Boot(true);
             var scene = Enter<ExtraStoryScene>(Framework.BaseScene.SceneID.ExtraStory);
 
             // Character 1's first story is chapter 1's opening (adventure 11): unread, Enter plays nothing.
@@ -249,7 +184,7 @@ namespace Game.Tests
         [Fact]
         public void ExtraUnitCardOpensAnUnlockedUnitsDetailAndTurnsToTheNext()
         {
-            Boot();
+            Boot(true);
             // The unit prefab's skeleton with its wait animation, as that prefab holds it (the stand-in's carries the unit alone).
             var unit = Resources.Load<GameObject>("Battle/Unit/Prefab/BattleUnit");
             var skeleton = new GameObject("Skeleton").AddComponent<Spine.Unity.SkeletonAnimation>();
@@ -263,17 +198,17 @@ namespace Game.Tests
 
             // The first card, unit 1, is unlocked from the start: Enter opens its detail; right turns to the next unlocked unit.
             Press(KeyCode.Return);
-            Assert.True(FrameLoop.RunUntil(() => State(scene) == "UnitDetail", 120), Errors);
+            Assert.True(FrameLoop.RunUntil(() => InputState(scene) == "UnitDetail", 120), Errors);
             Assert.Equal((1, DataManager.I.MasterText.Get(DataManager.I.MasterUnit.Get(1).NameTextID)), (scene.CardView.SelectUnitData.ID, name.text));
             Press(KeyCode.D);
-            Assert.True(FrameLoop.RunUntil(() => State(scene) == "UnitDetail", 120), Errors);
+            Assert.True(FrameLoop.RunUntil(() => InputState(scene) == "UnitDetail", 120), Errors);
             Assert.Equal((2, DataManager.I.MasterText.Get(DataManager.I.MasterUnit.Get(2).NameTextID)), (scene.CardView.SelectUnitData.ID, name.text));
         }
 
         [Fact]
         public void ExtraProfileShowsACharactersProfileUpToItsLevelAndTurnsToTheNext()
         {
-            Boot();
+            Boot(true);
             var scene = Enter<ExtraProfileScene>(Framework.BaseScene.SceneID.ExtraProfile);
             var view = (ExtraProfileView)Field(scene, "profileView");
             var profile = Field(view, "profileView");
@@ -291,7 +226,7 @@ namespace Game.Tests
         public void ExtraSoundPlaysAPlayedTrackAndPausesItOnASecondPress()
         {
             // Track 1 is the title BGM (RID 1001), track 2 the extra menu's, never played.
-            Boot();
+            Boot(true);
             DataManager.I.Cache.System.Extra.PlayedBgmFromRid(1001);
             var scene = Enter<ExtraSoundScene>(Framework.BaseScene.SceneID.ExtraSound);
             var buttons = (List<ExtraSoundItemButton>)Field(scene.SoundView, "buttonList");

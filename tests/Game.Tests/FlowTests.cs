@@ -75,8 +75,8 @@ namespace Game.Tests
             WaitFor(next);
         }
 
-        /// <summary>What the scene files hold that the new game's scenes read: the Adventure root's ScriptManager, linked to
-        /// its AdventureManager, and the Config pages' rows (seven system, four sound, two a character's voice).</summary>
+        /// <summary>What the scene file holds that the new game's adventures read: the Adventure root's ScriptManager, linked to
+        /// its AdventureManager.</summary>
         private static void SceneContent(Scene loaded, LoadSceneMode mode)
         {
             if (loaded.name == "Adventure")
@@ -85,16 +85,6 @@ namespace Game.Tests
                 var script = scene.gameObject.AddComponent<Project.App.Adventure.ScriptManager>();
                 Serialize(script, "advManager", Field(scene, "advManager"));
                 typeof(Project.Scene.AdventureScene).GetProperty("ScriptManager").SetValue(scene, script);
-            }
-            else if (loaded.name == "Config")
-            {
-                var main = Framework.SceneManager.I.Get<Project.Scene.ConfigScene>().MainView;
-                Project.UI.ConfigListItem[] Rows(Component view, int count) => Enumerable.Range(0, count)
-                    .Select(_ => UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ConfigListItem"), view.transform).GetComponent<Project.UI.ConfigListItem>()).ToArray();
-                Serialize(main.SystemView, "itemList", Rows(main.SystemView, 7));
-                Serialize(main.SoundView, "itemList", Rows(main.SoundView, 4).ToList());
-                var voice = Handler<Project.UI.ConfigCharaVoiceListItem>(main.SoundView, "charaVoicePrefab");
-                Serialize(voice, "itemList", Rows(voice, 2));
             }
         }
 
@@ -106,9 +96,8 @@ namespace Game.Tests
             SceneManager.sceneLoaded += SceneContent;
             try
             {
-                Boot();
                 // The menu is used once the title's transition has faded in (with the Config rows it runs on to the title's start).
-                WaitFor("Title", () => !Framework.SceneManager.I.Get<Project.Scene.TransitionScene>().SingleColorTransition.IsActive);
+                Boot(true);
                 // The character select tutorial, which leads to its own character (its arrows and backs are scene content), is done.
                 TutorialManager.I.Finish(TutorialManager.TutorialType.CharacterSelect);
                 var characters = DataManager.I.MasterCharacter.GetAll();

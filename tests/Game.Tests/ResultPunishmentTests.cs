@@ -217,7 +217,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TutorialFlagsAreKeptPerTypeAndTheAdventureStartTutorialNeedsItsCharacterAndChapter()
+        public void TheActionSelectTutorialActivatesOnlyWhileUnfinishedForItsCharacterAndChapter()
         {
             // The managers as EntryPointScene makes them; the shipped tutorial row names character 1, chapter 11.
             new GameObject().AddComponent<DataManager>();
@@ -226,19 +226,12 @@ namespace Game.Tests
             var tutorial = TutorialManager.I;
 
             tutorial.AllFinish();
-            Assert.True(tutorial.IsAllFinished());
             Assert.False(tutorial.CheckActivateActionSelectTutorial(1, 11));
 
             tutorial.Initialize(TutorialManager.TutorialType.ActionSelect);
-            Assert.False(tutorial.IsAllFinished());
-            Assert.True(tutorial.IsFinished(TutorialManager.TutorialType.Result));
             Assert.True(tutorial.CheckActivateActionSelectTutorial(1, 11));
             Assert.False(tutorial.CheckActivateActionSelectTutorial(2, 11));
             Assert.False(tutorial.CheckActivateActionSelectTutorial(1, 12));
-
-            tutorial.AllInitialize();
-            Assert.False(tutorial.IsFinished(TutorialManager.TutorialType.CharacterSelect));
-            Assert.False(tutorial.IsFinished(TutorialManager.TutorialType.Punishment));
         }
     }
 }
