@@ -11,9 +11,9 @@ namespace Steamworks
         /// <summary>The stand-in's own: the achievements set in this run and not reset since.</summary>
         public static IReadOnlyCollection<string> Achieved => achieved;
 
-        public static bool SetAchievement(string pchName)
+        public static bool SetAchievement(string name)
         {
-            achieved.Add(pchName);
+            achieved.Add(name);
             return true;
         }
 
@@ -22,9 +22,9 @@ namespace Steamworks
             return true;
         }
 
-        public static bool ResetAllStats(bool bAchievementsToo)
+        public static bool ResetAllStats(bool achievementsToo)
         {
-            if (bAchievementsToo) achieved.Clear();
+            if (achievementsToo) achieved.Clear();
             return true;
         }
     }
