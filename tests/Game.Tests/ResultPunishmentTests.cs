@@ -22,16 +22,12 @@ namespace Game.Tests
             this.UseOwnResources();
         }
 
-        private static object[] R(params object[] cells) { return cells; }
-
         [Fact]
         public void AGameOverIsScoredRankedAndSavedWithItsUnlocksThenTheFlowReturnsToTitle()
         {
             // Character 1: three three-phase chapters. Score bases: 100 base, 500 clear, 10 a phase, 20/40/80 a normal/elite/boss
             // win, 3 per 10000 money, 5 a card, 200 without continue; borders S..C 1000/600/300/100; ranks end at 100, 300, 600
             // total experience, rank 4 last; turns 3, 3, 4, 5 by rank; items at ranks 1, 3, 4.
-            // Character 1's win voice 12, which the result preloads (the battle voice table is not shipped here).
-            this.WriteTable("db_mst_battle_voice", R(1, 1, 0, 0, 0, 0, 0, 0, 0, 0, 12, 0));
             Boot();
 
             // A run of character 1 lost in chapter 3 phase 2: two normal wins and a boss win, 25000 money, one card.
