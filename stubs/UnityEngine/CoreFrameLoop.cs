@@ -95,6 +95,7 @@ namespace UnityEngine
             destroyQueue.Clear();
             Exceptions.Clear();
             Time.Reset();
+            Random.Reset();
             Input.Reset();
             Application.quitRequested = false;
             Resources.Reset();

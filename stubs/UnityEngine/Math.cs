@@ -166,8 +166,10 @@ namespace UnityEngine
 
     public static class Random
     {
-        // A fixed seed, so that runs repeat exactly.
-        static readonly System.Random rng = new System.Random(0);
+        // A fixed seed, so that runs repeat exactly; each run (FrameLoop.Reset) starts it again.
+        static System.Random rng = new System.Random(0);
+
+        internal static void Reset() { rng = new System.Random(0); }
 
         // max is excluded; with min == max, min; with min > max the range is (max, min].
         public static int Range(int min, int max) =>
