@@ -365,10 +365,8 @@ namespace Game.Tests
         public void AnEliteBattleIsLostWithoutCardsAndHandsOnToTheGameOver()
         {
             var scene = this.StartBattle(2, GameFlowManager.FlowType.ActionSelect_EliteBattle);
-            // The Dialog scene's manager is scene content: made here as its prefab, the yes/no dialog's two button texts with it.
-            var manager = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("DialogManager")).GetComponent<DialogManager>();
-            typeof(BaseDialog).GetField("buttonTextList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .SetValue(Field(manager, "balloonDoubleButtonDialog"), new[] { new GameObject().AddComponent<UnityEngine.UI.Text>(), new GameObject().AddComponent<UnityEngine.UI.Text>() });
+            // The yes/no dialog that asks for a retry.
+            MakeDialogManager("balloonDoubleButtonDialog");
 
             int frames = this.Run(scene, () => { });
             Assert.Equal((BattleResultType.Lose, 0, 1500), (scene.ResultManager.Result, scene.BattleField.PlayerBase.Life, scene.BattleField.EnemyBase.Life));

@@ -173,8 +173,7 @@ namespace Game.Tests
             DataManager.I.Cache.System.Extra.ReadAdv(11);
             Press(KeyCode.Return);
             // Its transition stops at the new Config scene's OnApply (those rows are scene content), once the Adventure is set up.
-            var setUp = typeof(Framework.BaseScene).GetField("isCompleteSetUp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-            Assert.True(FrameLoop.RunUntil(() => Framework.SceneManager.I.Get(Framework.BaseScene.SceneID.Adventure) is Framework.BaseScene adventure && (bool)setUp.GetValue(adventure), 600), Errors);
+            Assert.True(FrameLoop.RunUntil(() => Framework.SceneManager.I.Get(Framework.BaseScene.SceneID.Adventure) is Framework.BaseScene adventure && IsSetUp(adventure), 600), Errors);
             Assert.Equal(11, DataManager.I.Cache.Local.AdventureID);
             GameFlowManager.I.Exec();
             scene = (ExtraStoryScene)Taking(Framework.BaseScene.SceneID.ExtraStory);

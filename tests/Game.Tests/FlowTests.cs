@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Project.Common;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -25,12 +24,11 @@ namespace Game.Tests
         private static void WaitFor(string scene, Func<bool> ready = null)
         {
             var id = Enum.Parse<Framework.BaseScene.SceneID>(scene);
-            var setUp = typeof(Framework.BaseScene).GetField("isCompleteSetUp", BindingFlags.NonPublic | BindingFlags.Instance);
             var cover = Handler<Project.UI.AnimationTransition>(Framework.SceneManager.I.Get<Project.Scene.TransitionScene>(), "animationTransition");
             Assert.True(FrameLoop.RunUntil(() =>
                 {
                     cover.StopAllCoroutines();
-                    return SceneManager.GetActiveScene().name == scene && Framework.SceneManager.I.Get(id) is Framework.BaseScene s && (ready ?? (() => (bool)setUp.GetValue(s)))();
+                    return SceneManager.GetActiveScene().name == scene && Framework.SceneManager.I.Get(id) is Framework.BaseScene s && (ready ?? (() => IsSetUp(s)))();
                 }, 900),
                 scene + " not reached; loaded: " + string.Join(",", Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name)) + "\n" + Errors);
             // A scene whose setup does not finish here is given the frames its load takes (fade, preload, loading).
@@ -223,10 +221,7 @@ namespace Game.Tests
 
             Framework.SceneManager.I.TransitionScene(Framework.BaseScene.SceneID.Title);
             WaitFor("Title", () => true);
-            // The Dialog scene's manager is scene content: made here as its prefab, the quit dialog's two button texts with it.
-            var manager = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("DialogManager")).GetComponent<DialogManager>();
-            typeof(Project.UI.BaseDialog).GetField("buttonTextList", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(Handler<Project.UI.GameQuitConfirmDialog>(manager, "quitConfirmDialog"), new[] { new GameObject().AddComponent<UnityEngine.UI.Text>(), new GameObject().AddComponent<UnityEngine.UI.Text>() });
+            MakeDialogManager("quitConfirmDialog");
             Choose(Menu.Exit);
             var dialog = Handler<List<Project.UI.BaseDialog>>(DialogManager.I, "dialogList").OfType<Project.UI.GameQuitConfirmDialog>().Single();
             Handler<Action>(dialog, "onNegative")();

@@ -64,7 +64,7 @@ namespace Game.Tests
                 GameFlowManager.I.ChangeFlow(GameFlowManager.FlowType.BattleLose_Finish);
                 GameFlowManager.I.Exec();
                 Assert.True(FrameLoop.RunUntil(() => scene != null && !SceneManager.GetSceneByName("Title").isLoaded
-                    && !Framework.SceneManager.I.Get<TransitionScene>().SingleColorTransition.IsActive, 900), Errors);
+                    && TransitionEnded, 900), Errors);
             }
             finally
             {

@@ -128,8 +128,26 @@ namespace Game.Tests
         {
             var scene = (Framework.BaseScene)null;
             Assert.True(FrameLoop.RunUntil(() => (scene = Framework.SceneManager.I.Get(id)) != null && InputState(scene) != "None"
-                && !Framework.SceneManager.I.Get<Project.Scene.TransitionScene>().SingleColorTransition.IsActive, 600), id + "\n" + Errors);
+                && TransitionEnded, 600), id + "\n" + Errors);
             return scene;
+        }
+
+        /// <summary>Whether the scene transition's single-colour cover has faded away.</summary>
+        protected static bool TransitionEnded => !Framework.SceneManager.I.Get<Project.Scene.TransitionScene>().SingleColorTransition.IsActive;
+
+        /// <summary>Whether the scene's setup has finished.</summary>
+        protected static bool IsSetUp(Framework.BaseScene scene)
+        {
+            return (bool)typeof(Framework.BaseScene).GetField("isCompleteSetUp", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(scene);
+        }
+
+        /// <summary>The Dialog scene's manager is scene content: made here as its prefab, with the named dialog's two button texts.</summary>
+        protected static Project.Common.DialogManager MakeDialogManager(string dialogField)
+        {
+            var manager = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("DialogManager")).GetComponent<Project.Common.DialogManager>();
+            typeof(Project.UI.BaseDialog).GetField("buttonTextList", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(Field(manager, dialogField), new[] { new GameObject().AddComponent<UnityEngine.UI.Text>(), new GameObject().AddComponent<UnityEngine.UI.Text>() });
+            return manager;
         }
 
         protected static string InputState(Framework.BaseScene scene)
@@ -148,7 +166,7 @@ namespace Game.Tests
             FrameLoop.RunInitializers(typeof(Framework.ProjectInitializer).Assembly);
             bool reached = FrameLoop.RunUntil(() => SceneManager.GetSceneByName("Title").isLoaded && !SceneManager.GetSceneByName("Splash").isLoaded, 1200);
             Assert.True(reached, Errors + " scenes: " + string.Join(",", Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name)) + " frame " + Time.frameCount);
-            if (configRows) Assert.True(FrameLoop.RunUntil(() => !Framework.SceneManager.I.Get<Project.Scene.TransitionScene>().SingleColorTransition.IsActive, 600), Errors);
+            if (configRows) Assert.True(FrameLoop.RunUntil(() => TransitionEnded, 600), Errors);
             FrameLoop.RunUntil(null, 60);
         }
 
@@ -182,7 +200,7 @@ namespace Game.Tests
         }
 
         /// <summary>A prefab of the game's class T, made under parent.</summary>
-        protected static T Child<T>(Component parent) where T : Component
+        private static T Child<T>(Component parent) where T : Component
         {
             return UnityEngine.Object.Instantiate(Resources.Load<GameObject>(typeof(T).Name), parent.transform).GetComponent<T>();
         }

@@ -23,7 +23,7 @@ namespace Game.Tests
             Framework.SceneManager.I.TransitionScene(Framework.BaseScene.SceneID.ExtraVoice);
             var scene = (Project.Scene.ExtraVoiceScene)null;
             Assert.True(FrameLoop.RunUntil(() => (scene = Framework.SceneManager.I.Get<Project.Scene.ExtraVoiceScene>()) != null
-                && !SceneManager.GetSceneByName("Title").isLoaded && !Framework.SceneManager.I.Get<Project.Scene.TransitionScene>().SingleColorTransition.IsActive, 600),
+                && !SceneManager.GetSceneByName("Title").isLoaded && TransitionEnded, 600),
                 string.Join("\n", FrameLoop.Exceptions));
             FrameLoop.Step();
             SoundManager.I.StopAllVoice();
