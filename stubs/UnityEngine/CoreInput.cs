@@ -1,6 +1,7 @@
 // Stand-in for Unity's Input and KeyCode: the keyboard and mouse are a script of presses (key and
 // frame) that the player or a test feeds in; a pressed key is down for that one frame. There is no
-// device, so axes read 0 and nothing is pressed otherwise.
+// device, so axes read 0, the mouse never moves (mousePosition is zero) and nothing is pressed
+// otherwise.
 using System.Collections.Generic;
 
 namespace UnityEngine

@@ -193,9 +193,7 @@ namespace Game.Tests
         [Fact]
         public void AThumbnailMessagePlaysTheVoiceOfItsRowsCharacter()
         {
-            // Row 11 speaks for character 3, and sound 3 is a voice: cases the shipped rows lack.
-            this.WriteTable("db_mst_adventure_character", new object[] { 11, 3, 103, 0, 0, 0, 0 });
-            this.WriteTable("db_mst_adventure_sound", new[] { 3, 3011 });
+            // The shipped row 11 speaks for character 3, and sound 3 is a voice.
             var (adv, script) = this.StartScript(
                 Row(Command.ThumbnailMessage, character: 11, sound: 3, message: "Hello"),
                 Row(Command.End));

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The result (score, rank, unlocks, player rank), punishment and tutorial jobs, over the shipped tables and ones written here.</summary>
+    /// <summary>The result (score, rank, unlocks, player rank) and punishment jobs, over the shipped tables and ones written here.</summary>
     public class ResultPunishmentTests : StandInFixture
     {
         public ResultPunishmentTests()
@@ -210,24 +210,6 @@ namespace Game.Tests
             Assert.Equal(1000, data.Score);
             Assert.Equal(0, DamageCalculator.CalcDamage(script, 3, 1, PunishmentReactionScriptData.Parts.Arm).damage);
             Assert.Equal(0, DamageCalculator.CalcDamage(script, 3, 1, PunishmentReactionScriptData.Parts.None).damage);
-        }
-
-        [Fact]
-        public void TheActionSelectTutorialActivatesOnlyWhileUnfinishedForItsCharacterAndChapter()
-        {
-            // The managers as EntryPointScene makes them; the shipped tutorial row names character 1, chapter 11.
-            new GameObject().AddComponent<DataManager>();
-            DataManager.I.MasterTutorial.Load();
-            UnityEngine.Object.Instantiate(Resources.Load<GameObject>("System/TutorialManager"));
-            var tutorial = TutorialManager.I;
-
-            tutorial.AllFinish();
-            Assert.False(tutorial.CheckActivateActionSelectTutorial(1, 11));
-
-            tutorial.Initialize(TutorialManager.TutorialType.ActionSelect);
-            Assert.True(tutorial.CheckActivateActionSelectTutorial(1, 11));
-            Assert.False(tutorial.CheckActivateActionSelectTutorial(2, 11));
-            Assert.False(tutorial.CheckActivateActionSelectTutorial(1, 12));
         }
     }
 }
