@@ -182,10 +182,31 @@ namespace Game.Tests
             GameFlowManager.I.Exec();
             WaitFor("ActionSelect", Dealt);
             Assert.Equal(3, DataManager.I.Cache.Game.Phase);
-            Assert.Equal(new[] { 2, 3 }, Framework.SceneManager.I.Get<Project.Scene.ActionSelectScene>().HandCardList);
+            Assert.Equal(new[] { 3 }, Framework.SceneManager.I.Get<Project.Scene.ActionSelectScene>().HandCardList);
             Assert.Equal(new[] { 6 }, DataManager.I.Cache.Game.StrategyDeck.UseCardIDList);
             Assert.True(DataManager.I.LoadSaveData());
             Assert.Equal(3, DataManager.I.Cache.Game.Phase);
+        }
+
+        [Fact]
+        public void AnEliteCardsBattleAndRewardLeadToTheLastPhaseWhichDealsTheBossAlone()
+        {
+            StartActionSelect(2);
+            Assert.Equal(new[] { 6, 5, 2 }, Framework.SceneManager.I.Get<Project.Scene.ActionSelectScene>().HandCardList);
+
+            UseCard(2, Project.Data.MasterChapterStrategyCard.CardType.EliteBattle);
+            WaitFor("Battle", () => true);
+            Assert.Equal(2, DataManager.I.Cache.Local.BattleID);
+            // The battle is won: its finish hides the bases of the stage's field, which its preload would have found.
+            var field = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("BattleField")).GetComponent<Project.App.Battle.BattleField>();
+            typeof(Project.Scene.BattleScene).GetProperty("BattleField").SetValue(Framework.SceneManager.I.Get<Project.Scene.BattleScene>(), field);
+            GameFlowManager.I.Exec();
+            WaitFor("Reward", () => true);
+            GameFlowManager.I.Exec();
+            WaitFor("ActionSelect", Dealt);
+            Assert.Equal(3, DataManager.I.Cache.Game.Phase);
+            Assert.Equal(1, DataManager.I.Cache.Game.Result.EliteBattleWinCount);
+            Assert.Equal(new[] { 3 }, Framework.SceneManager.I.Get<Project.Scene.ActionSelectScene>().HandCardList);
         }
 
         [Fact]
@@ -193,7 +214,7 @@ namespace Game.Tests
         {
             StartActionSelect(3);
 
-            UseCard(1, Project.Data.MasterChapterStrategyCard.CardType.BossBattle);
+            UseCard(0, Project.Data.MasterChapterStrategyCard.CardType.BossBattle);
             WaitFor("Battle", () => true);
             Assert.Equal(3, DataManager.I.Cache.Local.BattleID);
 

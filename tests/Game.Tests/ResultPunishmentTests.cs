@@ -26,8 +26,8 @@ namespace Game.Tests
         public void AGameOverIsScoredRankedAndSavedWithItsUnlocksThenTheFlowReturnsToTitle()
         {
             // Character 1: three three-phase chapters. Score bases: 100 base, 500 clear, 10 a phase, 20/40/80 a normal/elite/boss
-            // win, 3 per 10000 money, 5 a card, 200 without continue; borders S..C 1000/600/300/100; ranks end at 100, 300, 600
-            // total experience, rank 4 last; turns 3, 3, 4, 5 by rank; items at ranks 1, 3, 4.
+            // win, 3 per 10000 money, 5 a card, 200 without continue; borders S..C 1000/600/300/100; ranks end at 100, 300, 600, 1000
+            // total experience and on, rank 20 last; turns 3, 3, 4, 5 and on by rank; items at ranks 1, 3, 4.
             Boot();
 
             // A run of character 1 lost in chapter 3 phase 2: two normal wins and a boss win, 25000 money, one card.
@@ -44,38 +44,9 @@ namespace Game.Tests
             cache.System.SetTotalExp(50);
             TutorialManager.I.Finish(TutorialManager.TutorialType.Result);
 
-            // The result scene file holds the eight score rows of the main view.
-            ResultScene scene = null;
-            Action<Scene, LoadSceneMode> onLoaded = (s, mode) =>
-            {
-                if (s.name != "Result") return;
-                scene = Framework.SceneManager.I.Get<ResultScene>();
-                var rows = Enumerable.Range(0, 8).Select(i =>
-                {
-                    var row = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ResultScoreView"), scene.MainView.transform);
-                    return row.GetComponent<ResultScoreView>();
-                }).ToArray();
-                Serialize(scene.MainView, "scoreViewList", rows);
-            };
-            SceneManager.sceneLoaded += onLoaded;
-            try
-            {
-                // The battle-lose flow: game over, then the result.
-                GameFlowManager.I.ChangeFlow(GameFlowManager.FlowType.BattleLose_Finish);
-                GameFlowManager.I.Exec();
-                Assert.True(FrameLoop.RunUntil(() => scene != null && !SceneManager.GetSceneByName("Title").isLoaded
-                    && TransitionEnded, 900), Errors);
-            }
-            finally
-            {
-                SceneManager.sceneLoaded -= onLoaded;
-            }
-            FrameLoop.RunUntil(null, 10);
+            // The battle-lose flow: game over, then the result.
+            var scene = EnterResult(GameFlowManager.FlowType.BattleLose_Finish, 0);
             var unlocks = (List<UnlockContentData>)Field(scene, "unlockContentList");
-
-            // The score roll waits for an Animator state tagged Idle, which the stand-in has not; the
-            // player's OK on the main view moves on to the player-rank gauge.
-            ((UnityEngine.UI.Button)Field(scene.MainView, "okButton")).onClick.Invoke();
             var input = (Project.App.Result.ResultInputController)Field(scene, "input");
             Assert.True(FrameLoop.RunUntil(() => (int)Field(input, "state") == (int)Project.App.Result.ResultInputController.State.UnlockContent, 900), Errors);
 
@@ -94,6 +65,67 @@ namespace Game.Tests
             Assert.Equal(0, cache.Game.Result.NormalBattleWinCount);
             // The Title's Config scene and the Dialog scene's missing manager throw as the README says; nothing on the result's side.
             Assert.DoesNotContain(FrameLoop.Exceptions, e => e.ToString().Contains("Result"));
+        }
+
+        /// <summary>
+        /// Runs the flow from its step to the Result scene, whose file holds the eight score rows of the main view. The score roll
+        /// waits for an Animator state tagged Idle, which the stand-in has not: the player's OK on the main view moves on to the
+        /// player-rank gauge.
+        /// </summary>
+        private static ResultScene EnterResult(GameFlowManager.FlowType flow, int step)
+        {
+            ResultScene scene = null;
+            Action<Scene, LoadSceneMode> onLoaded = (s, mode) =>
+            {
+                if (s.name != "Result") return;
+                scene = Framework.SceneManager.I.Get<ResultScene>();
+                var rows = Enumerable.Range(0, 8).Select(i =>
+                {
+                    var row = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ResultScoreView"), scene.MainView.transform);
+                    return row.GetComponent<ResultScoreView>();
+                }).ToArray();
+                Serialize(scene.MainView, "scoreViewList", rows);
+            };
+            SceneManager.sceneLoaded += onLoaded;
+            try
+            {
+                GameFlowManager.I.ChangeFlow(flow);
+                GameFlowManager.I.ChangeGameFlowStep(step);
+                GameFlowManager.I.Exec();
+                Assert.True(FrameLoop.RunUntil(() => scene != null && !SceneManager.GetSceneByName("Title").isLoaded
+                    && TransitionEnded, 900), Errors);
+            }
+            finally
+            {
+                SceneManager.sceneLoaded -= onLoaded;
+            }
+            FrameLoop.RunUntil(null, 10);
+            ((UnityEngine.UI.Button)Field(scene.MainView, "okButton")).onClick.Invoke();
+            return scene;
+        }
+
+        [Fact]
+        public void AClearsGaugeEndsByItselfAndTheResultSavesItsExperienceAndHandsOnToTheTitle()
+        {
+            Boot();
+
+            // Character 1, cleared before (nothing to unlock), clears again at rank 10 with 4500 experience: 100 base, 500 clear,
+            // 9 phases x 10 and 200 without continue = 890, within rank 10 (4500 to 5500).
+            var cache = DataManager.I.Cache;
+            cache.System.GetCharacterStatusCacheData(1).SetGameClear(true);
+            cache.Game.SetupStartData(1);
+            foreach (var chapter in Enumerable.Range(1, GameConfig.ChapterMax)) cache.Game.AddChapter();
+            cache.System.SetPlayerRank(10);
+            cache.System.SetTotalExp(4500);
+            TutorialManager.I.Finish(TutorialManager.TutorialType.Result);
+
+            // The epilogue flow's result step; no key is pressed from here on.
+            EnterResult(GameFlowManager.FlowType.ChapterEpilogue, 2);
+            Assert.True(FrameLoop.RunUntil(() => SceneManager.GetSceneByName("Title").isLoaded && !SceneManager.GetSceneByName("Result").isLoaded, 900), Errors);
+
+            Assert.Equal((10, 5390), (cache.System.PlayerRank, cache.System.TotalExp));
+            Assert.True(DataManager.I.LoadSaveData());
+            Assert.Equal((10, 5390), (cache.System.PlayerRank, cache.System.TotalExp));
         }
 
         /// <summary>What the Punishment scene file holds on its root: the state, event and effect managers (here on a child, added inactive so that

@@ -125,25 +125,33 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BossRewardSkipsAHeldLevelUpDrawsThreeUnlockedUnitsAndPaysMoneyOnSelection()
+        public void BossRewardSkipsAHeldLevelUpDrawsThreeUnlockedUnitsAndPaysMoneyAndLevelsUpOnSelection()
         {
-            Boot();
+            // The reward list is laid out (the level-up event starts at the selected row) once the scene opens.
+            Boot(true);
             StartRun(100, 1);
             var cache = DataManager.I.Cache;
-            cache.System.GetCharacterStatusCacheData(1).AddLevelUpFlag(1);
+            var status = cache.System.GetCharacterStatusCacheData(1);
+            status.AddLevelUpFlag(1);
             cache.Local.AddRewardID(3);
+            cache.Local.AddRewardID(5);
             var scene = Enter<RewardScene>(Framework.BaseScene.SceneID.Reward);
 
             // Reward 3: money 300, three unit cards from lot 3 (units 7 to 12), the level-up of flag 1, which is held, so it adds no entry.
+            // Reward 5 (chapter 1's elite): money 200, three unit cards from lot 2, the level-up of flag 2.
             var rewards = (List<RewardData>)Field(scene, "rewardDataList");
-            Assert.Equal(new[] { 1, 2 }, rewards.Select(r => r.ID));
+            Assert.Equal(new[] { 1, 2, 3, 4, 5 }, rewards.Select(r => r.ID));
             Assert.Equal(3, rewards[1].UnitList.Distinct().Count(id => id >= 7 && id <= 12));
+            Assert.Equal((Project.Data.MasterRewardCard.EffectType.CharacterLevelUp, 2), (rewards[4].EffectType, rewards[4].Val));
             Assert.Empty(cache.Local.RewardIDList);
 
-            // Choosing the money reward pays it at once; its count-up event follows.
+            // Choosing the money reward pays it at once, and the level-up raises the level at once; their events follow.
             var select = (Action<int>)Field(Field(scene, "input"), "onSelectedReward");
             select(1);
             Assert.Equal(400, cache.Game.Money);
+            Assert.Equal(2, status.Level);
+            select(5);
+            Assert.Equal(3, status.Level);
         }
     }
 }
