@@ -15,7 +15,7 @@ namespace Game.Tests
 
         public BattleSideGapTests()
         {
-            // Skill 1, every character's, draws (effect type 2) two cards.
+            // Skill 1, character 1's, draws (effect type 2) two cards.
             new GameObject().AddComponent<DataManager>();
             DataManager.I.MasterSkill.Load();
             DataManager.I.MasterSkillParam.Load();

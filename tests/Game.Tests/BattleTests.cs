@@ -19,7 +19,7 @@ namespace Game.Tests
     /// </summary>
     public class BattleTests : StandInFixture
     {
-        private const int EffectRid = 20004, HealSeRid = 20024;
+        private const int EffectRid = 20004, HealSeRid = 20024, RegenerationSkill = 4;
         private const int NearUnit = 7, FarUnit = 2, SelfDestructUnit = 8, AllyUnit = 1, SpeedDownUnit = 10;
 
         private readonly BattleScene scene;
@@ -44,7 +44,7 @@ namespace Game.Tests
                 data.MasterUnit, data.MasterUnitAbility, data.MasterUnitType, data.MasterUnitResource, data.MasterUnitLife, data.MasterUnitPower,
                 data.MasterSummonAbility, data.MasterSummonAbilityParam, data.MasterMoveAbility, data.MasterMoveAbilityParam,
                 data.MasterAttackAbility, data.MasterAttackAbilityParam, data.MasterDefenseAbility, data.MasterDefenseAbilityParam,
-                data.MasterDisappearAbility, data.MasterDisappearAbilityParam, data.MasterOtherAbility, data.MasterOtherAbilityParam,
+                data.MasterDisappearAbility, data.MasterDisappearAbilityParam, data.MasterOtherAbility, data.MasterOtherAbilityParam, data.MasterSkill, data.MasterSkillParam,
             })
             {
                 table.GetType().GetMethod("Load").Invoke(table, null);
@@ -207,9 +207,15 @@ namespace Game.Tests
             var unit = Unit(AllyUnit, TeamType.Player, 0f);
             ((List<BattleUnit>)Field(this.scene.UnitManager, "playerBattleUnitList")).Add(unit);
 
-            new OwnUnitRegenerationSkill(3f, 0.1f, EffectRid, HealSeRid).Activate(TeamType.Player, this.scene);
+            unit.ApplyDamage(100);
+
+            var skill = SkillFactory.CreateSkill(RegenerationSkill, 1);
+            Assert.IsType<OwnUnitRegenerationSkill>(skill);
+            skill.Activate(TeamType.Player, this.scene);
             unit.UpdateUnit();
 
+            // 3% of unit 1's 300 life a second, the first at once.
+            Assert.Equal(209, unit.Life);
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), source => source.clip != null && source.clip.name == "se_unit_ability");
         }
 
