@@ -391,7 +391,41 @@ namespace Game.Tests
             Assert.DoesNotContain(FrameLoop.Exceptions, e => !e.ToString().Contains("AttachUnitTexture"));
         }
 
-        private BattleScene StartBattle(int battleId, GameFlowManager.FlowType flow)
+        [Fact]
+        public void ANewRunsFirstBattlePlaysTheTutorialToItsEndAndSetsItsFlag()
+        {
+            var scene = this.StartBattle(1, GameFlowManager.FlowType.ActionSelect_NormalBattle, true);
+            var tutorial = (BattleTutorialController)Field(scene, "tutorial");
+            var master = DataManager.I.MasterTutorial;
+
+            // Each dialog's OK; at its input steps the bow card, the spear cards' override and a spear card through the card
+            // handler, then the skill; the pointer rests on a spear card once the hand has one and nothing is selected.
+            Func<int, BattleUnitData> card = id => scene.CardManager.HandUnitList.First(c => c.ID == id);
+            var inputs = new Dictionary<BattleTutorialController.Step, Action>
+            {
+                [BattleTutorialController.Step.BowUnitSummonInput] = () => UseCard(scene, card(master.SummonUnitID)),
+                [BattleTutorialController.Step.OverrideInput] = () => ((Action<BattleUnitData>)Field(scene.Input, "onActivateAutoOverride"))(card(master.OverrideUnitID)),
+                [BattleTutorialController.Step.SpearUnitSummonInput] = () => UseCard(scene, card(master.OverrideUnitID)),
+                [BattleTutorialController.Step.SkillInput] = (Action)Field(scene.Input, "onActivateSkill"),
+            };
+            int frames = 0;
+            while (tutorial.CurrentStep != BattleTutorialController.Step.Finish && frames++ < 3000)
+            {
+                this.PlayEngineAssets(scene);
+                foreach (var dialog in ((List<BaseDialog>)Field(DialogManager.I, "dialogList")).OfType<TutorialDialog>().Where(d => d != null && !Closing(d)))
+                    ((Action)Field(dialog, "onPositive"))();
+                var spear = scene.CardView.GetCardList(master.OverrideUnitID).FirstOrDefault(c => c.CurrentState == BattleCard.State.WaitHandCard);
+                if (scene.CardView.SelectCard == null && spear != null) spear.OnPointerEnter(null);
+                if (inputs.TryGetValue(tutorial.CurrentStep, out var input)) input();
+                FrameLoop.Step();
+            }
+            Assert.True(tutorial.CurrentStep == BattleTutorialController.Step.Finish, tutorial.CurrentStep + "\n" + Errors);
+            Assert.True(TutorialManager.I.IsFinished(TutorialManager.TutorialType.Battle));
+            Assert.True(TutorialManager.I.IsFinished(TutorialManager.TutorialType.ActionSelect));
+            Assert.DoesNotContain(FrameLoop.Exceptions, e => !e.ToString().Contains("AttachUnitTexture"));
+        }
+
+        private BattleScene StartBattle(int battleId, GameFlowManager.FlowType flow, bool tutorial = false)
         {
             // The sound manager prefab's SE mixer has its channels.
             Serialize(Field(Resources.Load<GameObject>("System/SoundManager").GetComponent<SoundManager>(), "seMixer"), "channelNum", 4);
@@ -401,7 +435,7 @@ namespace Game.Tests
             var cache = DataManager.I.Cache;
             cache.Game.SetupStartData(1);
             cache.Local.SetBattleID(battleId);
-            TutorialManager.I.AllFinish();
+            if (!tutorial) TutorialManager.I.AllFinish();
             GameFlowManager.I.ChangeFlow(flow);
             GameFlowManager.I.ChangeGameFlowStep(1);
             GameFlowManager.I.SetSubFlow(GameFlowManager.FlowType.BattleLose_Retry);
@@ -441,6 +475,15 @@ namespace Game.Tests
             // The mana view's charge effect for each mana point.
             Serialize(scene.ManaView, "chargeEffectList", Enumerable.Range(0, ManaManager.ManaMax)
                 .Select(_ => UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ManaChargeEffect"), scene.ManaView.transform).GetComponent<ManaChargeEffect>()).ToArray());
+            if (tutorial)
+            {
+                // The tutorial's roots for its arrows (one for each thing it points at) and its background; its dialog.
+                var controller = (BattleTutorialController)Field(scene, "tutorial");
+                Serialize(controller, "arrowRootList", Enumerable.Range(0, 9).Select(_ => new GameObject().transform).ToArray());
+                Serialize(controller, "bgRootList", new[] { new GameObject().transform, new GameObject().transform });
+                var dialogs = MakeDialogManager("tutorialDialog", "unitRangeTypeTutorialDialog", "overrideDescriptDialog");
+                Serialize(Field(dialogs, "unitRangeTypeTutorialDialog"), "cardImageList", Enumerable.Range(0, 3).Select(_ => new GameObject().AddComponent<UnityEngine.UI.Image>()).ToArray());
+            }
             root.SetActive(true);
 
             // The prefabs the battle instantiates: the unit, the melee weapons with their hit colliders, the effects' Animator.
@@ -497,14 +540,14 @@ namespace Game.Tests
 
         /// <summary>
         /// Each frame, what the battle's engine assets would do: an event whose Animator has been triggered into
-        /// its entry reaches its Finish-tagged state; a played card's use effect ends with its animation event;
-        /// each attack animation a unit's skeleton starts keys its "attack" event.
+        /// its entry reaches its Finish-tagged state; a played card's use effect and a closing dialog end with their
+        /// animation events; each attack animation a unit's skeleton starts keys its "attack" event.
         /// </summary>
         private void PlayEngineAssets(BattleScene scene)
         {
             const System.Reflection.BindingFlags Own = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
             if (Field(scene.EventManager, "currentEvent") is MonoBehaviour current && current.GetType().GetField("animator", Own)?.GetValue(current) is Animator animator
-                && ((List<KeyValuePair<int, object>>)Field(animator, "parameters")).Any(p => p.Key == Animator.StringToHash("isEntry")))
+                && Triggered(animator, "isEntry"))
             {
                 current.StopAllCoroutines();
                 current.GetType().GetProperty("IsPlaying").SetValue(current, false);
@@ -513,6 +556,10 @@ namespace Game.Tests
             {
                 typeof(BattleCardUseEffect).GetMethod("OnFinishEffect", Own).Invoke(effect, null);
             }
+            foreach (var dialog in UnityEngine.Object.FindObjectsOfType<BaseDialog>().Where(Closing))
+            {
+                typeof(BaseDialog).GetMethod("OnFinishClose", Own).Invoke(dialog, null);
+            }
             foreach (var unit in UnityEngine.Object.FindObjectsOfType<BattleUnit>())
             {
                 var state = ((SkeletonAnimation)Field(unit.Skeleton, "skeleton")).AnimationState;
@@ -520,6 +567,17 @@ namespace Game.Tests
                 if (entry == null || entry.Animation.Name != unit.UnitData.AttackAnimeName || !this.keyed.Add(entry)) continue;
                 ((Delegate)typeof(Spine.AnimationState).GetField("Event", Own).GetValue(state))?.DynamicInvoke(entry, this.attackEvent);
             }
+        }
+
+        /// <summary>Whether the dialog's close animation has been triggered.</summary>
+        private static bool Closing(BaseDialog dialog)
+        {
+            return Triggered((Animator)Field(dialog, "animator"), "IsClose");
+        }
+
+        private static bool Triggered(Animator animator, string trigger)
+        {
+            return ((List<KeyValuePair<int, object>>)Field(animator, "parameters")).Any(p => p.Key == Animator.StringToHash(trigger));
         }
 
         /// <summary>Each unset view field gets its prefab under the owner, as the scene file holds it.</summary>

@@ -97,13 +97,21 @@ namespace Game.Tests
 
         protected static object Field(object target, string name)
         {
-            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
+            return FieldOf(target, name).GetValue(target);
         }
 
         /// <summary>Sets a serialized field as the scene or prefab file would.</summary>
         protected static void Serialize(object target, string name, object value)
         {
-            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+            FieldOf(target, name).SetValue(target, value);
+        }
+
+        /// <summary>The target's field of that name, declared by its class or a class it derives from.</summary>
+        private static FieldInfo FieldOf(object target, string name)
+        {
+            var type = target.GetType();
+            while (type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) == null) type = type.BaseType;
+            return type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         }
 
         /// <summary>
@@ -141,12 +149,12 @@ namespace Game.Tests
             return (bool)typeof(Framework.BaseScene).GetField("isCompleteSetUp", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(scene);
         }
 
-        /// <summary>The Dialog scene's manager is scene content: made here as its prefab, with the named dialog's two button texts.</summary>
-        protected static Project.Common.DialogManager MakeDialogManager(string dialogField)
+        /// <summary>The Dialog scene's manager is scene content: made here as its prefab, with each named dialog's two button texts.</summary>
+        protected static Project.Common.DialogManager MakeDialogManager(params string[] dialogFields)
         {
             var manager = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("DialogManager")).GetComponent<Project.Common.DialogManager>();
-            typeof(Project.UI.BaseDialog).GetField("buttonTextList", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(Field(manager, dialogField), new[] { new GameObject().AddComponent<UnityEngine.UI.Text>(), new GameObject().AddComponent<UnityEngine.UI.Text>() });
+            foreach (var dialogField in dialogFields)
+                Serialize(Field(manager, dialogField), "buttonTextList", new[] { new GameObject().AddComponent<UnityEngine.UI.Text>(), new GameObject().AddComponent<UnityEngine.UI.Text>() });
             return manager;
         }
 
