@@ -353,7 +353,7 @@ namespace Game.Tests
             var enemies = new HashSet<BattleUnit>();
             int frames = this.Run(scene, () =>
             {
-                foreach (var card in cards.HandUnitList.Where(c => c.Cost <= scene.ManaManager.Mana).ToList()) UseCard(scene, card);
+                UseAffordableCards(scene);
                 enemies.UnionWith((List<BattleUnit>)Field(scene.UnitManager, "enemyBattleUnitList"));
             });
             Assert.Equal((BattleResultType.Win, 0), (scene.ResultManager.Result, scene.BattleField.EnemyBase.Life));
@@ -425,7 +425,28 @@ namespace Game.Tests
             Assert.DoesNotContain(FrameLoop.Exceptions, e => !e.ToString().Contains("AttachUnitTexture"));
         }
 
-        private BattleScene StartBattle(int battleId, GameFlowManager.FlowType flow, bool tutorial = false)
+        [Fact]
+        public void TheBossBattleIsWonWithAChapterOneDeckAndItsSecondHalfRuns()
+        {
+            // The starting deck with a unit from each of chapter 1's battle rewards: 1 from the normal battle's lot, 7 from the elite's.
+            var scene = this.StartBattle(3, GameFlowManager.FlowType.ActionSelect_BossBattle, false, 1, 7);
+            var units = (List<BattleUnit>)Field(scene.UnitManager, "playerBattleUnitList");
+            var heatUp = DataManager.I.MasterSoundSceneBgm.Get(Project.Db.MasterSoundSceneBgmConst.ROW.BossBattleHeatUpBgmRID);
+            bool frozen = false, heatedUp = false;
+            this.Run(scene, () =>
+            {
+                UseAffordableCards(scene);
+                frozen |= units.Any(unit => unit.IsFreeze);
+                heatedUp |= SoundManager.I.PlayingBgmRID == heatUp;
+            });
+            Assert.Equal((BattleResultType.Win, 0), (scene.ResultManager.Result, scene.BattleField.EnemyBase.Life));
+            // Below half its life the enemy character's skill (character 2's freeze) holds the player's units, and the BGM heats up.
+            Assert.True(frozen);
+            Assert.True(heatedUp);
+            Assert.DoesNotContain(FrameLoop.Exceptions, e => !e.ToString().Contains("AttachUnitTexture"));
+        }
+
+        private BattleScene StartBattle(int battleId, GameFlowManager.FlowType flow, bool tutorial = false, params int[] rewardUnits)
         {
             // The sound manager prefab's SE mixer has its channels.
             Serialize(Field(Resources.Load<GameObject>("System/SoundManager").GetComponent<SoundManager>(), "seMixer"), "channelNum", 4);
@@ -435,6 +456,7 @@ namespace Game.Tests
             var cache = DataManager.I.Cache;
             cache.Game.SetupStartData(1);
             cache.Local.SetBattleID(battleId);
+            foreach (var unit in rewardUnits) cache.Game.AddUnit(unit, cache.System.PlayerRank);
             if (!tutorial) TutorialManager.I.AllFinish();
             GameFlowManager.I.ChangeFlow(flow);
             GameFlowManager.I.ChangeGameFlowStep(1);
@@ -589,6 +611,12 @@ namespace Game.Tests
                 var view = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(field.FieldType.Name), owner.transform);
                 field.SetValue(owner, view.GetComponent(field.FieldType));
             }
+        }
+
+        /// <summary>Every hand card the mana allows is used through the card handler.</summary>
+        private static void UseAffordableCards(BattleScene scene)
+        {
+            foreach (var card in scene.CardManager.HandUnitList.Where(c => c.Cost <= scene.ManaManager.Mana).ToList()) UseCard(scene, card);
         }
 
         private static void UseCard(BattleScene scene, BattleUnitData card)
