@@ -19,7 +19,7 @@ namespace Game.Tests
     /// </summary>
     public class BattleTests : StandInFixture
     {
-        private const int EffectRid = 20004, HealSeRid = 20024;
+        private const int EffectRid = 20004, HealSeRid = 20024, RegenerationSkill = 4;
         private const int NearUnit = 7, FarUnit = 2, SelfDestructUnit = 8, AllyUnit = 1, SpeedDownUnit = 10;
 
         private readonly BattleScene scene;
@@ -44,7 +44,7 @@ namespace Game.Tests
                 data.MasterUnit, data.MasterUnitAbility, data.MasterUnitType, data.MasterUnitResource, data.MasterUnitLife, data.MasterUnitPower,
                 data.MasterSummonAbility, data.MasterSummonAbilityParam, data.MasterMoveAbility, data.MasterMoveAbilityParam,
                 data.MasterAttackAbility, data.MasterAttackAbilityParam, data.MasterDefenseAbility, data.MasterDefenseAbilityParam,
-                data.MasterDisappearAbility, data.MasterDisappearAbilityParam, data.MasterOtherAbility, data.MasterOtherAbilityParam,
+                data.MasterDisappearAbility, data.MasterDisappearAbilityParam, data.MasterOtherAbility, data.MasterOtherAbilityParam, data.MasterSkill, data.MasterSkillParam,
             })
             {
                 table.GetType().GetMethod("Load").Invoke(table, null);
@@ -207,9 +207,15 @@ namespace Game.Tests
             var unit = Unit(AllyUnit, TeamType.Player, 0f);
             ((List<BattleUnit>)Field(this.scene.UnitManager, "playerBattleUnitList")).Add(unit);
 
-            new OwnUnitRegenerationSkill(3f, 0.1f, EffectRid, HealSeRid).Activate(TeamType.Player, this.scene);
+            unit.ApplyDamage(100);
+
+            var skill = SkillFactory.CreateSkill(RegenerationSkill, 1);
+            Assert.IsType<OwnUnitRegenerationSkill>(skill);
+            skill.Activate(TeamType.Player, this.scene);
             unit.UpdateUnit();
 
+            // 3% of unit 1's 300 life a second, the first at once.
+            Assert.Equal(209, unit.Life);
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), source => source.clip != null && source.clip.name == "se_unit_ability");
         }
 
@@ -347,7 +353,7 @@ namespace Game.Tests
             var enemies = new HashSet<BattleUnit>();
             int frames = this.Run(scene, () =>
             {
-                foreach (var card in cards.HandUnitList.Where(c => c.Cost <= scene.ManaManager.Mana).ToList()) UseCard(scene, card);
+                UseAffordableCards(scene);
                 enemies.UnionWith((List<BattleUnit>)Field(scene.UnitManager, "enemyBattleUnitList"));
             });
             Assert.Equal((BattleResultType.Win, 0), (scene.ResultManager.Result, scene.BattleField.EnemyBase.Life));
@@ -385,7 +391,62 @@ namespace Game.Tests
             Assert.DoesNotContain(FrameLoop.Exceptions, e => !e.ToString().Contains("AttachUnitTexture"));
         }
 
-        private BattleScene StartBattle(int battleId, GameFlowManager.FlowType flow)
+        [Fact]
+        public void ANewRunsFirstBattlePlaysTheTutorialToItsEndAndSetsItsFlag()
+        {
+            var scene = this.StartBattle(1, GameFlowManager.FlowType.ActionSelect_NormalBattle, true);
+            var tutorial = (BattleTutorialController)Field(scene, "tutorial");
+            var master = DataManager.I.MasterTutorial;
+
+            // Each dialog's OK; at its input steps the bow card, the spear cards' override and a spear card through the card
+            // handler, then the skill; the pointer rests on a spear card once the hand has one and nothing is selected.
+            Func<int, BattleUnitData> card = id => scene.CardManager.HandUnitList.First(c => c.ID == id);
+            var inputs = new Dictionary<BattleTutorialController.Step, Action>
+            {
+                [BattleTutorialController.Step.BowUnitSummonInput] = () => UseCard(scene, card(master.SummonUnitID)),
+                [BattleTutorialController.Step.OverrideInput] = () => ((Action<BattleUnitData>)Field(scene.Input, "onActivateAutoOverride"))(card(master.OverrideUnitID)),
+                [BattleTutorialController.Step.SpearUnitSummonInput] = () => UseCard(scene, card(master.OverrideUnitID)),
+                [BattleTutorialController.Step.SkillInput] = (Action)Field(scene.Input, "onActivateSkill"),
+            };
+            int frames = 0;
+            while (tutorial.CurrentStep != BattleTutorialController.Step.Finish && frames++ < 3000)
+            {
+                this.PlayEngineAssets(scene);
+                foreach (var dialog in ((List<BaseDialog>)Field(DialogManager.I, "dialogList")).OfType<TutorialDialog>().Where(d => d != null && !Closing(d)))
+                    ((Action)Field(dialog, "onPositive"))();
+                var spear = scene.CardView.GetCardList(master.OverrideUnitID).FirstOrDefault(c => c.CurrentState == BattleCard.State.WaitHandCard);
+                if (scene.CardView.SelectCard == null && spear != null) spear.OnPointerEnter(null);
+                if (inputs.TryGetValue(tutorial.CurrentStep, out var input)) input();
+                FrameLoop.Step();
+            }
+            Assert.True(tutorial.CurrentStep == BattleTutorialController.Step.Finish, tutorial.CurrentStep + "\n" + Errors);
+            Assert.True(TutorialManager.I.IsFinished(TutorialManager.TutorialType.Battle));
+            Assert.True(TutorialManager.I.IsFinished(TutorialManager.TutorialType.ActionSelect));
+            Assert.DoesNotContain(FrameLoop.Exceptions, e => !e.ToString().Contains("AttachUnitTexture"));
+        }
+
+        [Fact]
+        public void TheBossBattleIsWonWithAChapterOneDeckAndItsSecondHalfRuns()
+        {
+            // The starting deck with a unit from each of chapter 1's battle rewards: 1 from the normal battle's lot, 7 from the elite's.
+            var scene = this.StartBattle(3, GameFlowManager.FlowType.ActionSelect_BossBattle, false, 1, 7);
+            var units = (List<BattleUnit>)Field(scene.UnitManager, "playerBattleUnitList");
+            var heatUp = DataManager.I.MasterSoundSceneBgm.Get(Project.Db.MasterSoundSceneBgmConst.ROW.BossBattleHeatUpBgmRID);
+            bool frozen = false, heatedUp = false;
+            this.Run(scene, () =>
+            {
+                UseAffordableCards(scene);
+                frozen |= units.Any(unit => unit.IsFreeze);
+                heatedUp |= SoundManager.I.PlayingBgmRID == heatUp;
+            });
+            Assert.Equal((BattleResultType.Win, 0), (scene.ResultManager.Result, scene.BattleField.EnemyBase.Life));
+            // Below half its life the enemy character's skill (character 2's freeze) holds the player's units, and the BGM heats up.
+            Assert.True(frozen);
+            Assert.True(heatedUp);
+            Assert.DoesNotContain(FrameLoop.Exceptions, e => !e.ToString().Contains("AttachUnitTexture"));
+        }
+
+        private BattleScene StartBattle(int battleId, GameFlowManager.FlowType flow, bool tutorial = false, params int[] rewardUnits)
         {
             // The sound manager prefab's SE mixer has its channels.
             Serialize(Field(Resources.Load<GameObject>("System/SoundManager").GetComponent<SoundManager>(), "seMixer"), "channelNum", 4);
@@ -395,7 +456,8 @@ namespace Game.Tests
             var cache = DataManager.I.Cache;
             cache.Game.SetupStartData(1);
             cache.Local.SetBattleID(battleId);
-            TutorialManager.I.AllFinish();
+            foreach (var unit in rewardUnits) cache.Game.AddUnit(unit, cache.System.PlayerRank);
+            if (!tutorial) TutorialManager.I.AllFinish();
             GameFlowManager.I.ChangeFlow(flow);
             GameFlowManager.I.ChangeGameFlowStep(1);
             GameFlowManager.I.SetSubFlow(GameFlowManager.FlowType.BattleLose_Retry);
@@ -435,6 +497,15 @@ namespace Game.Tests
             // The mana view's charge effect for each mana point.
             Serialize(scene.ManaView, "chargeEffectList", Enumerable.Range(0, ManaManager.ManaMax)
                 .Select(_ => UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ManaChargeEffect"), scene.ManaView.transform).GetComponent<ManaChargeEffect>()).ToArray());
+            if (tutorial)
+            {
+                // The tutorial's roots for its arrows (one for each thing it points at) and its background; its dialog.
+                var controller = (BattleTutorialController)Field(scene, "tutorial");
+                Serialize(controller, "arrowRootList", Enumerable.Range(0, 9).Select(_ => new GameObject().transform).ToArray());
+                Serialize(controller, "bgRootList", new[] { new GameObject().transform, new GameObject().transform });
+                var dialogs = MakeDialogManager("tutorialDialog", "unitRangeTypeTutorialDialog", "overrideDescriptDialog");
+                Serialize(Field(dialogs, "unitRangeTypeTutorialDialog"), "cardImageList", Enumerable.Range(0, 3).Select(_ => new GameObject().AddComponent<UnityEngine.UI.Image>()).ToArray());
+            }
             root.SetActive(true);
 
             // The prefabs the battle instantiates: the unit, the melee weapons with their hit colliders, the effects' Animator.
@@ -491,14 +562,14 @@ namespace Game.Tests
 
         /// <summary>
         /// Each frame, what the battle's engine assets would do: an event whose Animator has been triggered into
-        /// its entry reaches its Finish-tagged state; a played card's use effect ends with its animation event;
-        /// each attack animation a unit's skeleton starts keys its "attack" event.
+        /// its entry reaches its Finish-tagged state; a played card's use effect and a closing dialog end with their
+        /// animation events; each attack animation a unit's skeleton starts keys its "attack" event.
         /// </summary>
         private void PlayEngineAssets(BattleScene scene)
         {
             const System.Reflection.BindingFlags Own = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
             if (Field(scene.EventManager, "currentEvent") is MonoBehaviour current && current.GetType().GetField("animator", Own)?.GetValue(current) is Animator animator
-                && ((List<KeyValuePair<int, object>>)Field(animator, "parameters")).Any(p => p.Key == Animator.StringToHash("isEntry")))
+                && Triggered(animator, "isEntry"))
             {
                 current.StopAllCoroutines();
                 current.GetType().GetProperty("IsPlaying").SetValue(current, false);
@@ -507,6 +578,10 @@ namespace Game.Tests
             {
                 typeof(BattleCardUseEffect).GetMethod("OnFinishEffect", Own).Invoke(effect, null);
             }
+            foreach (var dialog in UnityEngine.Object.FindObjectsOfType<BaseDialog>().Where(Closing))
+            {
+                typeof(BaseDialog).GetMethod("OnFinishClose", Own).Invoke(dialog, null);
+            }
             foreach (var unit in UnityEngine.Object.FindObjectsOfType<BattleUnit>())
             {
                 var state = ((SkeletonAnimation)Field(unit.Skeleton, "skeleton")).AnimationState;
@@ -514,6 +589,17 @@ namespace Game.Tests
                 if (entry == null || entry.Animation.Name != unit.UnitData.AttackAnimeName || !this.keyed.Add(entry)) continue;
                 ((Delegate)typeof(Spine.AnimationState).GetField("Event", Own).GetValue(state))?.DynamicInvoke(entry, this.attackEvent);
             }
+        }
+
+        /// <summary>Whether the dialog's close animation has been triggered.</summary>
+        private static bool Closing(BaseDialog dialog)
+        {
+            return Triggered((Animator)Field(dialog, "animator"), "IsClose");
+        }
+
+        private static bool Triggered(Animator animator, string trigger)
+        {
+            return ((List<KeyValuePair<int, object>>)Field(animator, "parameters")).Any(p => p.Key == Animator.StringToHash(trigger));
         }
 
         /// <summary>Each unset view field gets its prefab under the owner, as the scene file holds it.</summary>
@@ -525,6 +611,12 @@ namespace Game.Tests
                 var view = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(field.FieldType.Name), owner.transform);
                 field.SetValue(owner, view.GetComponent(field.FieldType));
             }
+        }
+
+        /// <summary>Every hand card the mana allows is used through the card handler.</summary>
+        private static void UseAffordableCards(BattleScene scene)
+        {
+            foreach (var card in scene.CardManager.HandUnitList.Where(c => c.Cost <= scene.ManaManager.Mana).ToList()) UseCard(scene, card);
         }
 
         private static void UseCard(BattleScene scene, BattleUnitData card)
