@@ -11,10 +11,16 @@ namespace Project.App.Adventure
 
         public bool IsBreak { get { return true; } }
 
+        // Where the portrait stood when Exec started the move. The move is relative, so a skip
+        // gives it again from there, not from wherever the portrait has got to.
+        private Vector3 startPos;
+
         public void Exec(AdventureScriptData.Data data, AdventureManager adv)
         {
             var targetPos = new Vector3(data.Def2 * 0.01f, data.Def3 * 0.01f, 0);
             // Moves and fades in together over Def1 milliseconds.
+            var portrait = adv.CharacterManager.GetCharacterPortrait(data.CharacterID);
+            if (portrait != null) startPos = portrait.transform.position;
             adv.CharacterManager.MoveAndShowCharacterPortrait(data.CharacterID, data.Def1 * 0.001f, targetPos);
             IsEnd = false;
         }
@@ -28,6 +34,8 @@ namespace Project.App.Adventure
         {
             var targetPos = new Vector3(data.Def2 * 0.01f, data.Def3 * 0.01f, 0);
             // Zero duration puts the portrait at the target and shows it at once.
+            var portrait = adv.CharacterManager.GetCharacterPortrait(data.CharacterID);
+            if (portrait != null) portrait.transform.position = startPos;
             adv.CharacterManager.MoveAndShowCharacterPortrait(data.CharacterID, 0f, targetPos);
             IsEnd = true;
         }
