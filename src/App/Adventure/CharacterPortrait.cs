@@ -170,11 +170,14 @@ namespace Project.App.Adventure
         {
             // Stops any running move first, so only one move coroutine ever drives the position.
             StopMove();
+            if (duration <= 0f)
+            {
+                transform.position = targetPos;
+                return;
+            }
             // The move starts from the current world position, not from the position of an earlier
             // move.
-            // A move of no length ends inside StartCoroutine, clearing MoveCoroutine before it is stored.
-            var move = StartCoroutine(ProcMove(duration, transform.position, targetPos));
-            if (duration > 0) MoveCoroutine = move;
+            MoveCoroutine = StartCoroutine(ProcMove(duration, transform.position, targetPos));
         }
 
         /// <summary>
