@@ -141,7 +141,8 @@ namespace Project.App.Adventure
                     case AdventureScriptData.Command.Message:
                         {
                             var soundData = DataManager.I.MasterAdventureSound.Get(data.SoundID);
-                            list.Add(soundData.RID);
+                            if (soundData != null)
+                                list.Add(soundData.RID);
                         }
                         break;
 
@@ -151,7 +152,8 @@ namespace Project.App.Adventure
                             list.Add(characterData.ThumbnailRID);
 
                             var soundData = DataManager.I.MasterAdventureSound.Get(data.SoundID);
-                            list.Add(soundData.RID);
+                            if (soundData != null)
+                                list.Add(soundData.RID);
                         }
                         break;
 
