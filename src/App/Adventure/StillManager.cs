@@ -80,9 +80,9 @@ namespace Project.App.Adventure
         /// </summary>
         public void ForceShowStillToFront()
         {
-            // The check uses the counter rather than the list, so it relies on both being reset
-            // together in Clear.
-            if (frontCount <= 0) return;
+            // The check uses the list rather than the counter, because a fade out removes a still
+            // without lowering the counter.
+            if (frontStillList.Count <= 0) return;
             var still = frontStillList[frontStillList.Count - 1];
             if (!still.IsPlayingFade) return;
 
