@@ -870,9 +870,11 @@ namespace Project.App.Battle
     public sealed class AttackUnitState : IUnitState
     {
         private float timer;
+        private bool hasAttacked;
         public void Init()
         {
             timer = 0.0f;
+            hasAttacked = false;
         }
 
         public BattleUnit.State Update(BattleUnit unit)
@@ -915,9 +917,12 @@ namespace Project.App.Battle
             {
                 if (unit.AttackAbility.IsAsap)
                 {   // 早めに発動
-                    // This runs every frame of the attack window, so Attack is called on each of
-                    // those frames.
-                    unit.Attack();
+                    // Attack is called once, on the first frame of the attack window.
+                    if (!hasAttacked)
+                    {
+                        hasAttacked = true;
+                        unit.Attack();
+                    }
                 }
                 else
                 {
