@@ -206,8 +206,8 @@ namespace Project.App.ChapterProgress
             
             // 退場
             playerCharaBlock.Exit();
-            // This loop continues while IsExited is true and ends as soon as it is false.
-            while (playerCharaBlock.IsExited)
+            // This loop continues while IsExited is false and ends as soon as it is true.
+            while (!playerCharaBlock.IsExited)
             {
                 yield return null;
             }
