@@ -302,7 +302,17 @@ namespace Project.Common
 
                 // The file is read as text and decrypted into raw bundle bytes. This runs
                 // synchronously on the main thread before the async load.
-                byte[] bytes = AESCryption.DecryptToBytes(System.IO.File.ReadAllText(bundlePath));
+                byte[] bytes = null;
+                try
+                {
+                    bytes = AESCryption.DecryptToBytes(System.IO.File.ReadAllText(bundlePath));
+                }
+                catch (System.Exception e)
+                {
+                    Debug.LogError("アセットバンドルロード失敗：" + bundlePath + "\n" + e);
+                    loadingAssetBundleList.Remove(data.ID);
+                    yield break;
+                }
 
                 //アセットバンドルを非同期で読み込み
                 AssetBundleCreateRequest req = AssetBundle.LoadFromMemoryAsync(bytes);
