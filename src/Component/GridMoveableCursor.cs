@@ -71,8 +71,8 @@ namespace Project.Component
                 ver++;
             }
 
-            // Without looping, the row may leave the grid; the later count check then catches
-            // indexes past the end.
+            // Without looping, moving above the top row is refused; a row below the grid is
+            // caught by the later count check on indexes past the end.
             if (isLoopVertical)
             {
                 if (ver >= row)
@@ -83,6 +83,10 @@ namespace Project.Component
                 {
                     ver = row - 1;
                 }
+            }
+            else if (ver < 0)
+            {
+                return false;
             }
 
             CurrentIdx = hor + ver * horizontalCountMax;
