@@ -59,9 +59,15 @@ namespace Project.Component
 
                 Match match = matches[i];
                 string s = match.Groups["message"].Value;
-                // The first occurrence of the base text is used, so the same word appearing twice
-                // puts both readings over the first one.
+                // The occurrence of the base text matching the tag's place in the text is used, so
+                // each reading sits over its own tagged characters.
+                string prefix = regex.Replace(text.Substring(0, match.Index), "${message}");
+                int occurrence = Regex.Matches(prefix, Regex.Escape(s)).Count;
                 int s1Index = removedTagText.IndexOf(s);
+                for (int k = 0; k < occurrence && 0 <= s1Index; k++)
+                {
+                    s1Index = removedTagText.IndexOf(s, s1Index + s.Length);
+                }
 
                 // ルビの位置を算出
                 Vector2 cursorPos = chars[s1Index].cursorPos;
