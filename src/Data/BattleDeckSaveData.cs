@@ -29,7 +29,16 @@ namespace Project.Data
 				unit[i].Reset();
 			}
 
-			// A cache unit list longer than DeckNumMax throws.
+			// The slot array grows when the cache unit list is longer than DeckNumMax.
+			if (cache.UnitList.Count > unit.Length)
+			{
+				int oldLength = unit.Length;
+				System.Array.Resize(ref unit, cache.UnitList.Count);
+				for (int i = oldLength; i < unit.Length; i++)
+				{
+					unit[i] = new UnitSaveData();
+				}
+			}
 			for (int i = 0; i < cache.UnitList.Count; i++)
 			{
 				unit[i].ApplyData(cache.UnitList[i]);
