@@ -117,7 +117,8 @@ namespace Project.Data
 		/// </summary>
 		public void Reset()
 		{
-			// ContinuePoint is not cleared by Reset.
+			// ContinuePoint is cleared by Reset as well.
+			ContinuePoint = ContinuePointType.None;
 			CharacterID = 0;
 			Money = 0;
 			Chapter = 0;
