@@ -124,6 +124,7 @@ namespace Project.Data
 		{
 			// Returns null when no entry has that character ID, including before save data has
 			// been applied.
+			if (CharaVoiceList == null) return null;
 			return CharaVoiceList.Find(x => x.CharacterID == id);
 		}
 
