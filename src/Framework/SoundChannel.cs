@@ -29,6 +29,7 @@ namespace Framework {
 
         // Audioの再生
         public void Play(AudioClip clip, bool loop) {
+            StopFade();
             // Drops samples kept from the previous clip in the level buffer.
             Array.Clear(waveData,0,waveData.Length);
             audioSource.volume = 1.0f;
