@@ -8,12 +8,12 @@ namespace Framework {
         public static StringBuilder AddMsecFromSec (this StringBuilder sb, float tm)
         {
             // Seconds to milliseconds with three truncated decimals: 0.0123456 s gives val 123456
-            // and "12.345". Above about 214.7 s val exceeds int range.
-            int val = (int)(tm * 1000 * GetPow10(4));
+            // and "12.345". val is a long, so times of minutes or hours fit.
+            long val = (long)(tm * 1000 * GetPow10(4));
             sb.Append (val / GetPow10 (4));
             sb.Append (".");
             for (int i = 1; i < 4; ++i) {
-                int f = val / GetPow10 (4-i) % 10;
+                int f = (int)(val / GetPow10 (4-i) % 10);
                 sb.Append (f);
             }
             return sb;
