@@ -120,8 +120,10 @@ namespace Project.UI
             // digits.
             remainCardNumText.text = param.deckCardList.Count.ToString( "D2" );
 
-            // ApplyParam only adds cards and never clears cardList, so calling it twice on the
-            // same view keeps the old cards and indexes run on past them.
+            // Cards from any earlier call are removed first, so a second call on the same view
+            // does not keep the old cards and indexes start again from the new ones.
+            foreach ( var oldCard in cardList ) { Destroy( oldCard.gameObject ); }
+            cardList.Clear();
             for ( int i = 0; i < param.dungeonCardList.Count; i++ )
             {
                 // 戦略カードの生成とカードリストへの登録

@@ -45,8 +45,10 @@ namespace Project.UI
         /// <param name="param">頭識別子と山札の戦略カードデータ</param>
         public override void ApplyParam( (int, List<int>) param )
         {
-            // Cards are added after any earlier ones without clearing, as in the card view, so
-            // gridCursor.Setup below must see the final count.
+            // Cards from any earlier deck are removed first, and gridCursor.Setup below must see
+            // the final count.
+            foreach ( var oldCard in cardList ) { Destroy( oldCard.gameObject ); }
+            cardList.Clear();
             foreach ( var deckCard in param.Item2 )
             {
                 // 戦略カードの生成
@@ -195,8 +197,8 @@ namespace Project.UI
         /// </summary>
         private void FocusSelectCard()
         {
-            // The focus animation lasts 0.25 seconds. This assumes a valid index, so it is only
-            // reached after SetSelectIdx.
+            // The focus animation lasts 0.25 seconds. With no cards, nothing is focused.
+            if ( cardList.Count <= 0 ) { return; }
             focusScroll.Focus( cardList[ gridCursor.CurrentIdx ].transform as RectTransform, 0.25f );
         }
 
