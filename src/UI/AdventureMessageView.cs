@@ -417,6 +417,7 @@ namespace Project.UI
 
             // readText keeps the tags for RubyGenerator, and showText has them removed for
             // display.
+            readCnt = Math.Min(readCnt, message.Length);
             readText = message.Substring(0, readCnt);
             var showText = StringUtility.GetRemovedTagText(readText) + closeColorTag;
 
