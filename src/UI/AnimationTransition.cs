@@ -71,7 +71,7 @@ namespace Project.UI
 				AnimatorStateInfo info = this.animator.GetCurrentAnimatorStateInfo(0);
 				// The loop ends only on reaching a state tagged Idle, so each Animator state the
 				// transition ends in must carry that tag.
-				if(info.tagHash == Animator.StringToHash("Idle"))
+				if(info.tagHash == Animator.StringToHash("Idle") && !this.animator.IsInTransition(0))
 				{
 					break;
 				}

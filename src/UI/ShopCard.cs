@@ -142,7 +142,7 @@ namespace Project.UI
             // This loop never ends if no state tagged "Idle" is ever reached on layer 0.
             while (true)
             {
-                if (animator.GetCurrentAnimatorStateInfo(0).tagHash == Animator.StringToHash("Idle"))
+                if (animator.GetCurrentAnimatorStateInfo(0).tagHash == Animator.StringToHash("Idle") && !animator.IsInTransition(0))
                 {
                     break;
                 }

@@ -70,6 +70,9 @@ namespace UnityEngine
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) =>
             new[] { new AnimatorClipInfo { clip = new AnimationClip { name = GetCurrentAnimatorStateInfo(layerIndex).stateName } } };
 
+        // No controller, so no transition is ever under way.
+        public bool IsInTransition(int layerIndex) => false;
+
         public void SetTrigger(string name) => Set(StringToHash(name), true);
         public void SetTrigger(int id) => Set(id, true);
         public void SetBool(string name, bool value) => Set(StringToHash(name), value);
