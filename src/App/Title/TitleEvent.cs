@@ -66,6 +66,11 @@ namespace Project.App.Title
             // not on time.
             animator.SetTrigger("IsEntry");
 
+            // Wait for the trigger to be applied and for the animator to leave the previous state.
+            yield return null;
+            while (animator.IsInTransition(0))
+                yield return null;
+
             while (true)
             {
                 // Checks layer 0 once per frame. If no state tagged "Finish" is ever reached,
