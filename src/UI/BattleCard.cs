@@ -247,6 +247,7 @@ namespace Project.UI
                 break;
             default:
                 SetDisableState(manaManager.Mana < BattleUnitData.Cost);
+                overrideHighlightFrameObj.SetActive(isTargetOverride);
                 selectFrameObj.SetActive(isSelect);
                 break;
             }
