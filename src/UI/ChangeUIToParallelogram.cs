@@ -65,8 +65,8 @@ namespace Project.UI
             float sx = isLeft ? hsinAngle : 0;
             float ex = isLeft ? 0 : hsinAngle;
 
-            // Offsets follow the six-vertex stream of one quad (two triangles); a mesh with more
-            // vertices than six would overrun this list.
+            // Offsets follow the six-vertex stream of one quad (two triangles) and repeat for each
+            // further quad in the stream.
             List<Vector3> vPosition = new List<Vector3>();
             vPosition.Add(new Vector3(sx, 0, 0));
             vPosition.Add(new Vector3(ex, 0, 0));
@@ -78,7 +78,7 @@ namespace Project.UI
             for (int i = 0; i < in_vList.Count; i++)
             {
                 UIVertex v = in_vList[i];
-                v.position += vPosition[i];
+                v.position += vPosition[i % vPosition.Count];
                 in_vList[i] = v;
             }
         }
