@@ -35,15 +35,15 @@ namespace Project.UI
             Vector2 scale = new Vector2(1, 1);
             if (0 <= subW && 0 <= subH) return scale;   // 画像がフレームより小さい
 
-            // The smaller difference means the dimension that overflows more, and that one sets
+            // The smaller ratio of root to sprite means the dimension that overflows more, and that one sets
             // the scale.
-            if (subW < subH)
+            if (root.rect.width / image.sprite.rect.width < root.rect.height / image.sprite.rect.height)
             {
                 // Sprite width minus the overflow equals the root width, so the scale is root
                 // width over sprite width, e.g. root 200 with sprite 400 gives 0.5.
                 scale.x = scale.y = (image.sprite.rect.width - Mathf.Abs(subW)) / image.sprite.rect.width;
             }
-            else if (subH < subW)
+            else if (root.rect.height / image.sprite.rect.height < root.rect.width / image.sprite.rect.width)
             {
                 scale.x = scale.y = (image.sprite.rect.height - Mathf.Abs(subH)) / image.sprite.rect.height;
             }
