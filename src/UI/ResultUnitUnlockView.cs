@@ -52,11 +52,15 @@ namespace Project.UI
                 return;
             }
             
-            // Iterates over the slot count, so param.cardList must hold at least as many cards as
-            // there are slots or the indexer throws.
+            // Iterates over the slot count; slots beyond param.cardList are hidden.
             for (int ii = 0; ii < cardList.Count; ii++)
             {
                 var card = cardList[ii];
+                if (ii >= param.cardList.Count)
+                {
+                    card.gameObject.SetActive(false);
+                    continue;
+                }
                 var unit = param.cardList[ii];
                 card.ApplyParam(unit);
                 card.AttachCardImage(AssetLoader.I.GetSprite(unit.CardImageRID));
