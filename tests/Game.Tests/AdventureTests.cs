@@ -165,12 +165,31 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheBacklogListsTheMessagesNewestSelectedAndTheCursorMovesToTheOlder()
+        public void ASkippedMoveEndsAtItsTarget()
         {
             var (adv, script) = this.StartScript(
+                Row(Command.CharacterPortrait, character: 1),
+                Row(Command.CharacterMove, character: 1, def1: 300, def2: 50),
+                Row(Command.CharacterMoveFadeIn, character: 1, def1: 300, def2: 50),
+                Row(Command.End));
+            adv.MessageView.SetActiveSkipMode(true);
+
+            Assert.True(FrameLoop.RunUntil(() => { script.ExecScript(); return script.IsEnd; }, 60));
+
+            Assert.Empty(FrameLoop.Exceptions);
+            Assert.Equal(1f, adv.CharacterManager.GetCharacterPortrait(1).transform.position.x, 3);
+            FrameLoop.RunUntil(null, 30);
+            Assert.Equal(1f, adv.CharacterManager.GetCharacterPortrait(1).transform.position.x, 3);
+        }
+
+        [Fact]
+        public void TheBacklogListsTheMessagesNewestSelectedAndTheCursorMovesToTheOlder()
+        {
+            // The first message has no voice (sound 0 has no row), the second ends in a tag.
+            var (adv, script) = this.StartScript(
                 Row(Command.MessageWindowShow),
-                Row(Command.Message, character: 1, sound: 2, message: "First"),
-                Row(Command.Message, character: 1, sound: 2, message: "Second"),
+                Row(Command.Message, character: 1, message: "First"),
+                Row(Command.Message, character: 1, sound: 2, message: "<color=#ff0000>Second</color>"),
                 Row(Command.End));
             // The input device changing tells the scenes.
             new GameObject().AddComponent<Framework.SceneManager>();
@@ -182,7 +201,7 @@ namespace Game.Tests
             ((UnityEngine.UI.Button)Field(adv.MessageView, "logButton")).onClick.Invoke();
             FrameLoop.RunUntil(null, 30);
             Assert.Equal(2, ((System.Collections.IList)Field(adv.BackLogView, "listItemList")).Count);
-            Assert.Equal("Second", adv.BackLogView.SelectMessageData.Message);
+            Assert.Equal("<color=#ff0000>Second</color>", adv.BackLogView.SelectMessageData.Message);
             Input.PressOnFrame(KeyCode.W, Time.frameCount + 1);
             FrameLoop.RunUntil(null, 2);
 
