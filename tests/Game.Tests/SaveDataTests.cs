@@ -43,6 +43,9 @@ namespace Game.Tests
             data.Cache.System.GetCharacterStatusCacheData(2).SetGameClear(true);
             data.Cache.Game.SetCharacterID(3);
             data.Cache.Game.AddMoney(1200);
+            // A deck over the maximum, as a reward leaves it before a card is deleted.
+            for (int i = 0; i <= Project.Define.GameConfig.DeckNumMax; i++) data.Cache.Game.AddUnit(1, 1);
+            data.Cache.Game.SetContinuePoint(Project.Data.GameCacheData.ContinuePointType.BossBattleAfter);
             data.Cache.Config.Sound.SetBgmVolume(30);
             data.Cache.Tutorial.SetFinishedShop(true);
             data.SaveAllData();
@@ -64,6 +67,12 @@ namespace Game.Tests
             Assert.True(fresh.Cache.Tutorial.IsFinishedShop);
             Assert.False(fresh.Cache.Tutorial.IsFinishedCamp);
             Assert.True(fresh.ExistsGameContinueSaveData());
+            Assert.Equal(Project.Define.GameConfig.DeckNumMax + 1, fresh.Cache.Game.BattleDeck.UnitList.Count);
+            Assert.Equal(Project.Data.GameCacheData.ContinuePointType.BossBattleAfter, fresh.Cache.Game.ContinuePoint);
+
+            // A new game leaves the last run's continue point behind.
+            fresh.Cache.Game.SetupStartData(1);
+            Assert.Equal(Project.Data.GameCacheData.ContinuePointType.None, fresh.Cache.Game.ContinuePoint);
         }
     }
 }
