@@ -115,8 +115,9 @@ namespace Project.UI
 				// the same turned half round.
 				float rot = Mathf.Atan(diff.y / diff.x) * Mathf.Rad2Deg;
 				lineScr.transform.localEulerAngles = new Vector3(0, 0, rot);
-				// The line out of stage i+1 counts as done once stage i+2 is before the marked
-				// stage.
+				// The line out of stage i+1 counts as done once stage i+1 is before the marked
+				// stage, so the line into the marked stage is done and the one out of it is left
+				// for the progress event to fill.
 				if(i+1 < cache.Phase-1)
 				{
 					lineScr.SetState(ActionSelectMapPosLine.State.After);
