@@ -6,10 +6,10 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Gaps found on the system side (boot, save, extra, config, check portals), each through the game's own path.</summary>
-    public class SystemSideGapTests : StandInFixture
+    /// <summary>System-side jobs (extra voice, achievements, the chapter progress check portal), each through the game's own path.</summary>
+    public class SystemSideTests : StandInFixture
     {
-        public SystemSideGapTests()
+        public SystemSideTests()
         {
             this.UseOwnResources();
         }

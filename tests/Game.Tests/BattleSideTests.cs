@@ -7,13 +7,13 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Battle-side rules found broken while hunting gaps, each over the shipped master tables.
+    /// Battle-side rules (the skill gauge), over the shipped master tables.
     /// </summary>
-    public class BattleSideGapTests : StandInFixture
+    public class BattleSideTests : StandInFixture
     {
         private const int DrawCardSkillId = 1;
 
-        public BattleSideGapTests()
+        public BattleSideTests()
         {
             // Skill 1, character 1's, draws (effect type 2) two cards.
             new GameObject().AddComponent<DataManager>();
