@@ -190,7 +190,7 @@ namespace Project.App.Adventure
             {
                 if (messageData == null) return;
                 // Voices from the backlog play on channel 3, which closing the backlog stops.
-                SoundManager.I.PlayAdventureVoice(messageData.CharacterID, messageData.VoiceRID, 3);
+                SoundManager.I.PlayAdventureVoice(messageData.CharacterID, messageData.VoiceRID, SoundManager.BackLogVoiceChnnel);
             }));
 
             input.OnCloseBackLog(new Action(() =>
@@ -198,7 +198,7 @@ namespace Project.App.Adventure
                 // Input is off while the close animation runs.
                 input.ChangeState(AdventureInputController.State.None);
 
-                SoundManager.I.StopVoice(3);
+                SoundManager.I.StopVoice(SoundManager.BackLogVoiceChnnel);
                 SoundManager.I.PlayOnShotSe(DataManager.I.MasterSoundSe.Get(Db.MasterSoundSeConst.ROW.Cancel));
                 onClosedBackLog?.Invoke();
                 backLogView.Close(() =>
