@@ -179,17 +179,17 @@ namespace Project.Scene
                         {
                             case Project.Data.GameCacheData.ContinuePointType.ChapterStart:
                                 gameFlow.ChangeFlow(GameFlowManager.FlowType.ChapterProgress);
-                                gameFlow.ChangeGameFlowStep(1);
+                                gameFlow.ChangeGameFlowStep(ChapterProgressFlow.ChapterStartContinuePoint);
                                 gameFlow.Exec();
                                 break;
                             case Project.Data.GameCacheData.ContinuePointType.BossBattleAfter:
                                 gameFlow.ChangeFlow(GameFlowManager.FlowType.ActionSelect_BossBattle);
-                                gameFlow.ChangeGameFlowStep(2);
+                                gameFlow.ChangeGameFlowStep(ActionSelectToBossBattleFlow.BossAfterContinuePoint);
                                 gameFlow.Exec();
                                 break;
                             case Project.Data.GameCacheData.ContinuePointType.PunishmentAfter:
                                 gameFlow.ChangeFlow(GameFlowManager.FlowType.ActionSelect_BossBattle);
-                                gameFlow.ChangeGameFlowStep(5);
+                                gameFlow.ChangeGameFlowStep(ActionSelectToBossBattleFlow.PunishmentAfterContinuePoint);
                                 gameFlow.Exec();
                                 break;
                             default:
