@@ -216,14 +216,14 @@ namespace Project.Test {
         GameObject.Instantiate(obj);
         // Volumes are read from DataManager, so this block depends on DataManager having been set
         // up above.
-        SoundManager.I.SetMasterVolume((float)DataManager.I.Cache.Config.Sound.MasterVolumeRate);
-        SoundManager.I.SetBgmVolume((float)DataManager.I.Cache.Config.Sound.BgmVolumeRate);
-        SoundManager.I.SetSeVolume((float)DataManager.I.Cache.Config.Sound.SeVolumeRate);
-        SoundManager.I.SetVoiceVolume((float)DataManager.I.Cache.Config.Sound.VoiceVolumeRate);
+        SoundManager.I.SetMasterVolume(DataManager.I.Cache.Config.Sound.MasterVolumeRate);
+        SoundManager.I.SetBgmVolume(DataManager.I.Cache.Config.Sound.BgmVolumeRate);
+        SoundManager.I.SetSeVolume(DataManager.I.Cache.Config.Sound.SeVolumeRate);
+        SoundManager.I.SetVoiceVolume(DataManager.I.Cache.Config.Sound.VoiceVolumeRate);
 
         SystemConfigCacheData systemConfig = DataManager.I.Cache.Config.System;
         // 自動で言語変更
-        if(systemConfig.LanguageType == 0) {
+        if(systemConfig.LanguageType == GameConfig.LanguageType.None) {
           systemConfig.SetLaunguageType(GameConfig.LanguageType.Ja);
         }
       }
