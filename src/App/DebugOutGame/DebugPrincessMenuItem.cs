@@ -203,9 +203,9 @@ namespace Project.App.DebugOutGame
             // Up passes true first and down passes it second, so one call moves the cursor one
             // step.
             menuButtonGroup.UpdateCursor(isUp, !isUp);
-            // 1 is MenuType.Level; entering that row selects level flag 1, and leaving it clears
-            // every flag highlight.
-            if (menuButtonGroup.SelectedButtonID == 1)
+            // Entering the Level row selects level flag 1, and leaving it clears every flag
+            // highlight.
+            if (menuButtonGroup.SelectedButtonID == (int)MenuType.Level)
             {
                 levelFlagButtonGroup.ChangeSelectState(1);
             }
@@ -225,8 +225,8 @@ namespace Project.App.DebugOutGame
 
         public void StartPrincessDataControll()
         {
-            // Entry 0 is the clear state row, so editing always begins there.
-            menuButtonGroup.ChangeSelectState(0);
+            // Editing always begins on the clear state row.
+            menuButtonGroup.ChangeSelectState((int)MenuType.ClearState);
         }
 
         public void FinishPrincessDataControll()
