@@ -205,11 +205,10 @@ namespace Project.App.Adventure
         /// </summary>
         Still InstantiateStill(Transform root, Sprite sprite, int offset, string layer)
         {
-            var tmp = Instantiate(stillPrefab, root);
+            var still = Instantiate(stillPrefab, root);
             // Example: offset 3 gives a local z of -0.03.
-            tmp.transform.localPosition = new Vector3(0f, 0f, -offset * 0.01f);
-            tmp.transform.localScale = Vector3.one;
-            var still = tmp.GetComponent<Still>();
+            still.transform.localPosition = new Vector3(0f, 0f, -offset * 0.01f);
+            still.transform.localScale = Vector3.one;
             still.Setup(sprite, layer);
 
             return still;
