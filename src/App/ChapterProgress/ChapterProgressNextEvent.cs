@@ -195,15 +195,11 @@ namespace Project.App.ChapterProgress
                 yield return null;
             }
             
-            // The loop bound uses progressData and the index uses progressData2; both come from
-            // the same Get call with the same arguments.
-            var progressData2 = DataManager.I.MasterChapterProgress.Get(playerCharaId, chapter);
-            
             // Repainting after the flag is idle makes the captured country change colour only once
             // the flag has landed.
             for (var i = 0; i < progressData.CountoryList.Length; i++) 
             {
-                map.UpdateCountryColor(i, progressData2.CountoryList[i]);
+                map.UpdateCountryColor(i, progressData.CountoryList[i]);
             }
             
             // ディレイ
