@@ -56,11 +56,10 @@ namespace Project.Test
                 
                 // The selected option text is parsed back to an int, so every option must be a
                 // plain number; the list is filled from master IDs below.
-                var state = punishmentDropdown;
-                var status = state.options[state.value];
-                // An empty dropdown has no option at state.value, so pressing start before the
+                var option = punishmentDropdown.options[punishmentDropdown.value];
+                // An empty dropdown has no option at its value, so pressing start before the
                 // options are added would fail here.
-                DataManager.I.Cache.Local.SetPunishmentID(System.Convert.ToInt32(status.text));
+                DataManager.I.Cache.Local.SetPunishmentID(System.Convert.ToInt32(option.text));
                 
                 // 言語を日本語に設定
                 if(DataManager.I.Cache.Config.System.LanguageType == GameConfig.LanguageType.None)
