@@ -62,18 +62,18 @@ namespace Project.Test
 			for (int i = 0; i < item.Count; i++)
 			{
 				// アイテムの配置角度を求める
-				var deg = once_angle * i * Mathf.Deg2Rad;
+				var rad = once_angle * i * Mathf.Deg2Rad;
 
 				// 中央寄せになるように半分を引く
-				deg -= half_angle * Mathf.Deg2Rad;
+				rad -= half_angle * Mathf.Deg2Rad;
 
 				// Circleを多角形で作成するのを少し参考にした
 
 				// x座標を算出
-				var x = Mathf.Sin(deg) * lengthX;
+				var x = Mathf.Sin(rad) * lengthX;
 
 				// y座標を算出
-				var y = Mathf.Cos(deg) * lengthY;
+				var y = Mathf.Cos(rad) * lengthY;
 
 				// アイテムを取得
 				var itemObj = item[i];
@@ -85,7 +85,7 @@ namespace Project.Test
 				itemObj.transform.localPosition = new Vector3(x, y);
 
 				// アイテムを円状に配置する
-				itemObj.transform.localEulerAngles = new Vector3(0f, 0f, deg * Mathf.Rad2Deg / this.div * -1f);
+				itemObj.transform.localEulerAngles = new Vector3(0f, 0f, rad * Mathf.Rad2Deg / this.div * -1f);
 			}
 		}
 	}
