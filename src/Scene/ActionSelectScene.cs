@@ -470,7 +470,7 @@ namespace Project.Scene
             }
 
             List<MasterRewardTable.Data> dataList = DataManager.I.MasterRewardTable.Get(rewardId);
-            List<UnitData> rewardUnitIDList = new List<UnitData>();
+            List<UnitData> rewardUnitList = new List<UnitData>();
 
             foreach (MasterRewardTable.Data item in dataList)
             {
@@ -485,7 +485,7 @@ namespace Project.Scene
                         {
                             // Preview units are built at the player's current rank, with 0 as the
                             // second argument.
-                            rewardUnitIDList.Add(new UnitData(unitId, 0, systemCache.PlayerRank));
+                            rewardUnitList.Add(new UnitData(unitId, 0, systemCache.PlayerRank));
                         }
                         break;
                 }
@@ -494,7 +494,7 @@ namespace Project.Scene
 
             // Dictionary.Add throws on a duplicate key. SetupCard must therefore run only once per
             // scene instance, and each slot index must be used only once.
-            incentiveUnitList.Add(idx, rewardUnitIDList);
+            incentiveUnitList.Add(idx, rewardUnitList);
         }
 
         /// <summary>
