@@ -1377,8 +1377,7 @@ namespace Project.Scene
             }
             CardManager.Resume();
 
-            var soundManager = SoundManager.I;
-            soundManager.PlayBgm(bgmRid, false, true);
+            SoundManager.I.PlayBgm(bgmRid, false, true);
 
             Time.timeScale = GetTimeScale(battleSpeed);
             // While the tutorial plays, mana, skill gauge and the turn script are frozen, and only

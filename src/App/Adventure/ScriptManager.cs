@@ -114,8 +114,7 @@ namespace Project.App.Adventure
                 if (0 < data.StillID)
                 {
                     var stillData = DataManager.I.MasterAdventureStill.Get(data.StillID);
-                    var stillRID = stillData.RID;
-                    list.Add(stillRID);
+                    list.Add(stillData.RID);
                     // Ids are added once per row, so duplicates stay in the list.
                     StillIDList.Add(data.StillID);
                 }

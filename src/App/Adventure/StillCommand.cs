@@ -18,9 +18,7 @@ namespace Project.App.Adventure
             // The still row is used without a null check, so an unknown StillID fails here.
             MasterAdventureStill.Data param = DataManager.I.MasterAdventureStill.Get(data.StillID);
 
-            MasterAdventureStill.StillType type = param.StillType;
-
-            switch (type)
+            switch (param.StillType)
             {
 
                 case MasterAdventureStill.StillType.Normal:
@@ -47,9 +45,7 @@ namespace Project.App.Adventure
         {
             MasterAdventureStill.Data param = DataManager.I.MasterAdventureStill.Get(data.StillID);
 
-            MasterAdventureStill.StillType type = param.StillType;
-
-            switch (type)
+            switch (param.StillType)
             {
 
                 case MasterAdventureStill.StillType.Normal:
