@@ -46,11 +46,11 @@ namespace Project.Scene
             characterList = DataManager.I.MasterCharacter.GetAll();
 
             // サウンド
-            var DATA = DataManager.I;
-            AssetLoader.I.LoadAsset(DATA.MasterSoundSe.Get(MasterSoundSeConst.ROW.CommonDecide1));
-            AssetLoader.I.LoadAsset(DATA.MasterSoundSe.Get(MasterSoundSeConst.ROW.CursorMove1));
-            AssetLoader.I.LoadAsset(DATA.MasterSoundSe.Get(MasterSoundSeConst.ROW.Cancel));
-            AssetLoader.I.LoadAsset(DATA.MasterSoundSe.Get(MasterSoundSeConst.ROW.ExtraChangePrincess));
+            var dataManager = DataManager.I;
+            AssetLoader.I.LoadAsset(dataManager.MasterSoundSe.Get(MasterSoundSeConst.ROW.CommonDecide1));
+            AssetLoader.I.LoadAsset(dataManager.MasterSoundSe.Get(MasterSoundSeConst.ROW.CursorMove1));
+            AssetLoader.I.LoadAsset(dataManager.MasterSoundSe.Get(MasterSoundSeConst.ROW.Cancel));
+            AssetLoader.I.LoadAsset(dataManager.MasterSoundSe.Get(MasterSoundSeConst.ROW.ExtraChangePrincess));
 
             // Only the first character's portrait is preloaded, so the header cursor must start on
             // that character; an empty master list would fail here.
@@ -161,8 +161,8 @@ namespace Project.Scene
         private IEnumerator LoadCharacterImage(int charaId)
         {
             // ロード
-            var r = DataManager.I.MasterCharacterResource.Get(charaId);
-            AssetLoader.I.LoadAsset(r.CharacterImageRID);
+            var resourceData = DataManager.I.MasterCharacterResource.Get(charaId);
+            AssetLoader.I.LoadAsset(resourceData.CharacterImageRID);
             while (AssetLoader.I.IsLoading) yield return null;
         }
 
