@@ -84,24 +84,24 @@ namespace Project.Scene
                 foreach (var reward in list)
                 {
                     // 報酬データに格納
-                    var bean = DataManager.I.MasterRewardCard.Get(reward.RewardCardID);
-                    switch (bean.EffectType)
+                    var rewardCard = DataManager.I.MasterRewardCard.Get(reward.RewardCardID);
+                    switch (rewardCard.EffectType)
                     {
                         case MasterRewardCard.EffectType.Money:
                             // お金
-                            rewardDataList.Add(new RewardData(index, bean.EffectType, reward.Val, bean.RID, bean.MessageTextID));
+                            rewardDataList.Add(new RewardData(index, rewardCard.EffectType, reward.Val, rewardCard.RID, rewardCard.MessageTextID));
                             break;
                         case MasterRewardCard.EffectType.CharacterLevelUp:
                             // キャラクターレベルアップ
                             var status = cache.System.GetCharacterStatusCacheData(cache.Game.CharacterID);
-                            if (status.ExistsLevelUpFlag(bean.Flag))
+                            if (status.ExistsLevelUpFlag(rewardCard.Flag))
                             {
                                 // A level-up whose flag the character already holds is skipped
                                 // with no RewardData. This continue jumps to the next reward and
                                 // also skips index++, so the next reward reuses this index.
                                 continue;
                             }
-                            rewardDataList.Add(new RewardData(index, bean.EffectType, bean.Flag, bean.RID, bean.MessageTextID));
+                            rewardDataList.Add(new RewardData(index, rewardCard.EffectType, rewardCard.Flag, rewardCard.RID, rewardCard.MessageTextID));
                             break;
                         case MasterRewardCard.EffectType.Unit:
                             // ユニットカードの獲得候補者（カードを出した回数）をカウント
@@ -118,7 +118,7 @@ namespace Project.Scene
                                 // 事前に抽選した報酬カードのIDがない場合はここで抽選
                                 unitIdList =
                                     DataManager.I.MasterRewardUnitLotTable.GetLottedUnitList(reward.RewardUnitLotID,
-                                        bean.CardNum,
+                                        rewardCard.CardNum,
                                         game.CharacterID,
                                         system);
                             }
@@ -130,14 +130,14 @@ namespace Project.Scene
                                 // next three. The cached list must hold at least the sum of
                                 // CardNum over all Unit rewards.
                                 unitIdList = new List<int>();
-                                for(var i = 0; i < bean.CardNum; i++){
+                                for(var i = 0; i < rewardCard.CardNum; i++){
                                     unitIdList.Add(localCache.RewardUnitIDList[0]);
                                     localCache.RewardUnitIDList.RemoveAt(0);
                                 }
                             }
 
                             //報酬データに追加
-                            rewardDataList.Add(new RewardData(index, bean.EffectType, unitIdList, bean.RID, bean.MessageTextID));
+                            rewardDataList.Add(new RewardData(index, rewardCard.EffectType, unitIdList, rewardCard.RID, rewardCard.MessageTextID));
                             break;
                     }
 
