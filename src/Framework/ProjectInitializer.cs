@@ -14,11 +14,11 @@ namespace Framework {
             Application.targetFrameRate = 60;
 
             // NOTE: EventSystemの初期化
-            var prefab = Object.Instantiate(Resources.Load<GameObject>("EventSystem"));
+            var eventSystem = Object.Instantiate(Resources.Load<GameObject>("EventSystem"));
             // Instantiate appends "(Clone)" to the name; this restores the plain name.
-            prefab.name = "EventSystem";
+            eventSystem.name = "EventSystem";
             // Keeps the EventSystem alive across scene loads.
-            Object.DontDestroyOnLoad(prefab);
+            Object.DontDestroyOnLoad(eventSystem);
             
             // NOTE: SceneManagerの初期化
             (new GameObject("SceneManager")).AddComponent<SceneManager>();
