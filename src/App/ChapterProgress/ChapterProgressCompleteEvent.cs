@@ -71,9 +71,6 @@ namespace Project.App.ChapterProgress
 		{
 			this.IsPlaying = true;
 
-			var playerCharaMaster = SingletonMonoBehaviour<DataManager>.I.MasterCharacter.Get(this.playerCharaId);
-			var enemyCharaMaster = SingletonMonoBehaviour<DataManager>.I.MasterCharacter.Get(this.enemyCharaId);
-
 			// Play assumes Setup has already stored the ids.
 			this.playerCharacter.ApplyCharacterID(this.playerCharaId);
 			this.flag.ApplyCharacterID(this.playerCharaId);

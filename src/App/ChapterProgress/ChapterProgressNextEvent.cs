@@ -160,10 +160,6 @@ namespace Project.App.ChapterProgress
             // frame; only the end of ProcEvent clears it.
             IsPlaying = true;
             
-            // 国データ
-            var playerCountryData = DataManager.I.MasterCharacter.Get(playerCharaId);
-            var enemyCountryData = DataManager.I.MasterCharacter.Get(enemyCharaId);
-            
             // Character, name and flag visuals are assigned here rather than in Setup, so Setup
             // alone does not prepare them for display.
             playerCharacter.ApplyCharacterID(playerCharaId);

@@ -136,10 +136,6 @@ namespace Project.App.ChapterProgress
             // only the end of ProcEvent clears it.
             IsPlaying = true;
             
-            // 国データ
-            var playerCountryData = DataManager.I.MasterCharacter.Get(playerCharaId);
-            var enemyCountryData = DataManager.I.MasterCharacter.Get(enemyCharaId);
-            
             // Character, name and flag visuals are assigned here rather than in Setup.
             playerCharacter.ApplyCharacterID(playerCharaId);
             enemyCharacter.ApplyCharacterID(enemyCharaId);
@@ -159,9 +155,6 @@ namespace Project.App.ChapterProgress
             // The chapter BGM starts at the very beginning of this sequence, whereas the
             // next-chapter event starts it midway.
             SoundManager.I.PlayBgm(DataManager.I.MasterSoundSceneBgm.Get(MasterSoundSceneBgmConst.ROW.ChapterProgressBgmRID), false, true);
-            
-            // 進行中のチャプターの情報
-            var progressData = DataManager.I.MasterChapterProgress.Get(playerCharaId, chapter);
             
             // 地図を登場させる
             map.Enter(false);
