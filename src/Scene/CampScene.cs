@@ -625,9 +625,8 @@ namespace Project.Scene
 
             // Picks a weighted reward with draw in 1..total. Example: rates 30 and 70 give total
             // 100; a draw of 30 lands on the first entry (30-30=0), a draw of 31 on the second
-            // (31-30=1, then 1-70<0). Entries with rate 0 are never picked unless they come before
-            // the first positive rate, since a zero subtraction cannot take a positive draw down
-            // to 0.
+            // (31-30=1, then 1-70<0). Entries with rate 0 are never picked, since a zero
+            // subtraction cannot take a positive draw down to 0.
             var lotRewardRate = Random.Range(0, totalRewardRate) + 1;
             foreach (var rewardData in rewardList)
             {

@@ -156,7 +156,7 @@ namespace Project.Scene {
 
         /// <summary>
         /// Loads the unit texture, instantiates its prefab, and attaches it to the shared
-        /// controller with level 1 and the data's level. Then it fills the detail panel.
+        /// controller with unique id 1 and the data's level. Then it fills the detail panel.
         /// </summary>
         private IEnumerator ChangeUnit(UnitData data, System.Action onFinish = null) {
             AssetLoader.I.LoadAsset(data.UnitTextureRID);

@@ -22,7 +22,7 @@ namespace Project.App.Adventure
             // update.
             if (ColorUtility.TryParseHtmlString(data.Def4, out color))
             {
-                // Def1 is the effect, and Def2 is the time in milliseconds.
+                // Def1 is the number of flashes, and Def2 is the time in milliseconds.
                 adv.FlashManager.Flash(data.Def1, data.Def2 * 0.001f, color);
             }
         }

@@ -221,8 +221,8 @@ namespace Project.App.Adventure
                     {
                         case AdventureScriptData.Command.CompleteInitialize:
                             IsCompleteInitialize = true;
-                            // The row is consumed immediately and the loop goes on to the next row
-                            // in the same frame.
+                            // The row is consumed at once and this frame's run ends; the next row
+                            // runs on the next call.
                             readIdx++;
                             scriptCommand = null;
                             break;
