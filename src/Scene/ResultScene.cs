@@ -489,7 +489,7 @@ namespace Project.Scene
                     this.input.ChangeState(ResultInputController.State.PlayingDirecting);
                     this.input.OnPlayingDirectingInput(() =>
                     {
-                        this.gaugeEvent.IsSkip();
+                        this.gaugeEvent.SetSkip();
                     });
                     this.gaugeEvent.Play();
 

@@ -177,10 +177,10 @@ namespace Project.UI
             // straight to the final value.
             foreach (var ctrl in scoreViewList)
             {
-                ctrl.IsSkip();
+                ctrl.SetSkip();
             }
 
-            totalScoreView.IsSkip();
+            totalScoreView.SetSkip();
         }
 
         /**  エントリーアニメーションを再生する. */

@@ -41,7 +41,7 @@ namespace Project.UI
 
         #region Method
         /** スキップの設定 */
-        public void IsSkip()
+        public void SetSkip()
         {
             isSkip = true;
         }

@@ -46,7 +46,7 @@ namespace Project.UI
 
         #region Method
         /** スキップの設定 */
-        public void IsSkip()
+        public void SetSkip()
         {
             isSkip = true;
         }

@@ -39,7 +39,7 @@ namespace Project.App.Result
 
 		// メソッド
 		/// <summary>スキップ</summary>
-		public bool IsSkip()
+		public bool SetSkip()
 		{
 			// Assigns rather than reads: calling this always turns skipping on and returns true.
 			return isSkip = true;
