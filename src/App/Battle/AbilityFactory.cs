@@ -46,10 +46,10 @@ namespace Project.App.Battle
             {
                 case (int)MasterMoveAbilityConst.ABILITY_ID.Dash:
                     // Single division: a value of 150 becomes 1.5.
-                    float dashSpeedUpRate = parameter.Val1 / 100f;
-                    float stopTime = parameter.Val2 / 100f;
-                    float dashTime = parameter.Val3 / 100f;
-                    return new DashMoveAbility(dashSpeedUpRate, stopTime, dashTime, ability.EffectRID, ability.Se1RID);
+                    float moveDuration = parameter.Val1 / 100f;
+                    float powerUpRate = parameter.Val2 / 100f;
+                    float moveSpeedUpRate = parameter.Val3 / 100f;
+                    return new DashMoveAbility(moveDuration, powerUpRate, moveSpeedUpRate, ability.EffectRID, ability.Se1RID);
                 case (int)MasterMoveAbilityConst.ABILITY_ID.DamageCut:
                     return new DamageCutAbility((parameter.Val1 / 100f) / 100f, ability.EffectRID, ability.Se1RID);
             }
@@ -70,12 +70,12 @@ namespace Project.App.Battle
                     float powerUpRateVal = parameter.Val3 / 100f;
                     return new PowerUpAbility(rangeVal, powerUpDurationVal, powerUpRateVal, ability.Effect1RID);
                 case (int)MasterAttackAbilityConst.ABILITY_ID.LifeRecoveryByAttack:
-                    float lrVal = (parameter.Val1 / 100f) / 100f;
-                    return new LifeRecoveryByAttackAbility(lrVal, ability.Effect1RID);
+                    float recoveryByAttackRateVal = (parameter.Val1 / 100f) / 100f;
+                    return new LifeRecoveryByAttackAbility(recoveryByAttackRateVal, ability.Effect1RID);
                 case (int)MasterAttackAbilityConst.ABILITY_ID.LifeRecovery:
-                    float recoveryRegtAreaVal = parameter.Val1 / 100f;
+                    float recoveryRangeVal = parameter.Val1 / 100f;
                     float recoveryRateVal = (parameter.Val2 / 100f) / 100f;
-                    return new LifeRecoveryAbility(recoveryRegtAreaVal, recoveryRateVal, ability.Effect1RID);
+                    return new LifeRecoveryAbility(recoveryRangeVal, recoveryRateVal, ability.Effect1RID);
                 case (int)MasterAttackAbilityConst.ABILITY_ID.SkillGaugeRecovery:
                     return new SkillGaugeRecoveryAbility(parameter.Val1, ability.Effect1RID, ability.Se1RID);
                 case (int)MasterAttackAbilityConst.ABILITY_ID.SpeedDown:
@@ -86,8 +86,8 @@ namespace Project.App.Battle
                     float warpProbVal = (parameter.Val1 / 100f) / 100f;
                     return new OpponentUnitTeleportAbility(warpProbVal, ability.Effect1RID, ability.Effect2RID);
                 case (int)MasterAttackAbilityConst.ABILITY_ID.SelfDestruct:
-                    float damageProbVal = (parameter.Val1 / 100f) / 100f;
-                    return new SelfDestructAbility(damageProbVal, ability.Effect1RID);
+                    float damageRateVal = (parameter.Val1 / 100f) / 100f;
+                    return new SelfDestructAbility(damageRateVal, ability.Effect1RID);
                 case (int)MasterAttackAbilityConst.ABILITY_ID.TargetOnlyOpponentBase:
                     return new TargetOnlyOpponentBaseAbility(ability.Se1RID);
                 case (int)MasterAttackAbilityConst.ABILITY_ID.CoolTime:
@@ -128,10 +128,10 @@ namespace Project.App.Battle
             switch(abilityId)
             {
                 case (int)MasterDisappearAbilityConst.ABILITY_ID.AttackSpeedUp:
-                    float upRateVal = parameter.Val1 / 100f;
-                    float upTimeVal = parameter.Val2 / 100f;
-                    float downTimeVal = parameter.Val3 / 100f;
-                    return new AttackMoveSpeedUpAbility(upRateVal, upTimeVal, downTimeVal, ability.EffectRID);
+                    float rangeVal = parameter.Val1 / 100f;
+                    float durationVal = parameter.Val2 / 100f;
+                    float speedUpRateVal = parameter.Val3 / 100f;
+                    return new AttackMoveSpeedUpAbility(rangeVal, durationVal, speedUpRateVal, ability.EffectRID);
                 case (int)MasterDisappearAbilityConst.ABILITY_ID.RandomSummon:
                     return new RandomSummonAbility(ability.EffectRID);
                 case (int)MasterDisappearAbilityConst.ABILITY_ID.ManaRecovery:
