@@ -24,11 +24,11 @@ namespace Project.App.Battle
 
             // For the player team this picks PlayerBase, so the caster's own base gets the
             // invincibility.
-            var opponentBase = teamType == TeamType.Player ? battleScene.BattleField.PlayerBase : battleScene.BattleField.EnemyBase;
+            var ownBase = teamType == TeamType.Player ? battleScene.BattleField.PlayerBase : battleScene.BattleField.EnemyBase;
 
             battleScene.UnitManager.AddInvincibleStatusEffectToTargetTeamAllUnit(teamType, duration, effectRid);
             // A null effect object means the base gets no visual effect.
-            opponentBase.AddStatusEffect(new InvincibleStatusEffect(duration, null));
+            ownBase.AddStatusEffect(new InvincibleStatusEffect(duration, null));
         }
     }
 }
