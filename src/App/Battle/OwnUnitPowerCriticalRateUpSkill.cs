@@ -29,7 +29,7 @@ namespace Project.App.Battle
 
             // Both buffs use the same duration; only the power buff takes the effect id.
             battleScene.UnitManager.AddPowerUpStatusEffectToTargetTeamAllUnit(teamType, duration, powerUpRate, effectRid);
-            battleScene.UnitManager.AddMoveCriticalRateUpStatusEffectToTargetTeamAllUnit(teamType, duration, criticalUpRate);
+            battleScene.UnitManager.AddCriticalRateUpStatusEffectToTargetTeamAllUnit(teamType, duration, criticalUpRate);
         }
     }
 }

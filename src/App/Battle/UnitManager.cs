@@ -226,7 +226,7 @@ namespace Project.App.Battle
             }
         }
 
-        public void AddMoveCriticalRateUpStatusEffectToTargetTeamAllUnit(TeamType teamType, float duration, float rate)
+        public void AddCriticalRateUpStatusEffectToTargetTeamAllUnit(TeamType teamType, float duration, float rate)
         {
             var unitList = teamType == TeamType.Player ? playerBattleUnitList : enemyBattleUnitList;
 
