@@ -263,8 +263,8 @@ namespace Project.App.Battle
             foreach (var unit in unitList)
             {
                 // Each unit gets its own effect object, handed to the status effect.
-                var titleEffectObj = unit.InstantiateEffect(effectRid, true);
-                unit.AddStatusEffect(new InvincibleStatusEffect(duration, titleEffectObj));
+                var effectObj = unit.InstantiateEffect(effectRid, true);
+                unit.AddStatusEffect(new InvincibleStatusEffect(duration, effectObj));
             }
         }
 
@@ -274,8 +274,8 @@ namespace Project.App.Battle
 
             foreach (var unit in unitList)
             {
-                var titleEffectObj = unit.InstantiateEffect(effectRid, true);
-                unit.AddStatusEffect(new FreezeStatusEffect(duration, titleEffectObj));
+                var effectObj = unit.InstantiateEffect(effectRid, true);
+                unit.AddStatusEffect(new FreezeStatusEffect(duration, effectObj));
             }
         }
 
