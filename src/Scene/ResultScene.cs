@@ -242,7 +242,7 @@ namespace Project.Scene
                 // waiting point, when a tutorial is still pending.
                 if (true != tutorial.IsFinished)
                 {
-                    tutorial.StartWaitingForProgressStep(() =>
+                    tutorial.OnStartWaitingForProgressStep(() =>
                     {
                         guideView.Open();
                         this.input.ChangeState(ResultInputController.State.Result);

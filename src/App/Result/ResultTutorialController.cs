@@ -239,7 +239,7 @@ namespace Project.App.Result
             onFinishTutorial?.Invoke();
         }
 
-        public void StartWaitingForProgressStep(Action action)
+        public void OnStartWaitingForProgressStep(Action action)
         {
             startWaitingForProgressStep = action;
         }
