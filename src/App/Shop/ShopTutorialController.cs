@@ -380,10 +380,10 @@ namespace Project.App.Shop
             onFinish?.Invoke();
         }
 
-        private IEnumerator ProcDelayAction(Action Action)
+        private IEnumerator ProcDelayAction(Action action)
         {
             yield return new WaitForSeconds(0.5f);
-            Action?.Invoke();
+            action?.Invoke();
         }
 
         private IEnumerator ProcOpenTutorialShopMenu()
