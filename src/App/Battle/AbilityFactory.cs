@@ -147,7 +147,7 @@ namespace Project.App.Battle
             MasterOtherAbilityParam.Data parameter = SingletonMonoBehaviour<DataManager>.I.MasterOtherAbilityParam.Get(paramId);
             // Always reads parameter row 2 for the hand card rate regardless of paramId, and every
             // result, including the no-op, receives it.
-            float handCardPowerRate = SingletonMonoBehaviour<DataManager>.I.MasterOtherAbilityParam.Get(2).Val1 / 100f;
+            float handCardPowerRate = SingletonMonoBehaviour<DataManager>.I.MasterOtherAbilityParam.Get(MasterOtherAbilityParam.HandCardAddPowerAbilityID).Val1 / 100f;
 
             switch(abilityId)
             {

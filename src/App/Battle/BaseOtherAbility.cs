@@ -1,4 +1,5 @@
 using Project.Scene;
+using Project.Db;
 
 namespace Project.App.Battle
 {
@@ -27,7 +28,7 @@ namespace Project.App.Battle
             }
 
             // オープン中の限りある手札にいるユニットに付与するのでパワーアップ
-            bool exists = battleScene.CardManager.ExistsOtherAbilityUnit(2);
+            bool exists = battleScene.CardManager.ExistsOtherAbilityUnit((int)MasterOtherAbilityConst.ABILITY_ID.HandCardAddPower);
 
             this.PowerUpRate = exists ? this.powerUpRate : 0.0f;
             if (exists==true)
