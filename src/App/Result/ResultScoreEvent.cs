@@ -48,7 +48,7 @@ namespace Project.App.Result
 			float waitTime = 0f;
 
 			// 各土台
-			for (int i = 0; i < 8; i++)
+			for (int i = 0; i < (int)ResultMainView.ScoreType.__Max__; i++)
 			{
 				mainView.EnterScoreView((ResultMainView.ScoreType)i, scoreRollDuration);
 
