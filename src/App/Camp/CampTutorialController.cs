@@ -209,8 +209,8 @@ namespace Project.App.Camp
 
         private void ProcFinishStep()
         {
-            // Index 2 is the last card, matching CampHighLightObject.DeleteCard.
-            for(int i = 0; i <= 2; ++i)
+            // The last card is the one of CampHighLightObject.DeleteCard.
+            for(int i = 0; i <= (int)CampHighLightObject.DeleteCard; ++i)
             {
                 scene.MainView.SetMainCardBlackOut(i, false);
             }
