@@ -277,7 +277,7 @@ namespace Project.App.Battle
             // どの状態か取得
             float life = (float)Life / (float)LifeMax;
 
-            if (life <= 0.0f)
+            if (life <= LargeDamageStateRate)
             {
                 return State.LargeDamage;
             }
