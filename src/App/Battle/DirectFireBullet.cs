@@ -23,7 +23,7 @@ namespace Project.App.Battle {
 
             // The collider spans only this frame's travel, so a fast bullet cannot skip past a
             // target.
-            collider.Resize(Mathf.Abs(pos.x - prevX), (Collider.Pivot) (attacker.TeamType == TeamType.Player ? 1 : 2));
+            collider.Resize(Mathf.Abs(pos.x - prevX), attacker.TeamType == TeamType.Player ? Collider.Pivot.Left : Collider.Pivot.Right);
             prevX = pos.x;
             var l_hit = collider.CheckHit(attacker.TeamType, targetList);
 

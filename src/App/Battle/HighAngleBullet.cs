@@ -37,7 +37,7 @@ namespace Project.App.Battle {
             var rate = Mathf.Clamp01(Mathf.Abs(nextPos.x - initX) / Mathf.Abs(targetX - initX));
 
             //y = sin(θ°) (radに変換)
-            nextPos.y = initY + Mathf.Sin(rate * 180 * 0.017453292f) * height;
+            nextPos.y = initY + Mathf.Sin(rate * 180 * Mathf.Deg2Rad) * height;
 
             transform.position = nextPos;
 
@@ -73,7 +73,7 @@ namespace Project.App.Battle {
         private bool Attack () {
             var pos = transform.position;
 
-            collider.Resize(Mathf.Abs(pos.x - prevX), (Collider.Pivot)(attacker.TeamType == TeamType.Player ? 1 : 2));
+            collider.Resize(Mathf.Abs(pos.x - prevX), attacker.TeamType == TeamType.Player ? Collider.Pivot.Left : Collider.Pivot.Right);
             //範囲攻撃
             var l_hit = collider.CheckHit(attacker.TeamType, targetList);
 
