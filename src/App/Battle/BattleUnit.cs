@@ -609,7 +609,6 @@ namespace Project.App.Battle
             OtherAbility.ActivateByUpdateStatusEffect(BattleScene, this);
 
             // パワー
-            var power = statusEffectList.Find(x => x.Tag == BaseStatusEffect.ActivationTag.HandCardAddPowerAbility);
             if (0 < OtherAbility.PowerUpRate)
             {
                 PowerUpRateList.Add(OtherAbility.PowerUpRate);

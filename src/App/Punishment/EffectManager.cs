@@ -61,8 +61,7 @@ namespace Project.App.Punishment {
             }
 
 			if (effect) {
-                var convv = pos / canvasScaler.referencePixelsPerUnit;
-                effect.transform.position = convv;
+                effect.transform.position = pos / canvasScaler.referencePixelsPerUnit;
             }
 				
 		}

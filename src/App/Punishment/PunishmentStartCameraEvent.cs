@@ -48,8 +48,7 @@ namespace Project.App.Punishment
             while (elapsed < duration)
             {
                 elapsed += Time.deltaTime;
-                var next = elapsed / duration;
-                cameraManager.SetCameraSize(Mathf.Lerp(initCameraSize, endCameraSize, next));
+                cameraManager.SetCameraSize(Mathf.Lerp(initCameraSize, endCameraSize, elapsed / duration));
 
                 yield return null;
             }
