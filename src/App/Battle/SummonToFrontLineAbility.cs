@@ -15,7 +15,7 @@ namespace Project.App.Battle
         }
 
         /// <summary>
-        /// Moves the unit to its team's front line position at y and z equal to 0.
+        /// Warps the unit to its team's front line x, with no warp effects (effect ids 0).
         /// </summary>
         public void Activate(BattleScene battleScene, BattleUnit unit)
         {
