@@ -59,7 +59,7 @@ namespace Project.Data
             {
                 // For example, a TextSpeed of 75 gives a rate of 0.75; values are not clamped
                 // here.
-                return (TextSpeed / 100.0f);
+                return (TextSpeed / (float)SpeedMax);
             }
         }
 
@@ -67,7 +67,7 @@ namespace Project.Data
         {
             get
             {
-                return (AutoMessageSpeed / 100.0f);
+                return (AutoMessageSpeed / (float)SpeedMax);
             }
         }
 
@@ -75,7 +75,7 @@ namespace Project.Data
         {
             get
             {
-                return (WindowOpacity / 100.0f);
+                return (WindowOpacity / (float)OpacityMax);
             }
         }
 
