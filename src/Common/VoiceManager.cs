@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Framework;
 using Project.Data;
+using Project.Define;
 using UnityEngine;
 
 namespace Project.Common
@@ -433,7 +434,7 @@ namespace Project.Common
                 // Out-of-range extra IDs fall back to character 1. For example, 0 gives 1, 11
                 // gives 1, and 7 stays 7.
                 if (DataManager.I.Cache.Local.ExtraCharacterID <= 0
-                    || DataManager.I.Cache.Local.ExtraCharacterID > 10)
+                    || DataManager.I.Cache.Local.ExtraCharacterID > GameConfig.CharacterNumMax)
                     return 1;
                 return DataManager.I.Cache.Local.ExtraCharacterID;
             }
