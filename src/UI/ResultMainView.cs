@@ -106,17 +106,17 @@ namespace Project.UI
             charaImage.SetNativeSize();
 
             MasterText masterText = DataManager.I.MasterText;
-            scoreViewList[0].ApplyTitle(masterText.Get(DataManager.I.MasterResultText.Get(MasterResultTextConst.ROW.BasePoint)));
-            scoreViewList[1].ApplyTitle(masterText.Get(DataManager.I.MasterResultText.Get(MasterResultTextConst.ROW.ClearPoint)));
+            scoreViewList[(int)ScoreType.BasePt].ApplyTitle(masterText.Get(DataManager.I.MasterResultText.Get(MasterResultTextConst.ROW.BasePoint)));
+            scoreViewList[(int)ScoreType.ClearPt].ApplyTitle(masterText.Get(DataManager.I.MasterResultText.Get(MasterResultTextConst.ROW.ClearPoint)));
 
             // The rate is treated as a 0 to 1 fraction and floored to a whole percent, e.g. 0.456
             // shows as 45.
-            scoreViewList[2].ApplyTitle(string.Format(masterText.Get(DataManager.I.MasterResultText.Get(MasterResultTextConst.ROW.PhaseProgress)), Mathf.FloorToInt(param.PhaseProgressRate * 100.0f)));
-            scoreViewList[3].ApplyTitle(masterText.Get(DataManager.I.MasterResultText.Get(MasterResultTextConst.ROW.Punishment)));
-            scoreViewList[4].ApplyTitle(string.Format(masterText.Get(DataManager.I.MasterResultText.Get(MasterResultTextConst.ROW.Battle)), param.TotalBattleWinCount));
-            scoreViewList[5].ApplyTitle(string.Format(masterText.Get(DataManager.I.MasterResultText.Get(MasterResultTextConst.ROW.Money)), param.TotalObtainMoney));
-            scoreViewList[6].ApplyTitle(string.Format(masterText.Get(DataManager.I.MasterResultText.Get(MasterResultTextConst.ROW.Card)), param.CardCount));
-            scoreViewList[7].ApplyTitle(masterText.Get(DataManager.I.MasterResultText.Get(MasterResultTextConst.ROW.NoCotinue)));
+            scoreViewList[(int)ScoreType.PhaseProgressPt].ApplyTitle(string.Format(masterText.Get(DataManager.I.MasterResultText.Get(MasterResultTextConst.ROW.PhaseProgress)), Mathf.FloorToInt(param.PhaseProgressRate * 100.0f)));
+            scoreViewList[(int)ScoreType.PunishmentPt].ApplyTitle(masterText.Get(DataManager.I.MasterResultText.Get(MasterResultTextConst.ROW.Punishment)));
+            scoreViewList[(int)ScoreType.BattlePt].ApplyTitle(string.Format(masterText.Get(DataManager.I.MasterResultText.Get(MasterResultTextConst.ROW.Battle)), param.TotalBattleWinCount));
+            scoreViewList[(int)ScoreType.MoneyPt].ApplyTitle(string.Format(masterText.Get(DataManager.I.MasterResultText.Get(MasterResultTextConst.ROW.Money)), param.TotalObtainMoney));
+            scoreViewList[(int)ScoreType.CardPt].ApplyTitle(string.Format(masterText.Get(DataManager.I.MasterResultText.Get(MasterResultTextConst.ROW.Card)), param.CardCount));
+            scoreViewList[(int)ScoreType.NoContinuePt].ApplyTitle(masterText.Get(DataManager.I.MasterResultText.Get(MasterResultTextConst.ROW.NoCotinue)));
 
             scoreList[(int)ScoreType.BasePt] = param.BasePoint;
             scoreList[(int)ScoreType.ClearPt] = param.ClearPoint;
