@@ -356,7 +356,7 @@ namespace Project.Common
             {
                 // This channel keeps playing while the others pause. ResumeAllVoice resumes every
                 // channel, including this one.
-                if (i == BackLogVoiceChnnel)
+                if (i == NotPauseVoiceChannel)
                     continue;
                 voiceMixer.GetChannel( i ).Pause();
             }
