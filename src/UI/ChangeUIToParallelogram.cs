@@ -58,12 +58,12 @@ namespace Project.UI
 
             // Height of the first quad edge times tan(angle) gives the horizontal skew; a 100 high
             // quad at 30 degrees shifts by about 57.7.
-            float hsinAngle = (in_vList[1].position - in_vList[0].position).y * Mathf.Tan(Mathf.PI / 180 * angle);
+            float skewX = (in_vList[1].position - in_vList[0].position).y * Mathf.Tan(Mathf.Deg2Rad * angle);
 
             // isLeft shifts the vertices of the first edge instead of those of the other edge,
             // which flips the slant.
-            float sx = isLeft ? hsinAngle : 0;
-            float ex = isLeft ? 0 : hsinAngle;
+            float sx = isLeft ? skewX : 0;
+            float ex = isLeft ? 0 : skewX;
 
             // Offsets follow the six-vertex stream of one quad (two triangles) and repeat for each
             // further quad in the stream.
