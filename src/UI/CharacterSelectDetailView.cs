@@ -2,6 +2,7 @@ using Framework;
 using Project.Common;
 using Project.Data;
 using Project.Db;
+using Project.Define;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -155,7 +156,7 @@ namespace Project.UI
             }
 
             // ランクオブジェクトの表示の切り替え
-            clearRankObj.SetActive((int)param.data.ClearRank != 0);
+            clearRankObj.SetActive(param.data.ClearRank != GameConfig.ClearRank.None);
 
             // A ClearRank of 0 means no rank, which hides clearRankObj and matches no element.
             // Otherwise rankObject[ClearRank-1] is the only one shown.
