@@ -55,7 +55,7 @@ namespace Project.UI
 			for(int i=0; i<this.posList.Count; i++)
 			{
 				Transform pos = this.posList[i];
-				ActionSelectMapPosIcon icon = GameObject.Instantiate(posIconPrefab, pos) as ActionSelectMapPosIcon;
+				ActionSelectMapPosIcon icon = GameObject.Instantiate(posIconPrefab, pos);
 				icon.transform.localScale = iconScale;
 				ActionSelectMapPosIcon iconScr = icon.GetComponent<ActionSelectMapPosIcon>();
 				this.iconList.Add(iconScr);

@@ -27,7 +27,7 @@ namespace Project.UI
                 // Text rows are read consecutively starting at StrategyCardInfo05, so the master
                 // rows must stay contiguous and in the same order as the text fields.
                 TextManager.I.AttachText(cardDescriptTextList[i],
-                    DataManager.I.MasterActionSelectText.Get((MasterActionSelectTextConst.ROW)(MasterActionSelectTextConst.ROW.NormalChapter_StrategyCardInfo05 + i)),
+                    DataManager.I.MasterActionSelectText.Get(MasterActionSelectTextConst.ROW.NormalChapter_StrategyCardInfo05 + i),
                     TextManager.FontType.Common
                 );
             }

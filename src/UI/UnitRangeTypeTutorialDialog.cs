@@ -29,7 +29,7 @@ namespace Project.UI
                 // Rows are read consecutively starting at RangeTypeTutorial_closeRange, so the
                 // master rows must stay contiguous and match the order of the text fields.
                 TextManager.I.AttachText(descriptTextList[i],
-                    DataManager.I.MasterBattleText.Get((MasterBattleTextConst.ROW)(MasterBattleTextConst.ROW.RangeTypeTutorial_closeRange + i)),
+                    DataManager.I.MasterBattleText.Get(MasterBattleTextConst.ROW.RangeTypeTutorial_closeRange + i),
                     TextManager.FontType.Common);
             }
 

@@ -86,7 +86,7 @@ namespace Project.App.Battle
             if (id <= 0) { return; }
 
             pos.z = pos.z + (isFront ? ZOffset : -ZOffset);
-            GameObject obj = GameObject.Instantiate(SingletonMonoBehaviour<AssetLoader>.I.GetAsset<GameObject>(id), pos, Quaternion.identity) as GameObject;
+            GameObject obj = GameObject.Instantiate(SingletonMonoBehaviour<AssetLoader>.I.GetAsset<GameObject>(id), pos, Quaternion.identity);
 
             if (isFlip)
             {
@@ -101,7 +101,7 @@ namespace Project.App.Battle
         {
             if (id <= 0) { return null; }
 
-            GameObject obj = GameObject.Instantiate(SingletonMonoBehaviour<AssetLoader>.I.GetAsset<GameObject>(id)) as GameObject;
+            GameObject obj = GameObject.Instantiate(SingletonMonoBehaviour<AssetLoader>.I.GetAsset<GameObject>(id));
             // Any world position kept by SetParent is overwritten below: x and y are placed on the
             // parent, and z is offset front or back.
             obj.transform.SetParent(trans);
