@@ -350,7 +350,6 @@ namespace Project.Scene
             }
 
             var systemData = SingletonMonoBehaviour<DataManager>.I.Cache.System;
-            var charaExtraData = SingletonMonoBehaviour<DataManager>.I.Cache.System.GetCharacterStatusCacheData(charaId);
             var masterExtraAlbumDataList = SingletonMonoBehaviour<DataManager>.I.MasterExtraAlbum.GetFromCharacterID(charaId);
 
             foreach (var masterExtraAlbumData in masterExtraAlbumDataList)
