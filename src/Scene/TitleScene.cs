@@ -216,7 +216,7 @@ namespace Project.Scene
                     case TitleView.Menu.Exit:
                         this.input.ChangeState(TitleInputController.State.None);
 
-                        var dialog2 = SingletonMonoBehaviour<DialogManager>.I.InstantiateQuitConfirmDialog();
+                        var quitDialog = SingletonMonoBehaviour<DialogManager>.I.InstantiateQuitConfirmDialog();
 
                         // Voices still playing are stopped so the quit line is not drowned out.
                         SingletonMonoBehaviour<SoundManager>.I.StopAllVoice();
@@ -224,17 +224,17 @@ namespace Project.Scene
                         int quitVoiceCharacterID = SingletonMonoBehaviour<VoiceManager>.I.LotSystemVoiceCharacterID();
                         SingletonMonoBehaviour<SoundManager>.I.PlaySystemVoice(quitVoiceCharacterID, SingletonMonoBehaviour<VoiceManager>.I.GetCharacterQuitVoiceRID(quitVoiceCharacterID));
 
-                        dialog2.OnNegative(() =>
+                        quitDialog.OnNegative(() =>
                         {
                             SingletonMonoBehaviour<SoundManager>.I.PlayOnShotSe
                             (
                                 SingletonMonoBehaviour<DataManager>.I.MasterSoundSe.Get(MasterSoundSeConst.ROW.Cancel)
                             );
-                            dialog2.Close(null);
+                            quitDialog.Close(null);
                             this.input.ChangeState(TitleInputController.State.MenuSelect);
                         });
 
-                        dialog2.OnPositive(() =>
+                        quitDialog.OnPositive(() =>
                         {
                             SingletonMonoBehaviour<SoundManager>.I.PlayOnShotSe
                             (

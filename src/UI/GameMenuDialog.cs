@@ -168,8 +168,8 @@ namespace Project.UI
                                                                                (int)MasterCharacter.VoiceType.Quit);
                         // Same pattern as Suspend. A positive answer quits the application and
                         // never unlocks the menu.
-                        var dialog2 = SingletonMonoBehaviour<DialogManager>.I.InstantiateQuitConfirmDialog();
-                        dialog2.OnNegative(() =>
+                        var quitDialog = SingletonMonoBehaviour<DialogManager>.I.InstantiateQuitConfirmDialog();
+                        quitDialog.OnNegative(() =>
                         {
                             SingletonMonoBehaviour<SoundManager>.I.PlayOnShotSe(SingletonMonoBehaviour<DataManager>.I.MasterSoundSe.Get(MasterSoundSeConst.ROW.Cancel));
 
@@ -177,9 +177,9 @@ namespace Project.UI
 
                             OpenGuideView();
 
-                            dialog2.Close();
+                            quitDialog.Close();
                         });
-                        dialog2.OnPositive(() =>
+                        quitDialog.OnPositive(() =>
                         {
                             SingletonMonoBehaviour<SoundManager>.I.PlayOnShotSe(SingletonMonoBehaviour<DataManager>.I.MasterSoundSe.Get(MasterSoundSeConst.ROW.CommonDecide1));
                             
