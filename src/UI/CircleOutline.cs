@@ -19,8 +19,8 @@ namespace Project.UI
             List<UIVertex> verts = new List<UIVertex>();
             vh.GetUIVertexStream(verts);
 
-            // Each pass adds a copy of what is already in the list, so the capacity set here is
-            // only a first guess.
+            // Each pass adds a copy of the block the pass before it added, so the capacity set
+            // here is only a first guess.
             int neededCpacity = verts.Count * 5;
             if (verts.Capacity < neededCpacity)
                 verts.Capacity = neededCpacity;
@@ -33,8 +33,8 @@ namespace Project.UI
                 float x = Mathf.Sin(Mathf.PI * 2 * i / m_count) * effectDistance.x;
                 float y = Mathf.Cos(Mathf.PI * 2 * i / m_count) * effectDistance.y;
                 ApplyShadow(verts, effectColor, start, verts.Count, x, y);
-                // The next pass copies everything built so far, so the vertex count doubles each
-                // time, e.g. 8 passes give 256 times the first count.
+                // The next pass copies only the block this pass added, so the vertex count grows
+                // by the first count each time, e.g. 8 passes give 9 times the first count.
                 start = end;
                 end = verts.Count;
             }

@@ -64,7 +64,7 @@ namespace Project.UI
 			
 			List<Data.MasterExtraVoice.Data> masterExtraVoiceList = DataManager.I.MasterExtraVoice.GetFromCharacterID(param);
 			// Buttons are only ever added, never destroyed, so the pool grows to the largest list
-			// shown. For example, 5 pooled and 3 voices gives -3, so nothing is made and the extra
+			// shown. For example, 5 pooled and 3 voices gives -2, so nothing is made and the extra
 			// two are hidden.
 			int diff = masterExtraVoiceList.Count - this.buttonList.Count;
 
