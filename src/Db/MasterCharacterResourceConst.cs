@@ -46,7 +46,7 @@ namespace Project.Db
 			BattleMiddleDamageImageRID,					// バトル会心ダメージ画像
 			BattleMiddleDamageWhiteImageRID,			// バトル会心ダメージ白表示画像
 			/// <summary>
-			/// The four cutin columns, 23 to 26, hold two left/right pairs.
+			/// The four cutin columns, 19 to 22, hold two left/right pairs.
 			/// </summary>
 			BattleLargeDamageLeftCutinImageRID,			// 攻略ダメージカットイン画像（左基準/敵→プレイヤー）
 			BattleLargeDamageRightCutinImageRID,		// 攻略ダメージカットイン画像（右基準）
@@ -58,7 +58,7 @@ namespace Project.Db
 			BattleLargeDamageImageRID,					// バトル攻略ダメージ画像
 			BattleLargeDamageWhiteImageRID,				// バトル攻略ダメージ白表示画像
 			/// <summary>
-			/// BattleCastleRID is column 29.
+			/// BattleCastleRID is column 25.
 			/// </summary>
 			BattleCastleRID,							// バトル用城イメージ
 			BattleBossBgmRID,							// バトル用ボス戦BGM
@@ -74,12 +74,12 @@ namespace Project.Db
 			ActionSelectMapRID,							// チャプター進行画面行動選択キャラクターマップ表示リソース
 			ActionSelectIconRID,						// チャプター進行画面行動選択キャラクター表示リソース
 			/// <summary>
-			/// ResultWinPosX is column 39 and has no comment of its own for Y, which follows at 40.
+			/// ResultWinPosX is column 35 and has no comment of its own for Y, which follows at 36.
 			/// </summary>
 			ResultWinPosX,								// リザルト勝利時キャラクター座標
 			ResultWinPosY,
 			/// <summary>
-			/// The lose position X and Y are columns 41 and 42, and the lose scale is 43.
+			/// The lose position X and Y are columns 37 and 38, and the lose scale is 39.
 			/// </summary>
 			ResultLosePosX,								// リザルト敗北時キャラクター座標
 			ResultLosePosY,
