@@ -195,10 +195,10 @@ namespace Project.Common
             loadingAssetList.Add(catalogData.ID);
 
             // 引数のカタログIDからローカルアセットIDを取得してフォルダパスを読み込む
-            var rid = DataManager.I.MasterResourceLocalAsset.Get(catalogData.LocalAssetID).FolderPath + catalogData.FileName;
+            var resourcePath = DataManager.I.MasterResourceLocalAsset.Get(catalogData.LocalAssetID).FolderPath + catalogData.FileName;
             // The path is the folder path plus the file name, relative to a Resources folder and
             // without an extension.
-            var req = Resources.LoadAsync(rid);
+            var req = Resources.LoadAsync(resourcePath);
 
             // アセットの読み込み
             while (req.isDone == false)
