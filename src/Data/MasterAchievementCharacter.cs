@@ -33,13 +33,12 @@ namespace Project.Data
         /// <summary>
         /// 取得
         /// </summary>
-        /// <param name="advId"></param>
+        /// <param name="id"></param>
         /// <returns></returns>
-        public List<Data> Get(int advId)
+        public List<Data> Get(int id)
         {
-            // This filters on ID. The parameter is named advId, but it is compared with the ID
-            // column. It returns an empty list when nothing matches.
-            return dataList.FindAll(x => x.ID == advId);
+            // It returns an empty list when nothing matches.
+            return dataList.FindAll(x => x.ID == id);
         }
 
         /// <summary>

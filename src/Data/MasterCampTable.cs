@@ -35,11 +35,10 @@ namespace Project.Data
 		/// <summary>
 		/// データ取得.
 		/// </summary>
-		public Data Get( int chapterId )
+		public Data Get( int campId )
 		{
-			// Matches on ID even though the parameter is named chapterId. Returns null when
-			// nothing matches.
-			return this.dataList.Find( x => x.ID == chapterId );
+			// Returns null when nothing matches.
+			return this.dataList.Find( x => x.ID == campId );
 		}
 
 		/// <summary>
