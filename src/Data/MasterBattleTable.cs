@@ -110,7 +110,7 @@ namespace Project.Data
 
             public Data(int id, int battleStageId, int characterId, BattleType battleType,
                         int enemyBaseLife, float playerBasePos, float enemyBasePos, int baseLevel,
-                        string normlaScriptId, string loopScriptId)
+                        string normalRoutineScriptRid, string loopRoutineScriptRid)
             {
                 ID = id;
                 BattleStageID = battleStageId;
@@ -120,8 +120,8 @@ namespace Project.Data
                 PlayerBasePos = playerBasePos;
                 EnemyBasePos = enemyBasePos;
                 BaseLevel = baseLevel;
-                NormalRoutineScriptRID = normlaScriptId;
-                LoopRoutineScriptRID = loopScriptId;
+                NormalRoutineScriptRID = normalRoutineScriptRid;
+                LoopRoutineScriptRID = loopRoutineScriptRid;
             }
         }
     }

@@ -75,14 +75,13 @@ namespace Project.Data
 						
 
 			/// <summary>
-			/// The nameJa and descriptJa parameters are stored as text ids, which are looked up
-			/// through MasterText.Get.
+			/// The name and description are text ids, which are looked up through MasterText.Get.
 			/// </summary>
-			public Data( int id , int nameJa , int descriptJa , EffectType effectType , int effect1Rid , int effect2Rid , int se1Rid , int se2Rid )
+			public Data( int id , int nameTextId , int descriptTextId , EffectType effectType , int effect1Rid , int effect2Rid , int se1Rid , int se2Rid )
 			{
 				ID = id ;
-				NameTextID = nameJa ;
-				DescriptTextID = descriptJa ;
+				NameTextID = nameTextId ;
+				DescriptTextID = descriptTextId ;
 				EffectType = effectType ;
 				Effect1RID = effect1Rid ;
 				Effect2RID = effect2Rid ;
