@@ -146,9 +146,9 @@ namespace Project.Data
 		{
 			// Only the amount actually gained after clamping is added to the total. For example,
 			// with 90 held, a cap of 100 and 30 added, only 10 is counted.
-			int getMoney = Money;
+			int moneyBefore = Money;
 			Money = UnityEngine.Mathf.Clamp( Money + money, 0, GameConfig.MoneyMax );
-			Result.AddTotalObtainMoney( Money - getMoney );
+			Result.AddTotalObtainMoney( Money - moneyBefore );
 		}
 
 		/// <summary>
