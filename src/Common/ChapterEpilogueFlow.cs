@@ -35,11 +35,11 @@ namespace Project.Common
 				case 1:
 				{
 					var systemData = DataManager.I.Cache.System;
-					var cacheData = DataManager.I.Cache.Game;
+					var gameData = DataManager.I.Cache.Game;
 
 					// Credits play only when this character has not been cleared yet and every
 					// other character has, which means this clear is the last one needed.
-					if (!systemData.GetCharacterStatusCacheData(cacheData.CharacterID).IsGameClear && systemData.ClearCharacterNum == GameConfig.CharacterNumMax - 1)
+					if (!systemData.GetCharacterStatusCacheData(gameData.CharacterID).IsGameClear && systemData.ClearCharacterNum == GameConfig.CharacterNumMax - 1)
 					{
 						this.TransitionScene(Framework.BaseScene.SceneID.Credit);
 						this.step++;
