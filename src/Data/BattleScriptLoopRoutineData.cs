@@ -24,10 +24,10 @@ namespace Project.Data
             {
                 // A blank or zero ID cell continues the last positive ID, so one ID heads a block
                 // of rows; rows before the first positive ID keep ID 0.
-                int id_ = db.GetInt(i, 0);
-                if (0 < id_)
+                int cellId = db.GetInt(i, 0);
+                if (0 < cellId)
                 {
-                    id = id_;
+                    id = cellId;
                 }
 
                 // Elapsed time is stored in hundredths, so a cell value of 150 becomes 1.5.
