@@ -51,9 +51,7 @@ namespace Project.Common
         public override float GetAxis()
         {
             // Always returns 0; none of the stored fields are read here.
-            float inputValue = 0.0f;
-
-            return inputValue;
+            return 0.0f;
         }
     }
 }
