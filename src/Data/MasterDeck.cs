@@ -41,7 +41,7 @@ namespace Project.Data
 						db.GetInt(i, 0),
 						db.GetInt(i, 1),
 						db.GetInt(i, 2),
-						db.GetInt(i, 3) == 1 ? true : false
+						db.GetInt(i, 3) == 1
 				);
 				this.dataList.Add(data);
 			}

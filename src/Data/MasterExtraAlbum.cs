@@ -97,7 +97,7 @@ namespace Project.Data
 						db.GetInt(i, 8),
 						db.GetInt(i, 9),
 						db.GetInt(i, 10),
-						db.GetInt(i, 11) == 1 ? true : false
+						db.GetInt(i, 11) == 1
 				);
 				this.dataList.Add(data);
 			}

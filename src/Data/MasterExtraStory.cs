@@ -47,7 +47,7 @@ namespace Project.Data
 						db.GetInt(i, 1),
 						db.GetInt(i, 2),
 						db.GetInt(i, 3),
-						db.GetInt(i, 4) == 1 ? true : false,
+						db.GetInt(i, 4) == 1,
 						db.GetInt(i, 5)
 				);
 				this.dataList.Add(data);
