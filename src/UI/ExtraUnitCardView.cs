@@ -37,8 +37,8 @@ namespace Project.UI
             var unitDataList   = new List<UnitData>();
             foreach (var masterUnit in masterUnitList)
             {
-                // Each unit is built at level 1 with the player's current rank, so every card
-                // shows the same baseline stats.
+                // Each unit is built with unique id 1 and the player's current rank as its level,
+                // so every card shows the same level.
                 unitDataList.Add(new UnitData(masterUnit.ID, 1, SingletonMonoBehaviour<DataManager>.I.Cache.System.PlayerRank));
             }
 
