@@ -259,8 +259,8 @@ namespace Project.UI
             {
                 return;
             }
-            // The hand power effect is shown only for units whose OtherAbilityID is 2.
-            if (BattleUnitData.OtherAbilityID != 2)
+            // The hand power effect is shown only for units with the hand card power ability.
+            if (BattleUnitData.OtherAbilityID != (int)MasterOtherAbilityConst.ABILITY_ID.HandCardAddPower)
             {
                 return;
             }
