@@ -83,9 +83,8 @@ namespace Project.UI
         {
             base.OnOpen();
 
-            // The dialog opens with button 1 selected, which the id assignment maps to Negative,
-            // so No is the default.
-            buttonGroup.ChangeSelectState(1);
+            // The dialog opens with Negative selected, so No is the default.
+            buttonGroup.ChangeSelectState((int)Menu.Negative);
         }
 
         // カーソルの移動

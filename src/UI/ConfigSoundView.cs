@@ -202,7 +202,7 @@ namespace Project.UI
 
 			// Ids 1 to 4 are the fixed Master, BGM, SE and Voice rows, which are focused directly;
 			// higher ids belong to a character row, which is focused as a whole.
-			if (targetButton.id < 5)
+			if (targetButton.id < (int)Menu.MenuMax)
 			{
 				focusScroll.Focus(targetButton.transform as RectTransform, 0.25f);
 			}

@@ -190,7 +190,7 @@ namespace Project.UI
             });
 
             // The cursor always starts on Resume.
-            buttonGroup.ChangeSelectState(0);
+            buttonGroup.ChangeSelectState((int)Menu.Resume);
 
             OpenGuideView();
         }

@@ -77,8 +77,8 @@ namespace Project.UI
             });
 
             OpenGuideView();
-            // Index 1 is Negative, so the cursor starts on the choice that keeps the game running.
-            buttonGroup.ChangeSelectState(1);
+            // The cursor starts on Negative, the choice that keeps the game running.
+            buttonGroup.ChangeSelectState((int)Menu.Negative);
         }
 
         private void Update()

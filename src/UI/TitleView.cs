@@ -132,14 +132,13 @@ namespace Project.UI
         {
             if (DataManager.I.ExistsGameContinueSaveData())
             {
-                // Index 1 is Continue, picked first when a save exists; otherwise index 0, New
-                // Game.
-                buttonGroup.ChangeSelectState(1);
+                // Continue is picked first when a save exists; otherwise New Game.
+                buttonGroup.ChangeSelectState((int)Menu.Continue);
                 buttonGroup.ButtonList[1].Hover();
             }
             else
             {
-                buttonGroup.ChangeSelectState(0);
+                buttonGroup.ChangeSelectState((int)Menu.NewGame);
                 buttonGroup.ButtonList[0].Hover();
             }
         }
