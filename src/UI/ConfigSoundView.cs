@@ -156,9 +156,9 @@ namespace Project.UI
 			// matched by index.
 			for (int i = 0; i < charaVoiceList.Count; i++)
 			{
-				var name = charaVoiceList[i];
+				var voiceItem = charaVoiceList[i];
 				var charaData = characterDataList[i];
-				name.UpdateNameText(charaData.NameTextID);
+				voiceItem.UpdateNameText(charaData.NameTextID);
 			}
 		}
 
@@ -240,12 +240,12 @@ namespace Project.UI
 		/// </summary>
 		private void UpdateListItemSelectState()
 		{
-			var targetID = buttonGroup.SelectedButton;
+			var selectedButton = buttonGroup.SelectedButton;
 
 			for (int i = 0; i < buttonGroup.ButtonList.Count; i++)
 			{
 				// Compares the 1-based id with the 0-based index; exactly one item is selected.
-				var isSelect = targetID.id - 1 == i;
+				var isSelect = selectedButton.id - 1 == i;
 
 				itemList[i].IsSelect = isSelect;
 			}
@@ -253,7 +253,7 @@ namespace Project.UI
 			foreach (var voice in charaVoiceList)
 			{
 				// Only the character row that owns the selected button is highlighted.
-				voice.IsOn = voice.ButtonList.Contains(targetID);
+				voice.IsOn = voice.ButtonList.Contains(selectedButton);
 			}
 		}
 
