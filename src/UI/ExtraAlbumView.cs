@@ -86,10 +86,7 @@ namespace Project.UI
                 TextManager.I.AttachText(nameText, characterData.NameTextID, TextManager.FontType.Common);
             }
             
-            var charaData = DataManager.I.Cache.System;
-            
-            //おまけ要素のキャラクターデータ情報
-            var charaStatus = charaData.GetCharacterStatusCacheData(param.charaID);
+            var systemCache = DataManager.I.Cache.System;
 
             //データからボタンに表示する情報を取得
             var dataList = DataManager.I.MasterExtraAlbum.GetFromCharacterID(param.charaID);
@@ -123,8 +120,7 @@ namespace Project.UI
                     button.id = data.ID;
                     buttonGroup.AddButton(button);
                     button.gameObject.SetActive(true);
-                    var albumData = charaData.Extra;
-                    if (albumData.IsUnlockedAlbum(data.ID))
+                    if (systemCache.Extra.IsUnlockedAlbum(data.ID))
                     {
                         button.ApplyTextID(data.TextID);
                         button.AttachThumbnail(SingletonMonoBehaviour<AssetLoader>.I.GetSprite(data.ThumbnailRID));
