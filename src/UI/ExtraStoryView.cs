@@ -94,8 +94,6 @@ namespace Project.UI
 
             character.ApplyParam(param.Item1);
 
-            SingletonMonoBehaviour<DataManager>.I.Cache.System.GetCharacterStatusCacheData(param.Item1);
-
             var storyDataList = SingletonMonoBehaviour<DataManager>.I.MasterExtraStory.GetFromCharacterID(param.Item1);
 
             // Buttons are only ever added to cover the largest story list seen, and surplus ones
