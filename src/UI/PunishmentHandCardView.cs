@@ -117,9 +117,7 @@ namespace Project.UI
 				// last below so it draws on top.
 				card.SetSelectState(i == selectIdx);
 
-				var angle = fanLayout.GetPosAndAngle(i, cardList.Count);
-				var pos = angle.Item1;
-				var rot = angle.Item2;
+				var (pos, rot) = fanLayout.GetPosAndAngle(i, cardList.Count);
 				if (card.IsSelect)
 				{
 					pos.y = selectCardY;
@@ -135,12 +133,7 @@ namespace Project.UI
 			{
 				var card = cardList[i];
 				if (!card.IsSelect) { continue; }
-				{
-					var tr = card.transform;
-					tr.SetAsLastSibling();
-
-					var angle = fanLayout.GetPosAndAngle(i, cardList.Count);
-				}
+				card.transform.SetAsLastSibling();
 			}
 		}
 
