@@ -40,11 +40,6 @@ namespace Project.UI
 			menuButton.onClick.AddListener(() => onClickMenuButton?.Invoke());
 		}
 
-		private void Update()
-		{
-			var interactable = this.Interactable;
-		}
-
 		public void BlackOutMenuButton(bool isBlackOut)
 		{
 			foreach (var obj in menuButtonBlackOutObj)
