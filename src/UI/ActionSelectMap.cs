@@ -57,14 +57,13 @@ namespace Project.UI
 				Transform pos = this.posList[i];
 				ActionSelectMapPosIcon icon = GameObject.Instantiate(posIconPrefab, pos);
 				icon.transform.localScale = iconScale;
-				ActionSelectMapPosIcon iconScr = icon.GetComponent<ActionSelectMapPosIcon>();
-				this.iconList.Add(iconScr);
+				this.iconList.Add(icon);
 				// Stages are counted from 1, so icon i stands for stage i+1.
 				int phase = i + 1;
 				// The last stage of the chapter shows the boss icon whatever the progress.
 				if(phase == chapterData.PhaseNum)
 				{
-					iconScr.SetState(ActionSelectMapPosIcon.State.Boss);
+					icon.SetState(ActionSelectMapPosIcon.State.Boss);
 				}
 				else
 				{
@@ -74,26 +73,26 @@ namespace Project.UI
 					{
 						if(phase <= 1)
 						{
-							iconScr.SetState(ActionSelectMapPosIcon.State.Selected);
+							icon.SetState(ActionSelectMapPosIcon.State.Selected);
 						}
 						else
 						{
-							iconScr.SetState(ActionSelectMapPosIcon.State.Unselect);
+							icon.SetState(ActionSelectMapPosIcon.State.Unselect);
 						}
 					}
 					else
 					{
 						if(phase < cache.Phase - 1)
 						{
-							iconScr.SetState(ActionSelectMapPosIcon.State.Finished);
+							icon.SetState(ActionSelectMapPosIcon.State.Finished);
 						}
 						else if(cache.Phase - 1 < phase)
 						{
-							iconScr.SetState(ActionSelectMapPosIcon.State.Unselect);
+							icon.SetState(ActionSelectMapPosIcon.State.Unselect);
 						}
 						else
 						{
-							iconScr.SetState(ActionSelectMapPosIcon.State.Selected);
+							icon.SetState(ActionSelectMapPosIcon.State.Selected);
 						}
 					}
 				}
@@ -103,28 +102,27 @@ namespace Project.UI
 			{
 				Transform start = this.posList[i];
 				Transform end = this.posList[i+1];
-				ActionSelectMapPosLine line = GameObject.Instantiate(posLinePrefab, this.lineRoot); ;
-				ActionSelectMapPosLine lineScr = line.GetComponent<ActionSelectMapPosLine>();
-				this.lineList.Add(lineScr);
+				ActionSelectMapPosLine line = GameObject.Instantiate(posLinePrefab, this.lineRoot);
+				this.lineList.Add(line);
 				// The line sits midway between the two stages and is shortened by lineSpace so it
 				// stops short of both icons.
 				line.transform.localPosition = (start.localPosition + end.localPosition) / 2;
 				Vector3 diff = end.localPosition - start.localPosition;
-				lineScr.SetWidth(diff.magnitude - lineSpace);
+				line.SetWidth(diff.magnitude - lineSpace);
 				// Atan of the slope gives an angle in -90..90, which is enough since a line looks
 				// the same turned half round.
 				float rot = Mathf.Atan(diff.y / diff.x) * Mathf.Rad2Deg;
-				lineScr.transform.localEulerAngles = new Vector3(0, 0, rot);
+				line.transform.localEulerAngles = new Vector3(0, 0, rot);
 				// The line out of stage i+1 counts as done once stage i+1 is before the marked
 				// stage, so the line into the marked stage is done and the one out of it is left
 				// for the progress event to fill.
 				if(i+1 < cache.Phase-1)
 				{
-					lineScr.SetState(ActionSelectMapPosLine.State.After);
+					line.SetState(ActionSelectMapPosLine.State.After);
 				}
 				else
 				{
-					lineScr.SetState(ActionSelectMapPosLine.State.Before);
+					line.SetState(ActionSelectMapPosLine.State.Before);
 				}
 			}
 		}

@@ -78,11 +78,11 @@ namespace Project.UI {
                 }
 
                 //同じ内容のアイコンを追加する
-                var i = Instantiate(statusEffectIconPrefab, statusEffectIconRoot).GetComponent<StatusEffectIcon>();
+                var icon = Instantiate(statusEffectIconPrefab, statusEffectIconRoot);
                 // New icons are appended in the order the effects are listed, after the icons
                 // already kept.
-                i.SetIcon(effect.IconType);
-                statusEffectIconList.Add(i);
+                icon.SetIcon(effect.IconType);
+                statusEffectIconList.Add(icon);
             }
         }
     }

@@ -98,8 +98,7 @@ namespace Project.UI
             {
                 for (int i = 0; i < buttonListNum; i++)
                 {
-                    var instance = UnityEngine.Object.Instantiate(buttonPrefab, buttonPrefab.transform.parent);
-                    buttonList.Add(instance.GetComponent<ExtraAlbumItemButton>());
+                    buttonList.Add(UnityEngine.Object.Instantiate(buttonPrefab, buttonPrefab.transform.parent));
                 }
             }
 

@@ -71,8 +71,7 @@ namespace Project.UI
             var soundList = SingletonMonoBehaviour<DataManager>.I.MasterExtraSound.GetAll();
             foreach (var data in soundList)
             {
-                var buttonGo = UnityEngine.Object.Instantiate(buttonPrefab, buttonPrefab.transform.parent);
-                var button   = buttonGo.GetComponent<ExtraSoundItemButton>();
+                var button = UnityEngine.Object.Instantiate(buttonPrefab, buttonPrefab.transform.parent);
                 button.id = data.ID;
 
                 // テキストを適用する
@@ -94,7 +93,7 @@ namespace Project.UI
                 // The local list and the button group are kept in the same order, so cursor
                 // indexes line up with ButtonList.
                 buttonList.Add(button);
-                buttonGo.gameObject.SetActive(true);
+                button.gameObject.SetActive(true);
 
                 buttonGroup.AddButton(button);
             }

@@ -72,9 +72,7 @@ namespace Project.UI
 			{
 				for (int i = 0; i < diff; i++)
 				{
-					ExtraItemButton newObject = GameObject.Instantiate(this.buttonPrefab, this.buttonPrefab.transform.parent);
-
-					this.buttonList.Add(newObject.GetComponent<ExtraItemButton>());
+					this.buttonList.Add(GameObject.Instantiate(this.buttonPrefab, this.buttonPrefab.transform.parent));
 				}
 			}
 
