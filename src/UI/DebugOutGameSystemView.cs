@@ -248,9 +248,9 @@ namespace Project.UI
                 else if (i == (int) ExtraOpenMenu.ExtraSound)
                 {
                     //全部
-                    var soundAllCount = DataManager.I.MasterExtraSound.GetAll();
+                    var soundAllCount = DataManager.I.MasterExtraSound.GetAll().Count;
                     //開放数
-                    SetOpenExtraFlag(ExtraOpenMenu.ExtraSound, cache.PlayedBgmList.Count >= soundAllCount.Count);
+                    SetOpenExtraFlag(ExtraOpenMenu.ExtraSound, cache.PlayedBgmList.Count >= soundAllCount);
                 }
             }
         }
