@@ -63,17 +63,17 @@ namespace Project.UI
 
 		public void UpdateCursor()
 		{
-			var addPos = mouseCursor.getAnchoredPos();
+			var currentMousePos = mouseCursor.getAnchoredPos();
 
 			bool isUseMouseInput = false;
 			// Mouse movement wins over keyboard for that frame; keyboard axes are read only while
 			// the mouse is still.
-			if (mousePos != addPos)
+			if (mousePos != currentMousePos)
 			{
-				SetCursorPos(addPos);
+				SetCursorPos(currentMousePos);
 				isUseMouseInput = true;
 			}
-			mousePos = addPos;
+			mousePos = currentMousePos;
 
 			if (isUseMouseInput) { return; }
 

@@ -83,17 +83,17 @@ namespace Project.UI
 
 		public void UpdateCursor()
 		{
-			var addPos = mouseCursor.getAnchoredPos();
+			var currentMousePos = mouseCursor.getAnchoredPos();
 
 			bool isUseMouseInput = false;
-			if (mousePos != addPos)
+			if (mousePos != currentMousePos)
 			{
 				// Writes position directly, unlike the card-use view, so nothing is notified of
 				// movement.
-				cursorObj.transform.localPosition = addPos;
+				cursorObj.transform.localPosition = currentMousePos;
 				isUseMouseInput = true;
 			}
-			mousePos = addPos;
+			mousePos = currentMousePos;
 
 			if (isUseMouseInput) { return; }
 
