@@ -52,13 +52,12 @@ namespace Project.UI
         }
         public void ApplyAddScoreImage(int addScore, PunishmentData data)
         {
-            int tmpScore = data.Score + addScore;
-            var gaugeData = GetGaugeData(tmpScore, data);
+            var gaugeData = GetGaugeData(data.Score + addScore, data);
             // A preview that moves into a later phase shows a full bar instead of a rate within
             // the next phase.
-            float addToScore = data.GamePhase == gaugeData.gamePhase ? gaugeData.gpRate : 1.0f;
+            float addFillAmount = data.GamePhase == gaugeData.gamePhase ? gaugeData.gpRate : 1.0f;
 
-            addGaugeImage.fillAmount = addToScore;
+            addGaugeImage.fillAmount = addFillAmount;
             addGaugeImage.gameObject.SetActive(true);
         }
         public void ResetAddScoreImage()
