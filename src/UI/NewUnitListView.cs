@@ -313,9 +313,7 @@ namespace Project.UI
                 sortOrderIdx = 0;
             }
 
-            var soundMngr = SoundManager.I;
-            var dataMngr = DataManager.I;
-            soundMngr.PlayOnShotSe(dataMngr.MasterSoundSe.Get(MasterSoundSeConst.ROW.CommonDecide1));
+            SoundManager.I.PlayOnShotSe(DataManager.I.MasterSoundSe.Get(MasterSoundSeConst.ROW.CommonDecide1));
 
             Sort(sortOrderList[sortOrderIdx]);
             SetSelectIdx(CurrentIdx);

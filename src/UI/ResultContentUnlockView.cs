@@ -35,9 +35,7 @@ namespace Project.UI
 		public override void Setup()
 		{
 			buttonGroup.Setup();
-			var tm = TextManager.I;
-			var mt = DataManager.I.MasterResultText;
-			tm.AttachText(titleText, mt.Get(MasterResultTextConst.ROW.ContentRelease), TextManager.FontType.Common);
+			TextManager.I.AttachText(titleText, DataManager.I.MasterResultText.Get(MasterResultTextConst.ROW.ContentRelease), TextManager.FontType.Common);
 		}
 
 		public override void ApplyParam(List<UnlockContentData> param)
