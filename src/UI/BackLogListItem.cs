@@ -38,10 +38,10 @@ namespace Project.UI
             ruby.Clear();
             // A voice RID of zero or less means the line has no voice, so the button is hidden.
             voiceButtonObj.SetActive(0 < param.VoiceRID);
-            var tmpName = DataManager.I.MasterText.Get(param.CharacterNameTextID);
+            var characterName = DataManager.I.MasterText.Get(param.CharacterNameTextID);
 
             var stringManager = TextManager.I;
-            stringManager.AttachText(nameText, tmpName, Project.Common.TextManager.FontType.Common);
+            stringManager.AttachText(nameText, characterName, Project.Common.TextManager.FontType.Common);
             // Tags are removed for display, while the tagged source is passed to ruby generation
             // to position the readings.
             stringManager.AttachText(messageText, Utility.StringUtility.GetRemovedTagText(param.Message), Project.Common.TextManager.FontType.Common);

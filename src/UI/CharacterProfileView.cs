@@ -116,36 +116,36 @@ namespace Project.UI
 			else//未解放ならハテナ文字を入れる
 			{
 				//体力
-				int irregular = DataManager.I.MasterCharacterSelectText.Get(MasterCharacterSelectTextConst.ROW.HiddenProfile);
-				if (lifeText != null) { lifeText.text = mt.Get(irregular); }
+				int hiddenTextId = DataManager.I.MasterCharacterSelectText.Get(MasterCharacterSelectTextConst.ROW.HiddenProfile);
+				if (lifeText != null) { lifeText.text = mt.Get(hiddenTextId); }
 
 				//スキル
-				tm.AttachText(skillNameText, mt.Get(irregular), TextManager.FontType.Common);
-				tm.AttachText(skillDescriptText, mt.Get(irregular), TextManager.FontType.Common);
+				tm.AttachText(skillNameText, mt.Get(hiddenTextId), TextManager.FontType.Common);
+				tm.AttachText(skillDescriptText, mt.Get(hiddenTextId), TextManager.FontType.Common);
 
 				//身長、体重
 				//全員ハテナ
-				height.ApplyParam(irregular, false, 1);
-				weight.ApplyParam(irregular, false, 1);
+				height.ApplyParam(hiddenTextId, false, 1);
+				weight.ApplyParam(hiddenTextId, false, 1);
 
 				//BWH, 誕生日
 				//必要レベル2ならまだハテナ
-				bwh.ApplyParam(irregular, true, needBWHLevel);
-				birthday.ApplyParam(irregular, true, needBirthdayLevel);
+				bwh.ApplyParam(hiddenTextId, true, needBWHLevel);
+				birthday.ApplyParam(hiddenTextId, true, needBirthdayLevel);
 
 				//趣味、特技
 				//必要レベル3ならまだハテナ
-				hobby.ApplyParam(irregular, true, needHobbyLevel);
-				specialSkill.ApplyParam(irregular, true, needSpecialSkillLevel);
+				hobby.ApplyParam(hiddenTextId, true, needHobbyLevel);
+				specialSkill.ApplyParam(hiddenTextId, true, needSpecialSkillLevel);
 
 				//好き嫌い
 				//必要レベル4ならまだハテナ
-				like.ApplyParam(irregular, true, needLikeLevel);
-				dislike.ApplyParam(irregular, true, needDisLikeLevel);
+				like.ApplyParam(hiddenTextId, true, needLikeLevel);
+				dislike.ApplyParam(hiddenTextId, true, needDisLikeLevel);
 
 				//秘密
 				//必要レベル5ならまだハテナ
-				secret.ApplyParam(irregular, true, needSecretLevel);
+				secret.ApplyParam(hiddenTextId, true, needSecretLevel);
 			}
 		}
 	}

@@ -124,8 +124,8 @@ namespace Project.UI
         /** 詳細情報を更新する */
         private void UpdateDetailView()
         {
-            var selectCard = unitListView.SelectUnit;
-            detailView.ApplyUnitData(selectCard, false);
+            var unit = unitListView.SelectUnit;
+            detailView.ApplyUnitData(unit, false);
         }
 
         /**
