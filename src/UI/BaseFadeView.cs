@@ -41,7 +41,7 @@ namespace Project.UI
                 canvasGroup.alpha = Mathf.Lerp(from, to, a);
                 yield return new WaitForEndOfFrame();
             }
-            // Snaps to the exact target, since the last lerped value can stop short of it.
+            // Sets the target directly when the duration is zero or less and the loop never runs.
             canvasGroup.alpha = to;
         }
     }

@@ -23,8 +23,8 @@ namespace Project.UI
 
         public void SwitchIcon()
         {
-            // Unlike in SwitchIcon calls from Awake, a missing InputManager leaves the icons as
-            // they are set in the prefab.
+            // With no InputManager (e.g. when Awake runs before it exists) the icons stay as set
+            // in the prefab.
             if(InputManager.I == null)
             {
                 return;

@@ -61,9 +61,8 @@ namespace Project.UI
         public Transform ReloadButtonTransform => reloadButton.transform;
         public Transform BuyButtonTransform => buyButton.transform;
         /// <summary>
-        /// The grid cursor index is one-based, with 0 reserved for a slot that has no card, so card
-        /// N lives at CurrentIdx N+1 minus... more exactly, cursor index 1 maps to shopCardList[0];
-        /// this getter assumes the cursor is never 0 here.
+        /// Cursor index 0 is a slot with no card, so cursor index i is shopCardList[i - 1]; this
+        /// getter assumes the cursor is never 0 here.
         /// </summary>
         public Transform SelectCardTransform => shopCardList[gridCursor.CurrentIdx - 1].transform;
 
