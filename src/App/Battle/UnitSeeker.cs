@@ -20,9 +20,8 @@ namespace Project.App.Battle
         public float Right => collider.Right;
 
         /// <summary>
-        /// The collider is pivoted on the owner's side, so a range of 4 on a left-side unit spans
-        /// from its position 4 units to the left of the owner... rather, it is shifted by half its
-        /// width toward the pivot side set here.
+        /// The collider lies on the side the unit faces, ending at the owner: a range of 4 on a
+        /// left-facing unit spans from 4 units left of the owner up to the owner.
         /// </summary>
         public void Init(bool isLeft, float range)
         {
@@ -40,8 +39,8 @@ namespace Project.App.Battle
             NearestTargetPos = 0f;
 
             var minDist = float.MaxValue;
-            // Distance is measured from the collider edge facing the enemy: the right edge for a
-            // left-side unit, the left edge otherwise.
+            // Distance is measured from the collider edge at the owner: the right edge for a
+            // left-facing unit, the left edge otherwise.
             var basePos = isLeft ? collider.Right : collider.Left;
 
             foreach (var target in targetList)
