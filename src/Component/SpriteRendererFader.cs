@@ -110,11 +110,11 @@ namespace Project.Component
 
             IsPlaying = false;
 
-            // The callback runs before the handle is cleared, so starting a fade from inside it is
-            // stopped and replaced later only by a later call.
-            onFinish?.Invoke();
-
+            // The handle is cleared before the callback, so a fade started from inside it keeps
+            // its handle and a later call stops it.
             coroutine = null;
+
+            onFinish?.Invoke();
         }
 
         [SerializeField]

@@ -183,6 +183,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AFadeStartedFromAFadesFinishIsStoppedByTheNextFade()
+        {
+            // A sprite under a fader, as a portrait, icon or still holds them.
+            var root = new GameObject();
+            var sprite = root.AddComponent<SpriteRenderer>();
+            var fader = root.AddComponent<Project.Component.SpriteRendererFader>();
+            Serialize(fader, "targetRoot", root.transform);
+            fader.Init();
+
+            // A fade-in chains a fade-out from its finish; a fade-in during that fade-out replaces it.
+            fader.FadeIn(0.1f, () => fader.FadeOut(0.5f, null));
+            FrameLoop.RunUntil(null, 10);
+            fader.FadeIn(0.1f, null);
+            FrameLoop.RunUntil(null, 60);
+
+            Assert.False(fader.IsPlaying);
+            Assert.Equal(1f, sprite.color.a);
+        }
+
+        [Fact]
         public void TheBacklogListsTheMessagesNewestSelectedAndTheCursorMovesToTheOlder()
         {
             // The first message has no voice (sound 0 has no row), the second ends in a tag.
